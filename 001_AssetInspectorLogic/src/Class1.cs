@@ -1,0 +1,7 @@
+using System.Security.Principal;
+namespace AssetInspector.Logic
+{
+    public class Class1
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace AssetInspector.Logic.Validator
+{
+    /// <summary>
+    /// Returns success for any value.
+    /// </summary>
+    public class EmployeeSignValidator : ValidationAttribute
+    {
+        protected override ValidationResult IsValid(object value, ValidationContext validationContext)
+        {
+            return ValidationResult.Success;
+        }
+    }
+}

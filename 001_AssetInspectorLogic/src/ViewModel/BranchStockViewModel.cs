@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+
+namespace AssetInspector.Logic.ViewModel
+{
+    /// <summary>
+    /// Stock grouped per branch, with item rows in BranchStock.
+    /// </summary>
+    public class BranchStockViewModel
+    {
+        public int BranchID { get; set; }
+        public string BranchCode { get; set; }
+        public string BranchName { get; set; }
+        public string LocationParentPath { get; set; }
+
+        public List<StockViewModel> BranchStock { get; set; }
+
+        /// <summary>
+        /// Starts BranchStock as an empty list, so callers can Add without a null check.
+        /// </summary>
+        public BranchStockViewModel()
+        {
+            BranchStock = new List<StockViewModel>();
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using AssetInspector.DB;
+using AssetInspector.Logic.Utility.Culture;
+using AssetInspector.Resuorces.Asset;
+using AssetInspector.Resuorces.Common;
+using AssetInspector.Resuorces.DisplayName;
+using System.ComponentModel.DataAnnotations;
+
+namespace AssetInspector.Logic.ViewModel
+{
+    /// <summary>
+    /// Per-location totals. Unlike the classification report, this type carries no English name and
+    /// always uses LocationName.
+    /// </summary>
+    public class LocationQuantity
+    {
+        public int LocationId { get; set; }
+
+        public string LocationCode { get; set; }
+
+        [Display(Name = "LocationName", ResourceType = typeof(ResCommon))]
+        public string LocationName { get; set; }
+
+        public string LocationParentPath { get; set; }
+
+        [Display(Name = "LocationName", ResourceType = typeof(ResCommon))]
+        public string FullLocationName
+        {
+            get
+            {
+                // The right-to-left flag is passed along so the path helper can order the segments
+                // for the culture. The name itself does not change by culture.
+                return Operation.GetFullLocationName(LocationParentPath, LocationName, CultureHelper.IsRighToLeft());
+            }
+        }
+        [Display(Name = "AssetCount", ResourceType = typeof(ResAsset))]
+        public int AssetCount { get; set; }
+        [Display(Name = "ClassCount", ResourceType = typeof(ResCommon))]
+        public int ClassCount { get; set; }
+        [Display(Name = "RFIDDevicesCount", ResourceType = typeof(ResCommon))]
+        public int RFIDDevicesCount { get; set; }
+
+        [Display(Name = "SumAccetCostPrice", ResourceType = typeof(ResCommon))]
+        public decimal SumAccetCostPrice { get; set; }
+    }
+    /// <summary>
+    /// One row per location and class pair. The location totals come from the base type.
+    /// </summary>
+    public class GeneralLocationViewModel : LocationQuantity
+    {
+        public int ClassId { get; set; }
+
+        [Display(Name = "AssetClassName", ResourceType = typeof(ResAsset))]
+        public string ClassName { get; set; }
+        [Display(Name = "ClassCode", ResourceType = typeof(ResAsset))]
+        public string ClassCode { get; set; }
+        public string ParentClassPath { get; set; }
+
+        [Display(Name = "AssetClassPhoto", ResourceType = typeof(ResAsset))]
+        public string ClassPhoto { get; set; }
+
+        [Display(Name = "AssetClassName", ResourceType = typeof(ResAsset))]
+        public string FullClassName
+        {
+            get
+            {
+                // Only ClassName is used here, in every culture.
+                return Operation.GetFullClassName(ParentClassPath, ClassName, CultureHelper.IsRighToLeft());
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace AssetInspector.Logic.ViewModel
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class MessageResponse
+    {
+    }
+}

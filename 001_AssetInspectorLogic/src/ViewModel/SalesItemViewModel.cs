@@ -1,0 +1,13 @@
+namespace AssetInspector.Logic.ViewModel
+{
+    /// <summary>
+    /// One sales line inside a branch SalesReportViewModel.
+    /// </summary>
+    public class SalesItemViewModel
+    {
+        public int ID { get; set; }
+        public string Title { get; set; }
+        public decimal TotalWeight { get; set; }
+        public decimal TotalPrice { get; set; }
+    }
+}
