@@ -1,0 +1,18 @@
+using System.Resources;
+using AssetInspector.Resuorces.Asset;
+using AssetInspector.Resuorces.Lookup;
+using Xunit;
+
+namespace AssetInspector.Tests
+{
+    public class ResourcesTests
+    {
+        [Fact]
+        public void ResourceClassesReadTheirEmbeddedStrings()
+        {
+            Assert.Equal("AddAssetProfile", ResAsset.AddAssetProfile);
+            Assert.Equal("Asset", ResTableName.Asset);
+            Assert.Equal("Normal", new ResourceManager(typeof(ResAssetState)).GetString("Normal"));
+        }
+    }
+}
