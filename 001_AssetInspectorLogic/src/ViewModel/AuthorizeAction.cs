@@ -8,7 +8,11 @@ namespace AssetInspector.Logic.ViewModel
         Delete = 4,
         Print = 5,
         PreAdd = 6,
-        All = 7
+        All = 7,
+        View = 8,
+        Receive = 9,
+        Modify = 10,
+        Tranfare = 11
 
     }
 }
