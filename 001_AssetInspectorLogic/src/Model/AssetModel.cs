@@ -87,7 +87,7 @@ namespace AssetInspector.Logic.Model
                                 // that ID, so this save must stay before them.
                                 context.SaveChanges();
 
-                                var assetPricing = new AssetPricing();
+                                var assetPricing = new AssetPrice();
                                 assetPricing.AssetID = _Asset.AssetID;
                                 assetPricing.CurrentPrice = item.CurrentPrice;
                                 assetPricing.ExtraUnitCost = item.ExtraUnitCost;

@@ -1,0 +1,129 @@
+// generated
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace AssetInspector.DB
+{
+    public partial class Asset
+    {
+        public int AssetID { get; set; }
+        public decimal? AccumilatedDepAmount { get; set; }
+        public DateTime? AcquisitionDate { get; set; }
+        public int AddTransactionID { get; set; }
+        public DateTime AddedDate { get; set; }
+        public DateTime? AdditionDate { get; set; }
+        public string AdditionReason { get; set; }
+        public DateTime? AllowanceDate { get; set; }
+        public string AllowanceReason { get; set; }
+        public string AllowanceValue { get; set; }
+        public string AssetAgeLastUpdated { get; set; }
+        public string AssetAttachments { get; set; }
+        public virtual AssetClass AssetClass { get; set; }
+        public int? AssetClassID { get; set; }
+        public int AssetCode { get; set; }
+        public string AssetCount { get; set; }
+        public string AssetDepartmentCode { get; set; }
+        public virtual AssetDetail AssetDetail { get; set; }
+        public int? AssetDetailID { get; set; }
+        public virtual ICollection<AssetFeeTransaction> AssetFeeTransactions { get; set; }
+        public virtual AssetForm AssetForm { get; set; }
+        public string AssetGroupCode { get; set; }
+        public int AssetImageID { get; set; }
+        public virtual Location AssetLocation { get; set; }
+        public int AssetLocationID { get; set; }
+        public string AssetMaintenancePlan { get; set; }
+        public string AssetName { get; set; }
+        public int? AssetParentID { get; set; }
+        public string AssetPhoto { get; set; }
+        public virtual AssetPrice AssetPrice { get; set; }
+        public string AssetQuantityStatus { get; set; }
+        public int AssetStateID { get; set; }
+        public int AssetStateId { get; set; }
+        public int AssetTagTypeID { get; set; }
+        public virtual ICollection<AssetTag> AssetTags { get; set; }
+        public virtual ICollection<AssetTransactionLog> AssetTransactionLogs { get; set; }
+        public int? AssetUnit { get; set; }
+        public string AssetWeightUnit { get; set; }
+        public virtual AssetsClassfication AssetsClassfication { get; set; }
+        public string AutoAssetNumber { get; set; }
+        public virtual ICollection<ChildAsset> ChildAssets { get; set; }
+        public int ClassID { get; set; }
+        public string Color { get; set; }
+        public int? ColorID { get; set; }
+        public int CostCenterId { get; set; }
+        public string CostPrice { get; set; }
+        public int CustodianEmployeeId { get; set; }
+        public int DepartmentID { get; set; }
+        public string DepreciableCost { get; set; }
+        public int? DepreciatePeriodically { get; set; }
+        public string DepreciationAgeFactor { get; set; }
+        public int DepreciationMethodId { get; set; }
+        public string Description { get; set; }
+        public string DocumentPath { get; set; }
+        public string ExclusiveCostPrice { get; set; }
+        public string ExclusiveSellingPrice { get; set; }
+        public int GlobalID { get; set; }
+        public int? GurdianShipFormID { get; set; }
+        public virtual InItemsLookup InItemsLookup { get; set; }
+        public string InsurancePolicyNumber { get; set; }
+        public bool IsActive { get; set; }
+        public bool IsContainer { get; set; }
+        public bool IsCost { get; set; }
+        public bool IsDeleted { get; set; }
+        public bool IsDepreciable { get; set; }
+        public bool IsInMaintenance { get; set; }
+        public bool IsPendingState { get; set; }
+        public bool IsRecieved { get; set; }
+        public bool IsRemoved { get; set; }
+        public bool IsTrackable { get; set; }
+        public bool IsValid { get; set; }
+        public virtual LTAssetState LTAssetState { get; set; }
+        public string LTAssetUnit { get; set; }
+        public string LTAssetUnit1 { get; set; }
+        public string LTColor { get; set; }
+        public DateTime? LastDepreciationDate { get; set; }
+        public DateTime LastUpdateDate { get; set; }
+        public virtual Location Location { get; set; }
+        public int LocationID { get; set; }
+        public int LocationId { get; set; }
+        public int? MaintancePlanID { get; set; }
+        public int MaintenanceStatusID { get; set; }
+        public string ManufactureSN { get; set; }
+        public string Name { get; set; }
+        public string NameAR { get; set; }
+        public string NameEN { get; set; }
+        public decimal? NetBookValue { get; set; }
+        public virtual Employee NewEmployee { get; set; }
+        public int? NewEmployeeID { get; set; }
+        public string Notes { get; set; }
+        public DateTime? OrganizationFormDate { get; set; }
+        public int OrientationID { get; set; }
+        public int? ParentAssetID { get; set; }
+        public int? ParentID { get; set; }
+        public virtual AssetForm PendingAssetForm { get; set; }
+        public int? PendingProcessedFormID { get; set; }
+        public string PhotoAfterPath { get; set; }
+        public string PhotoBeforePath { get; set; }
+        public decimal? Price { get; set; }
+        public string PurchaseInvoiceNumber { get; set; }
+        public double Quantity { get; set; }
+        public DateTime RegisterDate { get; set; }
+        public int SectorID { get; set; }
+        public string SellingPrice { get; set; }
+        public string SerialNumber { get; set; }
+        public DateTime? StartMaintancePlanDate { get; set; }
+        public virtual StatusType StatusType { get; set; }
+        public string SupportReason { get; set; }
+        public string UnitCost { get; set; }
+        public int UpdateTransactionID { get; set; }
+        public DateTime? WarantyEndDate { get; set; }
+        public string WarantyMonths { get; set; }
+        public DateTime? WarantyStartDate { get; set; }
+        public string Warehouse { get; set; }
+        public int? WarehouseAddId { get; set; }
+        public virtual WarehouseStatusLog WarehouseStatusLog { get; set; }
+        public decimal? Weight { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+// generated
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace AssetInspector.DB
+{
+    public partial class AssetDepreciation
+    {
+        public int AssetDepreciationID { get; set; }
+        public int AssetID { get; set; }
+        public string CostValueRate { get; set; }
+        public int DepreciationMethodID { get; set; }
+        public string DepreciationRate { get; set; }
+        public DateTime? EstimatedOutOfServiceDate { get; set; }
+        public string EstimatedSalvageValue { get; set; }
+        public decimal? LastDepreciatedValue { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+// generated
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace AssetInspector.DB
+{
+    public partial class AssetFormAuditSession
+    {
+        public int AssetFormAuditSessionID { get; set; }
+        public int? AuditLocationID { get; set; }
+        public int AuditSessionTypeID { get; set; }
+        public int AuditStatusID { get; set; }
+        public virtual Location Location { get; set; }
+        public string SessionName { get; set; }
+        public DateTime StartDate { get; set; }
+    }
+}

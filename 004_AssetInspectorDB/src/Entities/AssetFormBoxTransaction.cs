@@ -1,0 +1,19 @@
+// generated
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace AssetInspector.DB
+{
+    public partial class AssetFormBoxTransaction
+    {
+        public int AssetFormBoxTransactionID { get; set; }
+        public string AssetFormBoxTransactionItems { get; set; }
+        public int BoxTransactionTypeID { get; set; }
+        public decimal? Cost { get; set; }
+        public string CustomerName { get; set; }
+        public int? Quantity { get; set; }
+        public decimal? Weight { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+// generated
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace AssetInspector.DB
+{
+    public partial class AssetFormBoxTransactionItem
+    {
+        public int AssetFormBoxTransactionItemID { get; set; }
+        public int AssetID { get; set; }
+        public string AssetTransactionLog { get; set; }
+        public decimal? ExteraCostUnit { get; set; }
+        public int? Quantity { get; set; }
+        public decimal? Weight { get; set; }
+    }
+}

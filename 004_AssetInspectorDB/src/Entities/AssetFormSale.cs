@@ -1,0 +1,41 @@
+// generated
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace AssetInspector.DB
+{
+    public partial class AssetFormSale
+    {
+        public int AssetFormSaleID { get; set; }
+        public string ArtPrice { get; set; }
+        public virtual AssetForm AssetForm { get; set; }
+        public int AssetFormID { get; set; }
+        public virtual ICollection<AssetFormSaleIncomItem> AssetFormSaleIncomItems { get; set; }
+        public virtual ICollection<AssetFormSaleItem> AssetFormSaleItems { get; set; }
+        public string Avarez { get; set; }
+        public string BuyPrice { get; set; }
+        public DateTime CreateDate { get; set; }
+        public DateTime EffectiveDate { get; set; }
+        public string Fazakat { get; set; }
+        public virtual FormFilling FormFilling { get; set; }
+        public string InvestmentRate { get; set; }
+        public string ItemName { get; set; }
+        public string Jaryan { get; set; }
+        public int LocationID { get; set; }
+        public decimal NetPrice { get; set; }
+        public int? OriginalFormID { get; set; }
+        public int PaymentMethodID { get; set; }
+        public int PoSID { get; set; }
+        public string Quantity { get; set; }
+        public string Reciver { get; set; }
+        public string ReciverTaxNum { get; set; }
+        public int SalesTypeID { get; set; }
+        public int SellerUserID { get; set; }
+        public decimal TotalDiscount { get; set; }
+        public decimal TotalPrice { get; set; }
+        public decimal TotalTaxes { get; set; }
+        public string UnitSalePrice { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+// generated
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace AssetInspector.DB
+{
+    public partial class AssetFormSaleReturn
+    {
+        public int AssetFormSaleReturnID { get; set; }
+        public virtual AssetForm AssetForm { get; set; }
+        public int AssetFormID { get; set; }
+        public string AssetFormSaleReturnItems { get; set; }
+        public int AssetSaleFormID { get; set; }
+        public DateTime CreateDate { get; set; }
+        public int LocationID { get; set; }
+        public decimal NetPrice { get; set; }
+        public int PoSID { get; set; }
+        public string SaleReturnFormCode { get; set; }
+        public int SellerUserID { get; set; }
+        public decimal TotalDiscount { get; set; }
+        public decimal TotalPrice { get; set; }
+        public decimal TotalTaxes { get; set; }
+    }
+}

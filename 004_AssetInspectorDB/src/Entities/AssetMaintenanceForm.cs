@@ -1,0 +1,19 @@
+// generated
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace AssetInspector.DB
+{
+    public partial class AssetMaintenanceForm
+    {
+        public int AssetMaintenanceFormID { get; set; }
+        public string AssetFormMaintenanceItems { get; set; }
+        public DateTime? ExpectedReturnDate { get; set; }
+        public DateTime MaintananceDate { get; set; }
+        public int MaintenanceLocationID { get; set; }
+        public int? MaintenanceTypeID { get; set; }
+        public int SupervisorID { get; set; }
+    }
+}

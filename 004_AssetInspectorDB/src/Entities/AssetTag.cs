@@ -1,0 +1,23 @@
+// generated
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace AssetInspector.DB
+{
+    public partial class AssetTag
+    {
+        public int AssetTagID { get; set; }
+        public virtual Asset Asset { get; set; }
+        public int AssetID { get; set; }
+        public string ByteValue { get; set; }
+        public int CountryID { get; set; }
+        public DateTime CreationDate { get; set; }
+        public virtual LTRFIDTagType LTRFIDTagType { get; set; }
+        public virtual PredefindTag Prefinedtag { get; set; }
+        public string TID { get; set; }
+        public string TagID { get; set; }
+        public int? TagTypeID { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+// generated
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace AssetInspector.DB
+{
+    public partial class AssetsClassfication
+    {
+        [Key]
+        public int ClassID { get; set; }
+        public virtual AssetsClassProfile AssetsClassProfile { get; set; }
+        public string ClassCode { get; set; }
+        public string ClassImage { get; set; }
+        public string ClassName { get; set; }
+        public string ClassNameEn { get; set; }
+        public virtual AssetsClassfication ClassParent { get; set; }
+        public virtual LTFileType FileType { get; set; }
+        public string FullClassName { get; set; }
+        public string FullClassNameEN { get; set; }
+        public bool IsAccessory { get; set; }
+        public bool IsDeleted { get; set; }
+        public int? ParentClassID { get; set; }
+        public string ParentClassPath { get; set; }
+        public bool ShouldDepreciate { get; set; }
+    }
+}

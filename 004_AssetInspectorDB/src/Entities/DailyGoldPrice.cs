@@ -1,0 +1,15 @@
+// generated
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace AssetInspector.DB
+{
+    public partial class DailyGoldPrice
+    {
+        public int ID { get; set; }
+        public DateTime? Date { get; set; }
+        public string Price { get; set; }
+    }
+}

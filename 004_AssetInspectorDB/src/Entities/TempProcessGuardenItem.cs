@@ -1,0 +1,19 @@
+// generated
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace AssetInspector.DB
+{
+    public partial class TempProcessGuardenItem
+    {
+        public int TempProcessGuardenItemID { get; set; }
+        public virtual Asset Asset { get; set; }
+        public int AssetID { get; set; }
+        public bool IsPendingState { get; set; }
+        public bool IsTransfare { get; set; }
+        public int? ProcessID { get; set; }
+        public int? TempProcessID { get; set; }
+    }
+}

@@ -1,0 +1,24 @@
+// generated
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace AssetInspector.DB
+{
+    public partial class v_Statistic
+    {
+        public int v_StatisticID { get; set; }
+        public decimal? BookValue { get; set; }
+        public int ClassID { get; set; }
+        public DateTime? Date { get; set; }
+        public int EmployeeID { get; set; }
+        public string Lend { get; set; }
+        public int LocationID { get; set; }
+        public string LocationParentPath { get; set; }
+        public int ObjectID { get; set; }
+        public decimal? PurchaseValue { get; set; }
+        public int StatisticType { get; set; }
+        public string date { get; set; }
+    }
+}
