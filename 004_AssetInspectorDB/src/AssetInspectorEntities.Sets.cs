@@ -1,4 +1,3 @@
-// generated
 using System.Data.Entity;
 
 namespace AssetInspector.DB

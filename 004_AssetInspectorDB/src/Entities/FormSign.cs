@@ -1,4 +1,3 @@
-// generated
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
