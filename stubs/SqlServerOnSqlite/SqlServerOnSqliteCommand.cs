@@ -188,7 +188,30 @@ namespace AssetInspector.Stubs.SqlServerOnSqlite
                 }
             }
             if (identity == null) return sql;
+            int count = CountInsertedValues(sql.Substring(m.Length));
+            if (count > 0 && count < columns.Count) columns = columns.GetRange(0, count);
             return m.Groups[1].Value + m.Groups[2].Value + " (" + string.Join(", ", columns) + ")" + m.Groups[3].Value + sql.Substring(m.Length);
+        }
+
+        /// <summary>Counts the values of a "SELECT a, b FROM ..." list or a "VALUES (a, b)" row, so the
+        /// columns are filled from the left as SQL Server fills a table with no further columns.</summary>
+        private static int CountInsertedValues(string rest)
+        {
+            bool values = rest.TrimStart().StartsWith("VALUES", StringComparison.OrdinalIgnoreCase);
+            int start = values ? rest.IndexOf('(') + 1 : rest.IndexOf("SELECT", StringComparison.OrdinalIgnoreCase) + 6;
+            int depth = 0, count = 1;
+            bool quoted = false;
+            for (int i = start; i < rest.Length; i++)
+            {
+                char c = rest[i];
+                if (c == '\'') quoted = !quoted;
+                if (quoted) continue;
+                if (c == '(') depth++;
+                else if (c == ')' && depth-- == 0) return count;
+                else if (c == ',' && depth == 0) count++;
+                else if (!values && depth == 0 && Regex.IsMatch(rest.Substring(i), @"^\sFROM\s", RegexOptions.IgnoreCase)) return count;
+            }
+            return count;
         }
 
         private static SQLiteParameter ToSqlite(DbParameter p)

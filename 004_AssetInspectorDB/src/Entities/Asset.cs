@@ -5,6 +5,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace AssetInspector.DB
 {
+    [Table("Assets")]
     public partial class Asset
     {
         public int AssetID { get; set; }
@@ -29,6 +30,7 @@ namespace AssetInspector.DB
         public virtual ICollection<AssetFeeTransaction> AssetFeeTransactions { get; set; }
         public virtual AssetForm AssetForm { get; set; }
         public string AssetGroupCode { get; set; }
+        public int? RealtedAssetID { get; set; }
         public int AssetImageID { get; set; }
         public virtual Location AssetLocation { get; set; }
         public int AssetLocationID { get; set; }

@@ -9,11 +9,11 @@ namespace AssetInspector.DB
     {
         [Key]
         public int AssetTagTransactionID { get; set; }
-        public int AssetID { get; set; }
         public int AssetTransactionID { get; set; }
-        public virtual LTRFIDTagType LTRFIDTagType { get; set; }
-        public string TID { get; set; }
+        public int AssetID { get; set; }
         public string TagID { get; set; }
         public int TagTypeID { get; set; }
+        public string TID { get; set; }
+        public virtual LTRFIDTagType LTRFIDTagType { get; set; }
     }
 }

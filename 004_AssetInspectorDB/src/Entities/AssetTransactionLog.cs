@@ -5,55 +5,57 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace AssetInspector.DB
 {
+    // The columns up to SalePrice stand in the order AssetModel.AddAssetTransaction inserts them without a column list.
     public partial class AssetTransactionLog
     {
         [Key]
         public int AssetTransactionID { get; set; }
-        public int AddTransactionID { get; set; }
-        public virtual Asset Asset { get; set; }
+        public int AssetID { get; set; }
         public int? AssetClassID { get; set; }
         public int AssetCode { get; set; }
-        public virtual AssetDetail AssetDetail { get; set; }
-        public int AssetDetailID { get; set; }
-        public string AssetGroupCode { get; set; }
-        public int AssetID { get; set; }
-        public string AssetName { get; set; }
         public string AssetPhoto { get; set; }
-        public decimal? AssetPrice { get; set; }
-        public int AssetStateID { get; set; }
-        public virtual ICollection<AssetTagTransactionLog> AssetTagTransactionLogs { get; set; }
+        public DateTime? StartMaintancePlanDate { get; set; }
+        public int? MaintancePlanID { get; set; }
+        public string ManufactureSN { get; set; }
         public int? AssetUnit { get; set; }
         public int AssetWeightUnit { get; set; }
-        public int? ColorID { get; set; }
-        public decimal? CostPrice { get; set; }
-        public decimal? ExtraUnitCost { get; set; }
-        public int? GurdianShipFormID { get; set; }
-        public bool IsContainer { get; set; }
-        public bool IsDepreciable { get; set; }
-        public bool IsInMaintenance { get; set; }
-        public bool IsPendingState { get; set; }
-        public bool IsRemoved { get; set; }
-        public bool IsTrackable { get; set; }
-        public virtual LTProcessType LTProcessType { get; set; }
-        public int LocationID { get; set; }
-        public int? MaintancePlanID { get; set; }
+        public int AssetStateID { get; set; }
         public int MaintenanceStatusID { get; set; }
-        public string ManufactureSN { get; set; }
-        public int NewAssetFormID { get; set; }
-        public string Note { get; set; }
-        public string Notes { get; set; }
-        public int? PendingProcessedFormID { get; set; }
-        public int ProcessTypeID { get; set; }
-        public decimal? ProfitUnitAmount { get; set; }
+        public int LocationID { get; set; }
+        public int? GurdianShipFormID { get; set; }
         public double Quantity { get; set; }
-        public decimal? SalePrice { get; set; }
-        public string Stage { get; set; }
-        public DateTime? StartMaintancePlanDate { get; set; }
-        public DateTime TransactionDate { get; set; }
-        public int TransactionID { get; set; }
-        public int TransactionReasoneID { get; set; }
-        public int UpdateTransactionID { get; set; }
-        public int UserID { get; set; }
+        public bool IsContainer { get; set; }
+        public bool IsInMaintenance { get; set; }
+        public bool IsTrackable { get; set; }
+        public bool IsRemoved { get; set; }
+        public bool IsDepreciable { get; set; }
+        public bool IsPendingState { get; set; }
+        public int? PendingProcessedFormID { get; set; }
+        public decimal? AssetPrice { get; set; }
+        public int? ColorID { get; set; }
         public decimal? Weight { get; set; }
+        public int? RealtedAssetID { get; set; }
+        public string Notes { get; set; }
+        public int UserID { get; set; }
+        public int AddTransactionID { get; set; }
+        public int UpdateTransactionID { get; set; }
+        public DateTime TransactionDate { get; set; }
+        public int TransactionReasoneID { get; set; }
+        public int ProcessTypeID { get; set; }
+        public int NewAssetFormID { get; set; }
+        public string AssetGroupCode { get; set; }
+        public decimal? ProfitUnitAmount { get; set; }
+        public decimal? ExtraUnitCost { get; set; }
+        public decimal? CostPrice { get; set; }
+        public decimal? SalePrice { get; set; }
+        public int? TransactionID { get; set; }
+        public string AssetName { get; set; }
+        public string Note { get; set; }
+        public string Stage { get; set; }
+        public int? AssetDetailID { get; set; }
+        public virtual Asset Asset { get; set; }
+        public virtual AssetDetail AssetDetail { get; set; }
+        public virtual ICollection<AssetTagTransactionLog> AssetTagTransactionLogs { get; set; }
+        public virtual LTProcessType LTProcessType { get; set; }
     }
 }
