@@ -20,18 +20,22 @@ namespace AssetInspector.DB
         public string AllowanceValue { get; set; }
         public string AssetAgeLastUpdated { get; set; }
         public string AssetAttachments { get; set; }
+        [ForeignKey("AssetClassID")]
         public virtual AssetClass AssetClass { get; set; }
         public int? AssetClassID { get; set; }
         public int AssetCode { get; set; }
         public string AssetCount { get; set; }
         public string AssetDepartmentCode { get; set; }
+        [ForeignKey("AssetDetailID")]
         public virtual AssetDetail AssetDetail { get; set; }
         public int? AssetDetailID { get; set; }
         public virtual ICollection<AssetFeeTransaction> AssetFeeTransactions { get; set; }
+        [ForeignKey("GurdianShipFormID")]
         public virtual AssetForm AssetForm { get; set; }
         public string AssetGroupCode { get; set; }
         public int? RealtedAssetID { get; set; }
         public int AssetImageID { get; set; }
+        [ForeignKey("AssetLocationID")]
         public virtual Location AssetLocation { get; set; }
         public int AssetLocationID { get; set; }
         public string AssetMaintenancePlan { get; set; }
@@ -41,12 +45,12 @@ namespace AssetInspector.DB
         public virtual AssetPrice AssetPrice { get; set; }
         public string AssetQuantityStatus { get; set; }
         public int AssetStateID { get; set; }
-        public int AssetStateId { get; set; }
         public int AssetTagTypeID { get; set; }
         public virtual ICollection<AssetTag> AssetTags { get; set; }
         public virtual ICollection<AssetTransactionLog> AssetTransactionLogs { get; set; }
         public int? AssetUnit { get; set; }
-        public string AssetWeightUnit { get; set; }
+        public int AssetWeightUnit { get; set; }
+        [ForeignKey("AssetClassID")]
         public virtual AssetsClassfication AssetsClassfication { get; set; }
         public string AutoAssetNumber { get; set; }
         public virtual ICollection<ChildAsset> ChildAssets { get; set; }
@@ -80,15 +84,16 @@ namespace AssetInspector.DB
         public bool IsRemoved { get; set; }
         public bool IsTrackable { get; set; }
         public bool IsValid { get; set; }
+        [ForeignKey("AssetStateID")]
         public virtual LTAssetState LTAssetState { get; set; }
         public string LTAssetUnit { get; set; }
         public string LTAssetUnit1 { get; set; }
         public string LTColor { get; set; }
         public DateTime? LastDepreciationDate { get; set; }
         public DateTime LastUpdateDate { get; set; }
+        [ForeignKey("LocationID")]
         public virtual Location Location { get; set; }
         public int LocationID { get; set; }
-        public int LocationId { get; set; }
         public int? MaintancePlanID { get; set; }
         public int MaintenanceStatusID { get; set; }
         public string ManufactureSN { get; set; }
@@ -96,6 +101,7 @@ namespace AssetInspector.DB
         public string NameAR { get; set; }
         public string NameEN { get; set; }
         public decimal? NetBookValue { get; set; }
+        [ForeignKey("NewEmployeeID")]
         public virtual Employee NewEmployee { get; set; }
         public int? NewEmployeeID { get; set; }
         public string Notes { get; set; }
@@ -103,6 +109,7 @@ namespace AssetInspector.DB
         public int OrientationID { get; set; }
         public int? ParentAssetID { get; set; }
         public int? ParentID { get; set; }
+        [ForeignKey("PendingProcessedFormID")]
         public virtual AssetForm PendingAssetForm { get; set; }
         public int? PendingProcessedFormID { get; set; }
         public string PhotoAfterPath { get; set; }

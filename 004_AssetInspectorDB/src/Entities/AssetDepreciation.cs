@@ -9,11 +9,11 @@ namespace AssetInspector.DB
     {
         public int AssetDepreciationID { get; set; }
         public int AssetID { get; set; }
-        public string CostValueRate { get; set; }
+        public decimal? CostValueRate { get; set; }
         public int DepreciationMethodID { get; set; }
-        public string DepreciationRate { get; set; }
+        public decimal? DepreciationRate { get; set; }
         public DateTime? EstimatedOutOfServiceDate { get; set; }
-        public string EstimatedSalvageValue { get; set; }
+        public decimal? EstimatedSalvageValue { get; set; }
         public decimal? LastDepreciatedValue { get; set; }
     }
 }

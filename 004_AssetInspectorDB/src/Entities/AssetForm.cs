@@ -9,6 +9,7 @@ namespace AssetInspector.DB
     {
         [Key]
         public int FormID { get; set; }
+        [ForeignKey("AddTransactionID")]
         public virtual SystemTransaction AddSystemTransaction { get; set; }
         public int AddTransactionID { get; set; }
         public virtual ICollection<AssetForm2> AssetForm2 { get; set; }
@@ -19,6 +20,7 @@ namespace AssetInspector.DB
         public virtual AssetMaintenanceForm AssetMaintenanceForm { get; set; }
         public DateTime? CreateTime { get; set; }
         public DateTime Date { get; set; }
+        [ForeignKey("FormProcessedByUserID")]
         public virtual AppUser EnteredBy { get; set; }
         public int FormAssetCount { get; set; }
         public int FormBilingualTemplateID { get; set; }
@@ -38,6 +40,7 @@ namespace AssetInspector.DB
         public virtual AssetTransfer FormTransfer { get; set; }
         public bool IsDeleted { get; set; }
         public int? IsSavedForm { get; set; }
+        [ForeignKey("NewEmployeeID")]
         public virtual Employee NewEmployee { get; set; }
         public int? NewEmployeeDepartmentID { get; set; }
         public int? NewEmployeeID { get; set; }

@@ -7,7 +7,9 @@ namespace AssetInspector.DB
 {
     public partial class AssetFormAuditSession
     {
+        [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int AssetFormAuditSessionID { get; set; }
+        public virtual AssetForm AssetForm { get; set; }
         public int? AuditLocationID { get; set; }
         public int AuditSessionTypeID { get; set; }
         public int AuditStatusID { get; set; }

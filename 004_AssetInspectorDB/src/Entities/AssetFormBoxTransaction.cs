@@ -7,7 +7,9 @@ namespace AssetInspector.DB
 {
     public partial class AssetFormBoxTransaction
     {
+        [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int AssetFormBoxTransactionID { get; set; }
+        public virtual AssetForm AssetForm { get; set; }
         public string AssetFormBoxTransactionItems { get; set; }
         public int BoxTransactionTypeID { get; set; }
         public decimal? Cost { get; set; }

@@ -7,9 +7,9 @@ namespace AssetInspector.DB
 {
     public partial class AssetFormSale
     {
-        public int AssetFormSaleID { get; set; }
         public string ArtPrice { get; set; }
         public virtual AssetForm AssetForm { get; set; }
+        [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int AssetFormID { get; set; }
         public virtual ICollection<AssetFormSaleIncomItem> AssetFormSaleIncomItems { get; set; }
         public virtual ICollection<AssetFormSaleItem> AssetFormSaleItems { get; set; }

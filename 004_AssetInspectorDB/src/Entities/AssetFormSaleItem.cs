@@ -8,11 +8,14 @@ namespace AssetInspector.DB
     public partial class AssetFormSaleItem
     {
         public int AssetFormSaleItemID { get; set; }
+        [ForeignKey("AssetID")]
         public virtual Asset Asset { get; set; }
         public int? AssetFormID { get; set; }
+        [ForeignKey("AssetFormID")]
         public virtual AssetFormSale AssetFormSale { get; set; }
         public int AssetID { get; set; }
         public int AssetTransactionID { get; set; }
+        [ForeignKey("AssetTransactionID")]
         public virtual AssetTransactionLog AssetTransactionLog { get; set; }
         public int CancelReasonID { get; set; }
         public decimal Discount { get; set; }

@@ -7,8 +7,8 @@ namespace AssetInspector.DB
 {
     public partial class AssetFormSaleReturn
     {
-        public int AssetFormSaleReturnID { get; set; }
         public virtual AssetForm AssetForm { get; set; }
+        [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int AssetFormID { get; set; }
         public string AssetFormSaleReturnItems { get; set; }
         public int AssetSaleFormID { get; set; }

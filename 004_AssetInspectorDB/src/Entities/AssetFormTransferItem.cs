@@ -8,6 +8,7 @@ namespace AssetInspector.DB
     public partial class AssetFormTransferItem
     {
         public int AssetFormTransferItemID { get; set; }
+        [ForeignKey("AssetID")]
         public virtual Asset Asset { get; set; }
         public int AssetID { get; set; }
         public int AssetTransactionID { get; set; }

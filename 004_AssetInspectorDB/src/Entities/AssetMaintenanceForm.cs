@@ -7,7 +7,9 @@ namespace AssetInspector.DB
 {
     public partial class AssetMaintenanceForm
     {
+        [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int AssetMaintenanceFormID { get; set; }
+        public virtual AssetForm AssetForm { get; set; }
         public string AssetFormMaintenanceItems { get; set; }
         public DateTime? ExpectedReturnDate { get; set; }
         public DateTime MaintananceDate { get; set; }

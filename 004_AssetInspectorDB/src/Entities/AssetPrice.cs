@@ -7,8 +7,8 @@ namespace AssetInspector.DB
 {
     public partial class AssetPrice
     {
-        public int AssetPriceID { get; set; }
         public virtual Asset Asset { get; set; }
+        [Key, ForeignKey("Asset"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int AssetID { get; set; }
         public decimal? CostPrice { get; set; }
         public decimal? CurrentPrice { get; set; }

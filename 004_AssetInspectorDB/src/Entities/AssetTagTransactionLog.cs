@@ -14,6 +14,7 @@ namespace AssetInspector.DB
         public string TagID { get; set; }
         public int TagTypeID { get; set; }
         public string TID { get; set; }
+        [ForeignKey("TagTypeID")]
         public virtual LTRFIDTagType LTRFIDTagType { get; set; }
     }
 }

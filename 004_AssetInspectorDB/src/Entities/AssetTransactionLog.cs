@@ -53,9 +53,12 @@ namespace AssetInspector.DB
         public string Note { get; set; }
         public string Stage { get; set; }
         public int? AssetDetailID { get; set; }
+        [ForeignKey("AssetID")]
         public virtual Asset Asset { get; set; }
+        [ForeignKey("AssetDetailID")]
         public virtual AssetDetail AssetDetail { get; set; }
         public virtual ICollection<AssetTagTransactionLog> AssetTagTransactionLogs { get; set; }
+        [ForeignKey("ProcessTypeID")]
         public virtual LTProcessType LTProcessType { get; set; }
     }
 }

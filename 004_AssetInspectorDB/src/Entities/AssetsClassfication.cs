@@ -14,6 +14,7 @@ namespace AssetInspector.DB
         public string ClassImage { get; set; }
         public string ClassName { get; set; }
         public string ClassNameEn { get; set; }
+        [ForeignKey("ParentClassID")]
         public virtual AssetsClassfication ClassParent { get; set; }
         public virtual LTFileType FileType { get; set; }
         public string FullClassName { get; set; }

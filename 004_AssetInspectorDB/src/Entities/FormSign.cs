@@ -8,6 +8,7 @@ namespace AssetInspector.DB
     public partial class FormSign
     {
         public int FormSignID { get; set; }
+        [ForeignKey("SignID")]
         public virtual EmployeeSign EmployeeSign { get; set; }
         public int ServiceID { get; set; }
         public int SignID { get; set; }

@@ -8,7 +8,7 @@ namespace AssetInspector.DB
     public partial class LTAssetStatee
     {
         [Key]
-        public bool StateID { get; set; }
+        public int StateID { get; set; }
         public string StateName { get; set; }
     }
 }

@@ -14,6 +14,7 @@ namespace AssetInspector.DB
         public bool IsActive { get; set; }
         public bool IsDeleted { get; set; }
         public bool IsRemoved { get; set; }
+        [ForeignKey("LocationTypeID")]
         public virtual LTLocationType LTLocationType { get; set; }
         public int LocationClassId { get; set; }
         public string LocationCode { get; set; }

@@ -8,6 +8,7 @@ namespace AssetInspector.DB
     public partial class TempAssetTag
     {
         public int TempAssetTagID { get; set; }
+        [ForeignKey("TagTypeID")]
         public virtual LTRFIDTagType LTRFIDTagType { get; set; }
         public int ProcessID { get; set; }
         public string TagID { get; set; }

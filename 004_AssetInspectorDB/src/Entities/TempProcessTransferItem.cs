@@ -8,6 +8,7 @@ namespace AssetInspector.DB
     public partial class TempProcessTransferItem
     {
         public int TempProcessTransferItemID { get; set; }
+        [ForeignKey("AssetID")]
         public virtual Asset Asset { get; set; }
         public int AssetID { get; set; }
         public bool IsPendingState { get; set; }

@@ -8,7 +8,7 @@ namespace AssetInspector.DB
     public partial class UserProfileFavLocation
     {
         public int UserProfileFavLocationID { get; set; }
-        public string Location { get; set; }
+        public virtual Location Location { get; set; }
         public int LocationID { get; set; }
         public int UserID { get; set; }
     }

@@ -7,7 +7,9 @@ namespace AssetInspector.DB
 {
     public partial class WarehouseForm
     {
+        [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int WarehouseFormID { get; set; }
+        public virtual AssetForm AssetForm { get; set; }
         public int WarehouseLocationID { get; set; }
         public int WarehouseManagerID { get; set; }
         public int WarehousesSheriffID { get; set; }

@@ -10,7 +10,6 @@ namespace AssetInspector.DB
         public int v_StatisticID { get; set; }
         public decimal? BookValue { get; set; }
         public int ClassID { get; set; }
-        public DateTime? Date { get; set; }
         public int EmployeeID { get; set; }
         public string Lend { get; set; }
         public int LocationID { get; set; }
@@ -18,6 +17,6 @@ namespace AssetInspector.DB
         public int ObjectID { get; set; }
         public decimal? PurchaseValue { get; set; }
         public int StatisticType { get; set; }
-        public string date { get; set; }
+        public DateTime date { get; set; }
     }
 }
