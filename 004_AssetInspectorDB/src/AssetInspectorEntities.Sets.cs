@@ -56,6 +56,7 @@ namespace AssetInspector.DB
         public virtual DbSet<AssetsClassProfile> AssetsClassProfiles { get; set; }
         public virtual DbSet<AssetsClassfication> AssetsClassfications { get; set; }
         public virtual DbSet<AuditSessionPresentAsset> AuditSessionPresentAssets { get; set; }
+        public virtual DbSet<AuditSessionClassResult> AuditSessionClassResults { get; set; }
         public virtual DbSet<BinLocation> BinLocations { get; set; }
         public virtual DbSet<Branch> Branches { get; set; }
         public virtual DbSet<Brand> Brands { get; set; }
@@ -71,8 +72,10 @@ namespace AssetInspector.DB
         public virtual DbSet<EmployeeDeparment> EmployeeDeparments { get; set; }
         public virtual DbSet<EmployeeSign> EmployeeSigns { get; set; }
         public virtual DbSet<FeeType> FeeTypes { get; set; }
+        public virtual DbSet<FinancialYear> FinancialYears { get; set; }
         public virtual DbSet<FormBilingualTemplate> FormBilingualTemplates { get; set; }
         public virtual DbSet<FormFilling> FormFillings { get; set; }
+        public virtual DbSet<FormProcessType> FormProcessTypes { get; set; }
         public virtual DbSet<FormSign> FormSigns { get; set; }
         public virtual DbSet<GroupPrivilege> GroupPrivileges { get; set; }
         public virtual DbSet<Hardware> Hardwares { get; set; }
@@ -104,6 +107,7 @@ namespace AssetInspector.DB
         public virtual DbSet<LocationClass> LocationClasses { get; set; }
         public virtual DbSet<Manufacturer> Manufacturers { get; set; }
         public virtual DbSet<PredefindTag> PredefindTags { get; set; }
+        public virtual DbSet<Relationship> Relationships { get; set; }
         public virtual DbSet<StatusType> StatusTypes { get; set; }
         public virtual DbSet<StoreCurrency> StoreCurrencies { get; set; }
         public virtual DbSet<SystemBug> SystemBugs { get; set; }

@@ -39,7 +39,7 @@ namespace AssetInspector.Logic.Model
 
                         var form = MaintenanceAssetForm(context, UserName,
                         MaintenanceForm.TransferReasonID, FormProcessState.AddedWaitingForEvaluation,
-                        ProcessTypeID.Maintenance, MaintenanceForm, "Reports/MaintenanceAssetReportFile");
+                        ProcessTypeID.Maintenance, MaintenanceForm, "Reports/MaintenanceAssetReportFile", null);
 
                         // Maintenance process type id, stored in each line's TransferReasonID.
                         Int32 protype = (Int32)ProcessTypeID.Maintenance;

@@ -114,7 +114,7 @@ namespace AssetInspector.Logic.Model
                             };
 
                             var form = CreateAssetForm(context, UserName, EditForm.TransferReasonID,
-                                FormProcessState.Compelete, ProcessTypeID.ReturningDistribution, EditForm, "  نموذج إرجاع التوزيع  ", "Reports/CancelExportAssetReportFile");
+                                FormProcessState.Compelete, ProcessTypeID.ReturningDistribution, EditForm, "  نموذج إرجاع التوزيع  ", "Reports/CancelExportAssetReportFile", null);
 
                             await AddItemsToAssetReturnReciveForm(context, AssetIDsList, TranfareFormID, reason, form.FormID);
                             await AssetModel.ReturnRecieveAssets(context, AssetIDsList, form, UserName);

@@ -1,4 +1,3 @@
-using AssetInspector.Common.Resource;
 using AssetInspector.DB;
 using AssetInspector.DB.Extension;
 using AssetInspector.Logic.ViewModel;

@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 using AssetInspector.DB.Extension;
 using System.Net.Mail;
 using System.Data.SqlClient;
-using AssetInspector.Logic.Service;
 using AssetInspector.Common;
 using System.Data;
 

@@ -14,7 +14,7 @@ namespace AssetInspector.Logic.Model
     /// Each Create method numbers the form, stamps the acting user and a system transaction, saves
     /// the form, and then saves a log row for it.
     /// </summary>
-    public static class AssetFormModel
+    public static partial class AssetFormModel
     {      
         public static AssetForm CreateWarehouseForm(AssetInspectorEntities Context , string UserName , int _AssetProcessedReason , FormProcessState _FormProcessState,
             ProcessTypeID _FormProcessType , AssetEditFormViewModel _AssetEditFormViewModel , string Title , string URL , int? TempProcessID)

@@ -32,7 +32,7 @@ namespace AssetInspector.Logic.Model
                     {
                         var form = CreateAssetForm(context, UserName, AssetProcessedReason.Registation, FormProcessState.Active, ProcessTypeID.Registration, TempAssetRegistrationForm, TempProcessID);
 
-                        if (await AssetModel.CreateAssets(AssetList, form, context, UserName))
+                        if (await AssetModel.CreateAssets(context, form, UserName, AssetList))
                         {
                             ts.Complete();
                             return form.FormID;
@@ -69,7 +69,7 @@ namespace AssetInspector.Logic.Model
                         // the bulk update.
                         List<Asset> AssetListForSelect = Context.Assets.Include(q => q.AssetPrice).Include(q=>q.AssetTags).Where(item => AssetIDsList.Contains(item.AssetID)).AsNoTracking().ToList();
 
-                        var form = await CreateAssetForm(Context, UserID, UserName, _EditForm.TransferReasonID, FormProcessState.Active, ProcessTypeID.Update, _EditForm, "  نموذج تعديل البيانات رقم -   " + _EditForm.RefrenceNo, "Reports/EditAssetReportFile");
+                        var form = await CreateAssetForm(Context, UserID, UserName, _EditForm.TransferReasonID, FormProcessState.Active, ProcessTypeID.Update, _EditForm, "  نموذج تعديل البيانات رقم -   " + _EditForm.RefrenceNo, "Reports/EditAssetReportFile", null);
                         try
                         {
                             // Change detection is turned off only while the edit items are built
@@ -83,7 +83,7 @@ namespace AssetInspector.Logic.Model
                             // does a CurrentPrice of 0.
                             form.AssetFormEditAssetItems = AssetListForSelect.Select(Asset => new AssetFormEditAssetItem()
                             {
-                                AssetTransactionLog = Asset.ToAssetTransactionLogWithoutNewFormID(_EditForm.TransferReasonID, UserID, ProcessTypeID.Update),
+                                AssetTransactionLog = Asset.ToAssetTransactionLogWithoutNewFormID(_EditForm.TransferReasonID, UserID, (int)ProcessTypeID.Update),
                                 AssetID = Asset.AssetID,
                                 NewClassID = Asset.AssetClassID == _EditForm.ClassID || _EditForm.ClassID == 0 ? (int?)null : _EditForm.ClassID,
                                 NewColorID = Asset.ColorID == _EditForm.ColorID || _EditForm.ColorID == 0 ? (int?)null : _EditForm.ColorID,

@@ -1,7 +1,5 @@
 using AssetInspector.DB;
 using AssetInspector.Logic;
-using AssetInspector.Logic.EF;
-using AssetInspector.Logic.EF.Security;
 using AssetInspector.Logic.ViewModel;
 using System;
 using System.Collections.Generic;

@@ -55,7 +55,7 @@ namespace AssetInspector.Logic.Model
                         ClassPhoto = imageBaseURL + Key.AssetsClassfication.ClassImage,
                         ParentClassPath = Key.AssetsClassfication.ParentClassPath,
                         LocationParentPath = Key.Location.LocationParentPath,
-                        LocationTypeID = Key.Location.LocationTypeID,
+                        LocationTypeID = Key.Location.LocationTypeID.Value,
                         LocationTypeKey = Key.Location.LTLocationType.LocationTypeText,
                         LocationCode = Key.Location.LocationCode,
                         LocationName = Key.Location.LocationName,

@@ -1,12 +1,10 @@
 using AssetInspector.DB;
-using AssetInspector.Logic.Bll.Exceptions;
 using AssetInspector.Logic.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Entity;
 using System.Linq;
-using System.Linq.Dynamic;
 using System.Resources;
 using System.Security;
 using System.Threading.Tasks;

@@ -13,7 +13,6 @@ using System.Transactions;
 using System.Threading.Tasks;
 using Z.EntityFramework.Plus;
 using System.Data.SqlClient;
-using static AssetInspector.Logic.ViewModel.DropDownListViewModel;
 using AssetInspector.Logic.ViewModel.Finance;
 
 namespace AssetInspector.Logic.Model
@@ -89,7 +88,7 @@ namespace AssetInspector.Logic.Model
                     {
                         AcquisitionDate = e.AcquisitionDate,
                         AssetCode = e.AssetCode,
-                        AssetStateId = e.AssetStateId,
+                        AssetStateId = e.AssetStateID,
                         AutoAssetNumber = e.AutoAssetNumber,
                         AssetClassID = e.AssetClassID,
                         AssetID = e.AssetID,
@@ -314,7 +313,7 @@ namespace AssetInspector.Logic.Model
                                 .FirstOrDefault().AssetQuantityStatus != null)
                             {
                                 context.Assets.Where(a => a.AssetID == assetID)
-                               .Update(a => new Asset { Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.Quantity).Value });
+                               .Update(a => new Asset { Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
                             }
 
                         }
@@ -413,7 +412,7 @@ namespace AssetInspector.Logic.Model
                             // target location. In the transfer branch, quantity is only updated
                             // when a quantity status exists; this branch always sets it.
                             context.Assets.Where(a => a.AssetID == assetID)
-                            .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.Quantity).Value });
+                            .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
                         }
                         context.SaveChanges();
 
@@ -600,7 +599,7 @@ namespace AssetInspector.Logic.Model
                             if (asset.AssetParentID != null)
                             {
                                 context.Assets.Where(a => a.AssetID == assetID)
-                                .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.Quantity).Value });
+                                .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
                             }
                             context.SaveChanges();
 
@@ -692,7 +691,7 @@ namespace AssetInspector.Logic.Model
                             if (asset.AssetParentID != null)
                             {
                                 context.Assets.Where(a => a.AssetID == assetID)
-                                .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.Quantity).Value });
+                                .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
                             }
                             context.SaveChanges();
 
@@ -834,12 +833,14 @@ namespace AssetInspector.Logic.Model
                 // the whole inner set, so the sums are multiplied by the number of outer rows.
                 // ClassID 0 selects all classes; otherwise the inner set holds the class itself
                 // and its descendants.
+                // The summary is for one class: the first class of the search, 0 when it has none.
+                int ClassID = e.ClassID?.FirstOrDefault() ?? 0;
                 var temp = await db.Assets.Where(Predicates.SearchAssetCriteria(e,null,null,true, db,UserID))
-                   .SelectMany(a => from asset in db.Assets.Where(Predicates.SearchAssetCriteria(e, null,null,true,db,UserID)) where (e.ClassID == 0 || (asset.AssetClassID == e.ClassID || (asset.AssetsClassfication.ParentClassPath != null && asset.AssetsClassfication.ParentClassPath.Contains("/" + e.ClassID.ToString() + "/")))) select asset, (a, asset) => new
+                   .SelectMany(a => from asset in db.Assets.Where(Predicates.SearchAssetCriteria(e, null,null,true,db,UserID)) where (ClassID == 0 || (asset.AssetClassID == ClassID || (asset.AssetsClassfication.ParentClassPath != null && asset.AssetsClassfication.ParentClassPath.Contains("/" + ClassID.ToString() + "/")))) select asset, (a, asset) => new
                    {
                        AssetQuantity = asset.Quantity,
                        AssetCount = asset.AssetCount,
-                       AssetClassID = e.ClassID,
+                       AssetClassID = ClassID,
                        ClassCode = asset.AssetsClassfication.ClassCode,
                        ClassImage = asset.AssetsClassfication.ClassImage,
                        ClassName = asset.AssetsClassfication.ClassName,
@@ -954,6 +955,8 @@ namespace AssetInspector.Logic.Model
             {
                 // The cast throws when the default financial year has no end date.
                 DateTime FinanceYear = (DateTime)CommonModel.GetDefaultFinancialYear(db).EndDateTime;
+                // EF cannot translate GetHashCode, so the period ids are taken before the query.
+                int Annually = DepreciationType.Annually.GetHashCode(), Monthly = DepreciationType.Monthly.GetHashCode();
                 ParameterExpression param = Expression.Parameter(typeof(Asset), "x");
                 Expression e1 = CreateExpressionGenericAsset<Asset>(param, UserID, e);
                 var whereClause = Expression.Lambda<Func<Asset, bool>>(e1, param);
@@ -966,10 +969,10 @@ namespace AssetInspector.Logic.Model
                     {
                         SumNetBookValue = db.Assets.Where(whereClause).Sum(a => (decimal?)a.NetBookValue) ?? 0,
                         SumNetBookValueAccessories = db.Assets.Where(whereClause).Where(a => a.AssetsClassfication.IsAccessory).Sum(a => (decimal?)a.NetBookValue) ?? 0,
-                        SumCurrentYearDepreciation = db.Assets.Where(whereClause).Where(a => a.AssetsClassfication.ShouldDepreciate == true && a.DepreciatePeriodically != null && ((a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == DepreciationType.Annually.GetHashCode()) ||
-                                (a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == DepreciationType.Monthly.GetHashCode()))).Sum(a => (decimal?)a.AccumilatedDepAmount) ?? 0,
-                        SumCurrentYearDepreciationAccessories = db.Assets.Where(whereClause).Where(a => a.AssetsClassfication.IsAccessory && a.AssetsClassfication.ShouldDepreciate == true && a.DepreciatePeriodically != null && ((a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == DepreciationType.Annually.GetHashCode()) ||
-                                (a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == DepreciationType.Monthly.GetHashCode()))).Sum(a => (decimal?)a.AccumilatedDepAmount) ?? 0,
+                        SumCurrentYearDepreciation = db.Assets.Where(whereClause).Where(a => a.AssetsClassfication.ShouldDepreciate == true && a.DepreciatePeriodically != null && ((a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == Annually) ||
+                                (a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == Monthly))).Sum(a => (decimal?)a.AccumilatedDepAmount) ?? 0,
+                        SumCurrentYearDepreciationAccessories = db.Assets.Where(whereClause).Where(a => a.AssetsClassfication.IsAccessory && a.AssetsClassfication.ShouldDepreciate == true && a.DepreciatePeriodically != null && ((a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == Annually) ||
+                                (a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == Monthly))).Sum(a => (decimal?)a.AccumilatedDepAmount) ?? 0,
                         SumAccmulatedDepreciation = db.Assets.Where(whereClause).Where(a => a.AssetsClassfication.ShouldDepreciate == true).Sum(a => (decimal?)a.AccumilatedDepAmount) ?? 0,
                         SumAccmulatedDepreciationAccessories = db.Assets.Where(whereClause).Where(a => a.AssetsClassfication.IsAccessory && a.AssetsClassfication.ShouldDepreciate == true).Sum(a => (decimal?)a.AccumilatedDepAmount) ?? 0,
                         SumFairValue = db.Assets.Where(whereClause).Sum(a => (decimal?)a.Price) ?? 0,
@@ -987,6 +990,8 @@ namespace AssetInspector.Logic.Model
             using (AssetInspectorEntities db = new AssetInspectorEntities())
             {
                 DateTime FinanceYear = (DateTime)CommonModel.GetDefaultFinancialYear(db).EndDateTime;
+                // EF cannot translate GetHashCode, so the period ids are taken before the query.
+                int Annually = DepreciationType.Annually.GetHashCode(), Monthly = DepreciationType.Monthly.GetHashCode();
 
                 // Custodied assets are those on forms whose new employee is this one and whose
                 // state is null. Distinct stops an asset that appears on several lines from being
@@ -1000,10 +1005,10 @@ namespace AssetInspector.Logic.Model
                 {
                     SumNetBookValue = assetFormsList.Sum(a => (decimal?)a.NetBookValue) ?? 0,
                     SumNetBookValueAccessories = assetFormsList.Where(a => a.AssetsClassfication.IsAccessory).Sum(a => (decimal?)a.NetBookValue) ?? 0,
-                    SumCurrentYearDepreciation = assetFormsList.Where(a => a.AssetsClassfication.ShouldDepreciate == true && a.DepreciatePeriodically != null && ((a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == DepreciationType.Annually.GetHashCode()) ||
-                                (a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == DepreciationType.Monthly.GetHashCode()))).Sum(a => (decimal?)a.AccumilatedDepAmount) ?? 0,
-                    SumCurrentYearDepreciationAccessories = assetFormsList.Where(a => a.AssetsClassfication.IsAccessory && a.AssetsClassfication.ShouldDepreciate == true && a.DepreciatePeriodically != null && ((a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == DepreciationType.Annually.GetHashCode()) ||
-                                (a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == DepreciationType.Monthly.GetHashCode()))).Sum(a => (decimal?)a.AccumilatedDepAmount) ?? 0,
+                    SumCurrentYearDepreciation = assetFormsList.Where(a => a.AssetsClassfication.ShouldDepreciate == true && a.DepreciatePeriodically != null && ((a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == Annually) ||
+                                (a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == Monthly))).Sum(a => (decimal?)a.AccumilatedDepAmount) ?? 0,
+                    SumCurrentYearDepreciationAccessories = assetFormsList.Where(a => a.AssetsClassfication.IsAccessory && a.AssetsClassfication.ShouldDepreciate == true && a.DepreciatePeriodically != null && ((a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == Annually) ||
+                                (a.LastDepreciationDate != null && DbFunctions.TruncateTime(a.LastDepreciationDate) >= DbFunctions.TruncateTime(FinanceYear) && DbFunctions.TruncateTime(a.LastDepreciationDate) <= DbFunctions.TruncateTime(FinanceYear) && a.DepreciatePeriodically == Monthly))).Sum(a => (decimal?)a.AccumilatedDepAmount) ?? 0,
                     SumAccmulatedDepreciation = assetFormsList.Where(a => a.AssetsClassfication.ShouldDepreciate == true).Sum(a => (decimal?)a.AccumilatedDepAmount) ?? 0,
                     SumAccmulatedDepreciationAccessories = assetFormsList.Where(a => a.AssetsClassfication.IsAccessory && a.AssetsClassfication.ShouldDepreciate == true).Sum(a => (decimal?)a.AccumilatedDepAmount) ?? 0,
                     SumFairValue = assetFormsList.Sum(a => (decimal?)a.Price) ?? 0,

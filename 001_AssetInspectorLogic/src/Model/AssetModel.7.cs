@@ -30,7 +30,7 @@ namespace AssetInspector.Logic.Model
                 var assetsToInsert = TempAssetList.Select(e => new Asset
                 {
                     AssetCode = MaxCodeList.FirstOrDefault(x => x.ClassID == e.ClassID) == null ? 1 : MaxCodeList.FirstOrDefault(x => x.ClassID == e.ClassID).MaxAssetCode + 1,
-                    AssetName = e.Name,
+                    AssetName = e.AssetName,
                     Description = e.Description,
                     GurdianShipFormID = _AssetForm.FormID,
                     AssetClassID = e.ClassID,
@@ -38,7 +38,10 @@ namespace AssetInspector.Logic.Model
                     AssetDepartmentCode = e.DepartmentCode,
                     OrientationID = _AssetForm.OrientationID,
                     OrganizationFormDate = _AssetForm.CreateTime,
-                    SectorID = _AssetForm.SectorID
+                    SectorID = _AssetForm.SectorID,
+                    // Every asset has its price row; the transaction log below copies it.
+                    AssetPrice = new AssetPrice { CurrentPrice = e.CurrentPrice, FirstPrice = e.FirstPrice, CostPrice = e.FirstPrice, SalePrice = e.SalePrice,
+                        ExtraUnitCost = e.ExtraUnitCostPrice, ProfitUnitAmount = e.ProfitUnitAmount, LastPriceDate = e.LastUpdatePriceDate }
                 }).ToList();
                 try
                 {
@@ -124,7 +127,7 @@ namespace AssetInspector.Logic.Model
             {
                 // FirstOrDefault(...).UserName throws when UserID is unknown. The outer catch then
                 // returns null instead of a result list.
-                var userName = Context.UserAccounts.Where(e => e.UserID == UserID).FirstOrDefault().UserName;
+                var userName = Context.UserAccounts.Where(e => e.Id == UserID).FirstOrDefault().UserName;
                 var registerIDList = new List<string>();
 
                 #region Updates
@@ -247,10 +250,11 @@ namespace AssetInspector.Logic.Model
                 {
                     Context.Configuration.AutoDetectChangesEnabled = false;
                     var itemKey = item.Key;
+                    var itemTagIDs = item.Select(e => e.TagID).ToList();
                     // Only tags that belong to this asset and whose TagID was sent as Deleted are
                     // removed.
                     var tagDeletedFromDB = from p in Context.AssetTags
-                                           where item.Select(e => e.TagID).Contains(p.TagID)
+                                           where itemTagIDs.Contains(p.TagID)
                                            && p.AssetID == itemKey
                                            select p;
                     tagDeletedFromDB.AddToDeleteQueue();

@@ -15,7 +15,7 @@ using System.Threading.Tasks;
 
 namespace AssetInspector.Logic.Model
 {
-    public  static class AssetModel
+    public  static partial class AssetModel
     {
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace AssetInspector.Logic.Model
                     foreach (var item in guardianList)
                     {
                         var Model = new AssetEditFormViewModel();
-                        Model.LocationID = locationID;
+                        Model.LocationID = locationID ?? 0;
                         Model.TransferReasonID = 11;
                         Model.FormDate = DateTime.Now;
 
@@ -66,7 +66,7 @@ namespace AssetInspector.Logic.Model
 
                         // The user and location lookups repeat for each group and give the same
                         // rows every time.
-                        var User = await _context.UserAccounts.SingleOrDefaultAsync(e => e.Id == UserID);
+                        var User = await _context.UserAccounts.SingleOrDefaultAsync(e => e.UserID == UserID);
                         var Location = _context.Locations.SingleOrDefault(e => e.LocationID == locationID);
                         if (Location != null)
                             Model.LocationName = Location.LocationName;

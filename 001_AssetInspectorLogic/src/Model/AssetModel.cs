@@ -15,7 +15,7 @@ using System.Threading.Tasks;
 
 namespace AssetInspector.Logic.Model
 {
-    public static class AssetModel
+    public static partial class AssetModel
     {
 
         /// <summary>
@@ -67,11 +67,11 @@ namespace AssetInspector.Logic.Model
                                 _Asset.MaintenanceStatusID = MaintancePlanStatusID.HasNo;
                                 _Asset.AddedDate = DateTime.Now;
                                 _Asset.Weight = item.Weight;
-                                _Asset.ColorID = item.Color;
+                                _Asset.ColorID = item.ColorID;
                                 _Asset.Notes = item.Notes;
                                 // The navigation property is set together with ColorID.
                                 // SingleOrDefault gives null when no color matches.
-                                _Asset.Color = context.LTColors.SingleOrDefault(e => e.ColorID == item.Color);
+                                _Asset.LTColor = context.LTColors.SingleOrDefault(e => e.ColorID == item.ColorID);
                                 _Asset.AssetClassID = item.ClassID;
                                 _Asset.AssetImageID = item.ImageID;
                                 _Asset.IsTrackable = item.IsTrackable;
@@ -90,7 +90,7 @@ namespace AssetInspector.Logic.Model
                                 var assetPricing = new AssetPrice();
                                 assetPricing.AssetID = _Asset.AssetID;
                                 assetPricing.CurrentPrice = item.CurrentPrice;
-                                assetPricing.ExtraUnitCost = item.ExtraUnitCost;
+                                assetPricing.ExtraUnitCost = item.ExtraUnitCostPrice;
                                 assetPricing.ProfitUnitAmount = item.ProfitUnitAmount;
                                 assetPricing.CostPrice = item.CostPrice;
                                 assetPricing.SalePrice = item.SalePrice;
@@ -117,8 +117,8 @@ namespace AssetInspector.Logic.Model
                                     var tag = new AssetTag();
 
                                     tag.AssetID = _Asset.AssetID;
-                                    tag.TagID = tagItem.TagCode;
-                                    tag.TagTypeID = tagItem.TagType;
+                                    tag.TagID = tagItem.TagID;
+                                    tag.TagTypeID = tagItem.TagTypeID;
                                     tag.TID = tagItem.TID;
 
                                     context.AssetTags.Add(tag);
@@ -446,7 +446,7 @@ namespace AssetInspector.Logic.Model
             }
             catch (Exception exception)
             {
-                Operation.AddSystemBug(exception, nameof(AssetRepository) + "." + MethodBase.GetCurrentMethod().Name, "AssetInspector.Logic", "System");
+                Operation.AddSystemBug(exception, nameof(AssetModel) + "." + MethodBase.GetCurrentMethod().Name, "AssetInspector.Logic", "System");
                 return model;
             }
         }
@@ -582,7 +582,7 @@ namespace AssetInspector.Logic.Model
             }
             catch (Exception exception)
             {
-                Operation.AddSystemBug(exception, nameof(AssetRepository) + "." + MethodBase.GetCurrentMethod().Name, "AssetInspector.Logic", "System");
+                Operation.AddSystemBug(exception, nameof(AssetModel) + "." + MethodBase.GetCurrentMethod().Name, "AssetInspector.Logic", "System");
                 return model;
             }
         }
@@ -723,7 +723,7 @@ INSERT INTO AssetTransactionLog
         /// transaction.
         /// </summary>
         public async static Task<AssetTransactionLog> AddAssetToPendingState(AssetInspectorEntities Context,string UserName, AssetForm _AssetForm,
-            Guid TransactionID, Asset asset, ProcessTypeID ProcessTypeID)
+            int TransactionID, Asset asset, ProcessTypeID ProcessTypeID)
         {
             var AssetTransaction = AddAssetTransaction(Context, asset, (int)ProcessTypeID
                 , _AssetForm.FormID, _AssetForm.FormProcessReasonID, UserName);

@@ -177,7 +177,7 @@ namespace AssetInspector.Logic.Model
                 string LocationTypePath =  "-" + TypeID + "-";
 
                 return Context.Locations.Where(e => TypeID == e.LocationTypeID || e.LocationCode.Contains(LocationTypePath))
-                    .Select(e => e.LocationTypeID);
+                    .Select(e => e.LocationTypeID.Value);
             }
             else
             {

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace AssetInspector.Logic.Models
 {
-    public static class AssetStatisticsModel
+    public static partial class AssetStatisticsModel
     {
         public static async Task<InvoiceSalesStatisticsViewModel> getCurrentYearInvoiceReport(int? LocationID)
         {

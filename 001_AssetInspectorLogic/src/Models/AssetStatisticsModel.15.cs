@@ -89,7 +89,7 @@ namespace AssetInspector.Logic.Models
                             CostPrice = e.CostPrice,
                             NetCostPrice = (e.CostPrice == null ? null : e.ExclusiveCostPrice),
                             e.StatusType.StatusTitle,
-                            e.AssetFeeTransactions.Where(x => x.AffDelete == false).LastOrDefault(x => x.FeeType.EnFeeTypeName == "Sale").AffTransactionDate,
+                            AffTransactionDate = e.AssetFeeTransactions.Where(x => x.AffDelete == false && x.FeeType.EnFeeTypeName == "Sale").Max(x => x.AffTransactionDate),
                             ClassificationsList = e.AssetClass.AssetClassClassifications.Select(x => x.Classification.ClassificationTitle),
                             e.Location.LocationName,
                             e.Location.LocationParentPath,

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace AssetInspector.Logic.Models
 {
-    public static class AssetStatisticsModel
+    public static partial class AssetStatisticsModel
     {
         public static async Task<List<SalesReportViewModel>> GetSalesStatisticsAsync(DateTime startDate, DateTime endDate)
         {

@@ -13,7 +13,7 @@ using AssetInspector.Logic.ViewModel.Asset;
 
 namespace AssetInspector.Logic.Models
 {
-    public static class AssetStatisticsModel
+    public static partial class AssetStatisticsModel
     {
         public static async Task<List<SalesReportViewModel>> InvoiceSalesStatistics2(int year)
         {

@@ -13,7 +13,7 @@ namespace AssetInspector.Logic.Models
     /// Builds the sales dashboard figures for the last 30 days; the window is taken from
     /// DateTime.Now on each call, so repeated calls shift with the clock.
     /// </summary>
-    public static class AssetStatisticsModel
+    public static partial class AssetStatisticsModel
     {
 
 

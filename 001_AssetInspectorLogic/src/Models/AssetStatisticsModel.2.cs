@@ -58,14 +58,14 @@ namespace AssetInspector.Logic.Models
                 var LocationList = db.GetChildsLocationIDByTopLocation(Common.LocationID);
                 int PurchaseCountQuatity = 0;
                 int AssetBranchCountList = await (from L in db.Locations
-                                                  join A in db.Assets on L.LocationID equals A.LocationId
+                                                  join A in db.Assets on L.LocationID equals A.LocationID
                                                   where
                                                   L.IsActive == true
                                                   && L.IsDeleted == false
                                                   && A.IsActive == true
                                                   && A.IsDeleted == false
                                                   && A.AssetClass.IsDeleted == false
-                                                  && (LocationList.Contains(A.LocationId))
+                                                  && (LocationList.Contains(A.LocationID))
                                                   select A.AssetID).CountAsync();
                 if (AssetBranchCountList > 0)
                 {
@@ -120,14 +120,14 @@ namespace AssetInspector.Logic.Models
                 // locations in different currencies are never added together.
                 var AssetGroupSummeryAmount = await (from A in db.Assets
                                                      join AP in db.AssetProperties on A.AssetID equals AP.AssetID
-                                                     join L in db.Locations on A.LocationId equals L.LocationID
+                                                     join L in db.Locations on A.LocationID equals L.LocationID
                                                      where
                                                      AP.FieldNameID == (int)PropertyField.PurchasePrice
                                                      && A.IsActive == true
                                                      && A.IsDeleted == false
                                                      && A.AssetClass.IsDeleted == false
                                                      && L.ClientId == Common.ClientID
-                                                     && LocationList.Contains(A.LocationId)
+                                                     && LocationList.Contains(A.LocationID)
                                                      group new { A, AP } by new { L.CurrencyId }
                                                       into grp
                                                      select new
@@ -136,7 +136,7 @@ namespace AssetInspector.Logic.Models
                                                          // so a group whose products are all null yields null
                                                          // instead of throwing. Each row adds quantity times
                                                          // unit purchase price: 3 units at 20 add 60.
-                                                         purchaseprice = grp.Sum(e => (decimal?)(e.A.Quantity * System.Convert.ToDecimal(e.AP.Value))),
+                                                         purchaseprice = grp.Sum(e => (decimal?)((decimal)e.A.Quantity * System.Convert.ToDecimal(e.AP.Value))),
                                                          CurrencyId = grp.Key.CurrencyId,
 
                                                      }).ToListAsync();
@@ -246,7 +246,7 @@ namespace AssetInspector.Logic.Models
                 var list = await (from AQ in data
                                   group AQ by new
                                   {
-                                      AQ.Date,
+                                      AQ.date,
                                   }
                                       into AQG
                                   select new QuantityModel<int, decimal?, decimal?, DateTime>
@@ -254,7 +254,7 @@ namespace AssetInspector.Logic.Models
                                       count = AQG.Count(),
                                       BookValue = AQG.Sum(x => (decimal?)x.BookValue),
                                       PurchaseValue = AQG.Sum(x => (decimal?)x.PurchaseValue),
-                                      date = AQG.Key.Date,
+                                      date = AQG.Key.date,
                                   }).AsNoTracking().ToListAsync();
 
                 list = list.Where(x => x.date <= DateTime.Now && x.date >= dateMin).ToList();
@@ -448,11 +448,11 @@ namespace AssetInspector.Logic.Models
                                         where A.IsActive == true
                                         && A.IsDeleted == false
                                         && A.AssetClass.IsDeleted == false
-                                        && A.AssetClass.IsActive == true && (LocationList.Contains(A.LocationId))
+                                        && A.AssetClass.IsActive == true && (LocationList.Contains(A.LocationID))
                                         select new AQ<int, int, string>
                                         {
                                             ClassID = A.AssetClass.ClassID,
-                                            ClassCount = A.Quantity,
+                                            ClassCount = (int)A.Quantity,
                                             ParentClassPath = A.AssetClass.ClassParentPath
                                         }).ToListAsync();
 
@@ -460,13 +460,13 @@ namespace AssetInspector.Logic.Models
 
 
                 //Getting All Child Classes from the List
-                ClassList = await (from AC in dbContext.AssetClasses
+                ClassList = (from AC in await dbContext.AssetClasses.ToListAsync()
                                    where AC.IsActive == true
                                    && AC.IsDeleted == false
                                        && (ClassListCount.Select(X => X.ClassID).Contains(AC.ClassID)
                                          || ClassListCount.Where(X => !string.IsNullOrEmpty(X.ParentClassPath)).Any(x => x.ParentClassPath.Contains(string.Concat('/', AC.ClassID, '/'))))
                                         
-                                   select AC).ToListAsync();
+                                   select AC).ToList();
 
 
 
@@ -505,16 +505,16 @@ namespace AssetInspector.Logic.Models
                                        where A.IsActive == true
                                        && A.IsDeleted == false
                                        && A.AssetClass.IsDeleted == false
-                                       && A.AssetClass.IsActive == true && LocationList.Contains(A.LocationId)
+                                       && A.AssetClass.IsActive == true && LocationList.Contains(A.LocationID)
                                        select new AR<int, int, int?, string, IEnumerable<int>>
                                        {
-                                           LocationID = A.LocationId,
-                                           AssetCount=  A.Quantity,
+                                           LocationID = A.LocationID,
+                                           AssetCount=  (int)A.Quantity,
                                            ParentLocationID = A.Location.ParentLocationID,
                                            LocationParentPath = A.Location.LocationParentPath,
                                            branchIds = dbContext.Branches.Where(x => x.IsDeleted == false && x.IsActive == true
                                            && (A.Location.LocationParentPath.Contains("/" + x.LocationID.ToString() + "/")
-                                           || A.LocationId == x.LocationID || (x.LocationID == Common.LocationID))).Select(x => x.BranchID)
+                                           || A.LocationID == x.LocationID || (x.LocationID == Common.LocationID))).Select(x => x.BranchID)
                                        }).ToListAsync();
 
                     // Assets are counted under a root when they sit at it or below it in the path.
@@ -533,8 +533,8 @@ namespace AssetInspector.Logic.Models
                                                where A.IsActive == true
                                                && A.IsDeleted == false
                                                && A.AssetClass.IsDeleted == false
-                                               && A.AssetClass.IsActive == true && LocationList.Contains(A.LocationId)
-                                               select new { EmployeeID = A.CustodianEmployeeId, A.Quantity, A.LocationId }).ToListAsync();
+                                               && A.AssetClass.IsActive == true && LocationList.Contains(A.LocationID)
+                                               select new { EmployeeID = A.CustodianEmployeeId, A.Quantity, A.LocationID }).ToListAsync();
 
                 // Lists every active employee in scope before the counts are filled in. Staff with
                 // no custody stay in the list, because Sum over no rows gives 0.
@@ -551,7 +551,7 @@ namespace AssetInspector.Logic.Models
                 {
                     // Adds the quantity of assets whose custodian is this employee. Assets outside
                     // LocationList are never counted.
-                    _EmployeeAssetCount.AssetCount = AssetListEmployee.Where(e => e.EmployeeID == _EmployeeAssetCount.EmployeeID).Sum(e => e.Quantity);
+                    _EmployeeAssetCount.AssetCount = (int)AssetListEmployee.Where(e => e.EmployeeID == _EmployeeAssetCount.EmployeeID).Sum(e => e.Quantity);
                 });
 
                 // Sorted only after counting, because the counts are filled in after the list is

@@ -1,20 +1,17 @@
 using AssetInspector.DB;
-using AssetInspector.Logic.CommonExtensions;
-using AssetInspector.Logic.Helper.PDFHelper;
-using AssetInspector.Logic.Helper.RabbitMQHelper;
 using AssetInspector.Logic.ViewModel.Asset;
 using System;
 using System.Data.SqlClient;
 using System.Threading.Tasks;
 using System.Transactions;
-using AssetInspector.Logic.ViewModel.Master;
+using AssetInspector.Logic.Model;
 
 namespace AssetInspector.Logic.Models
 {
     /// <summary>
     /// Builds the dashboard statistics from a fresh database context per call.
     /// </summary>
-    public static class AssetStatisticsModel
+    public static partial class AssetStatisticsModel
     {
         public async static Task<AssetStatisticsViewModel> GetAllStatistics()
         {

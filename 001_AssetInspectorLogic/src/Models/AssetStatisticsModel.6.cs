@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace AssetInspector.Logic.Models
 {
-    public static class AssetStatisticsModel
+    public static partial class AssetStatisticsModel
     {
         public static async System.Threading.Tasks.Task<AssetInspector.Logic.ViewModel.Asset.InventoryDashBoardViewModel> GetInventoryDashboard(int? cycle)
         {

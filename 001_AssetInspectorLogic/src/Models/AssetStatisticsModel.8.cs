@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace AssetInspector.Logic.Models
 {
-    public  static class AssetStatisticsModel
+    public  static partial class AssetStatisticsModel
     {
 
 

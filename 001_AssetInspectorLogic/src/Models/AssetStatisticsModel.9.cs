@@ -9,7 +9,7 @@ using AssetInspector.Logic.ViewModel.Asset;
 
 namespace AssetInspector.Logic.Models
 {
-    public static class AssetStatisticsModel
+    public static partial class AssetStatisticsModel
     {
         public static async Task<AssetSalesStatisticsViewModel?> GetAssetStatistics(int? value, int? tab)
         {

@@ -1047,9 +1047,9 @@ namespace AssetInspector.Logic.Models
             using (AssetInspector.DB.AssetInspectorEntities Context = new DB.AssetInspectorEntities())
             {
                 var Data = await Context.v_InvoiceSales.Where(e => e.SalesDate >= startDate && e.SalesDate <= endDate)
-                    .GroupBy(x=>new { y = x.SalesDate.Year , m = x.SalesDate.Month,d = x.SalesDate.Day}).Select(x => new SalesReportViewModel()
+                    .GroupBy(x => DbFunctions.TruncateTime(x.SalesDate)).Select(x => new SalesReportViewModel()
                     {
-                        Date = new DateTime( x.Key.y , x.Key.m , x.Key.d),
+                        Date = x.Key.Value,
                         Cost = x.Sum(y => y.UnitCost + y.ExtraUnitCost)?? 0,
                         Count = x.Sum(y => y.NumOfItem),
                     }).OrderByDescending(x=>x.Date).ToListAsync();

@@ -6,8 +6,6 @@ using AssetInspector.Logic;
 using AssetInspector.Logic.Models;
 using AssetInspector.Logic.ViewModel;
 using AssetInspector.Logic.Utility;
-using AssetInspector.Logic.Models.HelperModels;
-using AssetInspector.DB.Context;
 using System.Data.Entity;
 using Z.EntityFramework.Plus;
 using System.Data.SqlClient;

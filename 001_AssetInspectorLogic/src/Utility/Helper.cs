@@ -5,9 +5,6 @@ using System.Security.Cryptography;
 using System.Text;
 using AssetInspector.Common;
 using AssetInspector.DB;
-using AssetInspector.DB.InfraStructure;
-using AssetInspector.DB.ViewModel;
-using AssetInspector.Logic.ServicesLogic.Reports;
 using AssetInspector.Resuorces;
 using AssetInspector.Resuorces.Lookup;
 

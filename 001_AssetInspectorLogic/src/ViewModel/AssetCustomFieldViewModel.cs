@@ -14,5 +14,10 @@ namespace AssetInspector.Logic.ViewModel
         public string CustomFieldTitleEN { get; set; }
 
         public string CustomFieldValue { get; set; }
+
+        public string FieldName { get; set; }
+        public string FieldValue_Date { get; set; }
+        public string FieldValue_String_Number { get; set; }
+        public string FieldValue_String { get; set; }
     }
 }

@@ -1,7 +1,6 @@
 using AssetInspector.Resuorces;
 using AssetInspector.Resuorces.Asset;
 using AssetInspector.Resuorces.Common;
-using AssetInspector.Resuorces.DisplayName;
 using System.ComponentModel.DataAnnotations;
 
 namespace AssetInspector.Logic.ViewModel

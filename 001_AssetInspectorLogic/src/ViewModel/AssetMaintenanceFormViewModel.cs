@@ -54,6 +54,8 @@ namespace AssetInspector.Logic.ViewModel
         [Display(Name = "MaintenanceTypeName", ResourceType = typeof(ResAsset))]
         public int? MaintenanceTypeName { get; set; }
 
+        public int MaintenanceReasonID { get; set; }
+
 
         [Required(ErrorMessageResourceType = typeof(ResErrorMessage), ErrorMessageResourceName = "RequiredField")]
         [Display(Name = "MaintananceDate", ResourceType = typeof(ResCommon))]

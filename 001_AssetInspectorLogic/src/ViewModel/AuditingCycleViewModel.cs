@@ -1,6 +1,5 @@
 namespace AssetInspector.Logic.ViewModel
 {
-    using AssetInspector.Logic.DataModel;
 
     using System;
     using System.ComponentModel.DataAnnotations;

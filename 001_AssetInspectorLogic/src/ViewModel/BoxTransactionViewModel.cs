@@ -1,4 +1,3 @@
-using AssetInspector.Common.Lookups;
 using AssetInspector.Resuorces.Asset;
 using AssetInspector.Resuorces.Common;
 using AssetInspector.Resuorces.Lookup;
@@ -8,7 +7,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Resources;
 using System.Text;
 using AssetInspector.Logic.Validator;
-using AssetInspector.Logic.ClientSecurity;
 
 namespace AssetInspector.Logic.ViewModel
 {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace AssetInspector.Logic.ViewModel
@@ -13,6 +14,17 @@ namespace AssetInspector.Logic.ViewModel
         public string LocationParentPath { get; set; }
 
         public List<StockViewModel> BranchStock { get; set; }
+
+        public int ID { get; set; }
+        public string InvoiceSalesCode { get; set; }
+        public string Location { get; set; }
+        public string ManagerName { get; set; }
+        public DateTime Date { get; set; }
+        public int Count { get; set; }
+        public int roods { get; set; }
+        public int items { get; set; }
+        public string Url { get; set; }
+        public decimal GoldPrice { get; set; }
 
         /// <summary>
         /// Starts BranchStock as an empty list, so callers can Add without a null check.

@@ -5,7 +5,6 @@ using AssetInspector.DB;
 using AssetInspector.Logic.Utility.Culture;
 using AssetInspector.Resuorces.Asset;
 using AssetInspector.Resuorces.Common;
-using AssetInspector.Resuorces.DisplayName;
 using AssetInspector.Resuorces.Lookup;
 
 namespace AssetInspector.Logic.ViewModel
@@ -69,6 +68,9 @@ namespace AssetInspector.Logic.ViewModel
         [Display(Name = "DepreciationRate", ResourceType = typeof(ResAsset))]
 
         public double DepreciationRate { get; set; }
+
+        public AssetClass AssetClass { get; set; }
+        public int AssetCountPerClass { get; set; }
     }
 
     /// <summary>

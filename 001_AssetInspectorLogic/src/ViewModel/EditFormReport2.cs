@@ -1,4 +1,3 @@
-using AssetInspector.Common.Lookups;
 using AssetInspector.Resuorces.Common;
 using AssetInspector.Resuorces.Lookup;
 using System;

@@ -2,7 +2,7 @@ using AssetInspector.DB;
 using AssetInspector.Logic.Utility.Culture;
 using AssetInspector.Resuorces.Asset;
 using AssetInspector.Resuorces.Common;
-using AssetInspector.Resuorces.DisplayName;
+using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 
 namespace AssetInspector.Logic.ViewModel
@@ -41,6 +41,16 @@ namespace AssetInspector.Logic.ViewModel
 
         [Display(Name = "SumAccetCostPrice", ResourceType = typeof(ResCommon))]
         public decimal SumAccetCostPrice { get; set; }
+
+        public int ID { get; set; }
+        public string name { get; set; }
+        public int row { get; set; }
+        public int? ParentLocationId { get; set; }
+        public Location Location { get; set; }
+        public int LocationClassId { get; set; }
+        public double AssetQuantity { get; set; }
+        public string LocationPhoto { get; set; }
+        public IEnumerable<object> AssetList { get; set; }
     }
     /// <summary>
     /// One row per location and class pair. The location totals come from the base type.

@@ -9,7 +9,6 @@ using AssetInspector.DB;
 using AssetInspector.Logic.Utility.Culture;
 using AssetInspector.Resuorces;
 using AssetInspector.Resuorces.Asset;
-using AssetInspector.Resuorces.DisplayName;
 using AssetInspector.Resuorces.Lookup;
 using AssetInspector.Resuorces.Sales;
 

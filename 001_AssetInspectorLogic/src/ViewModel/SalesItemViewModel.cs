@@ -9,5 +9,11 @@ namespace AssetInspector.Logic.ViewModel
         public string Title { get; set; }
         public decimal TotalWeight { get; set; }
         public decimal TotalPrice { get; set; }
+
+        public string Name { get; set; }
+        public decimal Cost { get; set; }
+        public int Quantity { get; set; }
+        public string SalesCode { get; set; }
+        public string salesDate { get; set; }
     }
 }

@@ -9,5 +9,8 @@ namespace AssetInspector.Logic.ViewModel
         public string Title { get; set; }
         public decimal Quantity { get; set; }
         public string QuantityUnit { get; set; }
+
+        public string Name { get; set; }
+        public decimal Cost { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using AssetInspector.DB;
+using System;
 using System.Runtime.Serialization;
 
 namespace AssetInspector.Logic.ViewModel
@@ -12,5 +14,21 @@ namespace AssetInspector.Logic.ViewModel
         public string TagID { get; set; }
         [DataMember]
         public string Reason { get; set; }
+        [DataMember]
+        public bool Result { get; set; }
+        [DataMember]
+        public int UniqueID { get; set; }
+        [DataMember]
+        public int ParentUniqueID { get; set; }
+        [DataMember]
+        public string ObjectName { get; set; }
+        [DataMember]
+        public Guid AssetUID { get; set; }
+        [DataMember]
+        public Guid NewGuid { get; set; }
+        [DataMember]
+        public Guid OldGuid { get; set; }
+        [DataMember]
+        public SyncState State { get; set; }
     }
 }

@@ -40,6 +40,8 @@ namespace AssetInspector.Logic.ViewModel
         }
         public int AssetCode { get; set; }
         public string AssetName { get; set; }
+        public string Description { get; set; }
+        public string DepartmentCode { get; set; }
         public int? ProcessID { get; set; }
         public int TempAssetProcessID { get; set; }
         [TagTypeValidator]

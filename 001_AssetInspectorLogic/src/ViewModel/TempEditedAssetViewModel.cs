@@ -178,6 +178,49 @@ namespace AssetInspector.Logic.ViewModel
 
         [DataMember]
         public System.Collections.Generic.List<TempBaseCustomFieldValueViewModel> CustomFieldsValue { get; set; }
+
+        [DataMember]
+        public int AssetUniqueID { get; set; }
+
+        [DataMember]
+        public int AssetCode { get; set; }
+
+        [DataMember]
+        public int ImageID { get; set; }
+
+        [DataMember]
+        public int AssetTagTypeID { get; set; }
+
+        [DataMember]
+        public int DepreciationMethodID { get; set; }
+
+        [DataMember]
+        public decimal? DepreciationRate { get; set; }
+
+        [DataMember]
+        public decimal? CostValueRate { get; set; }
+
+        [DataMember]
+        public decimal? EstimatedSalvageValue { get; set; }
+
+        [DataMember]
+        public DateTime? EstimatedOutOfServiceDate { get; set; }
+
+        [DataMember]
+        public System.Collections.Generic.List<AssetInspector.DB.AssetFormTempItem> AssetFormTempItemList { get; set; }
+
+        // One tag change sent by the tag sync (AssetModel.UpdateAssetTags).
+        [DataMember]
+        public AssetInspector.DB.SyncState State { get; set; }
+
+        [DataMember]
+        public int AssetID { get; set; }
+
+        [DataMember]
+        public string TagID { get; set; }
+
+        [DataMember]
+        public string TagValue { get; set; }
     }
     [DataContract]
     public class TempAssetAttchment

@@ -1,7 +1,6 @@
 using AssetInspector.DB;
 using AssetInspector.Logic.Utility.Culture;
 using AssetInspector.Logic.Validator;
-using AssetInspector.Resuorces.Company;
 using AssetInspector.Resuorces.User;
 using System;
 using System.ComponentModel.DataAnnotations;

@@ -108,7 +108,7 @@ namespace AssetInspector.Logic.ViewModel
         /// </summary>
         [UserTaskActionValidator("ProcessID", "IsAdmin")]
         [Display(Name = "DecisionName", ResourceType = typeof(ResCommon))]
-        public int CurrentAction { get; set; }
+        public AuthorizeAction CurrentAction { get; set; }
         [Display(Name = "DecisionName", ResourceType = typeof(ResCommon))]
         public string Note { get; set; }
         

@@ -9,6 +9,7 @@ namespace AssetInspector.DB
     public partial class Asset
     {
         public int AssetID { get; set; }
+        public Guid AssetUID { get; set; }
         public decimal? AccumilatedDepAmount { get; set; }
         public DateTime? AcquisitionDate { get; set; }
         public int AddTransactionID { get; set; }
@@ -17,14 +18,14 @@ namespace AssetInspector.DB
         public string AdditionReason { get; set; }
         public DateTime? AllowanceDate { get; set; }
         public string AllowanceReason { get; set; }
-        public string AllowanceValue { get; set; }
-        public string AssetAgeLastUpdated { get; set; }
-        public string AssetAttachments { get; set; }
+        public decimal? AllowanceValue { get; set; }
+        public DateTime? AssetAgeLastUpdated { get; set; }
+        public virtual ICollection<AssetAttachment> AssetAttachments { get; set; }
         [ForeignKey("AssetClassID")]
         public virtual AssetClass AssetClass { get; set; }
-        public int? AssetClassID { get; set; }
+        public int AssetClassID { get; set; }
         public int AssetCode { get; set; }
-        public string AssetCount { get; set; }
+        public int? AssetCount { get; set; }
         public string AssetDepartmentCode { get; set; }
         [ForeignKey("AssetDetailID")]
         public virtual AssetDetail AssetDetail { get; set; }
@@ -37,8 +38,9 @@ namespace AssetInspector.DB
         public int AssetImageID { get; set; }
         [ForeignKey("AssetLocationID")]
         public virtual Location AssetLocation { get; set; }
-        public int AssetLocationID { get; set; }
-        public string AssetMaintenancePlan { get; set; }
+        public int? AssetLocationID { get; set; }
+        [ForeignKey("MaintancePlanID")]
+        public virtual AssetMaintenancePlan AssetMaintenancePlan { get; set; }
         public string AssetName { get; set; }
         public int? AssetParentID { get; set; }
         public string AssetPhoto { get; set; }
@@ -58,17 +60,18 @@ namespace AssetInspector.DB
         public string Color { get; set; }
         public int? ColorID { get; set; }
         public int CostCenterId { get; set; }
-        public string CostPrice { get; set; }
+        public DateTime? CreationDate { get; set; }
+        public decimal? CostPrice { get; set; }
         public int CustodianEmployeeId { get; set; }
         public int DepartmentID { get; set; }
-        public string DepreciableCost { get; set; }
+        public decimal? DepreciableCost { get; set; }
         public int? DepreciatePeriodically { get; set; }
-        public string DepreciationAgeFactor { get; set; }
+        public decimal? DepreciationAgeFactor { get; set; }
         public int DepreciationMethodId { get; set; }
         public string Description { get; set; }
         public string DocumentPath { get; set; }
-        public string ExclusiveCostPrice { get; set; }
-        public string ExclusiveSellingPrice { get; set; }
+        public decimal? ExclusiveCostPrice { get; set; }
+        public decimal? ExclusiveSellingPrice { get; set; }
         public int GlobalID { get; set; }
         public int? GurdianShipFormID { get; set; }
         public virtual InItemsLookup InItemsLookup { get; set; }
@@ -86,9 +89,12 @@ namespace AssetInspector.DB
         public bool IsValid { get; set; }
         [ForeignKey("AssetStateID")]
         public virtual LTAssetState LTAssetState { get; set; }
-        public string LTAssetUnit { get; set; }
-        public string LTAssetUnit1 { get; set; }
-        public string LTColor { get; set; }
+        [ForeignKey("AssetUnit")]
+        public virtual LTAssetUnit LTAssetUnit { get; set; }
+        [ForeignKey("AssetWeightUnit")]
+        public virtual LTAssetUnit LTAssetUnit1 { get; set; }
+        [ForeignKey("ColorID")]
+        public virtual LTColor LTColor { get; set; }
         public DateTime? LastDepreciationDate { get; set; }
         public DateTime LastUpdateDate { get; set; }
         [ForeignKey("LocationID")]
@@ -119,17 +125,18 @@ namespace AssetInspector.DB
         public double Quantity { get; set; }
         public DateTime RegisterDate { get; set; }
         public int SectorID { get; set; }
-        public string SellingPrice { get; set; }
+        public decimal? SellingPrice { get; set; }
         public string SerialNumber { get; set; }
         public DateTime? StartMaintancePlanDate { get; set; }
         public virtual StatusType StatusType { get; set; }
         public string SupportReason { get; set; }
-        public string UnitCost { get; set; }
+        public decimal? UnitCost { get; set; }
         public int UpdateTransactionID { get; set; }
         public DateTime? WarantyEndDate { get; set; }
-        public string WarantyMonths { get; set; }
+        public int? WarantyMonths { get; set; }
         public DateTime? WarantyStartDate { get; set; }
-        public string Warehouse { get; set; }
+        [ForeignKey("WarehouseAddId")]
+        public virtual Warehouse Warehouse { get; set; }
         public int? WarehouseAddId { get; set; }
         public virtual WarehouseStatusLog WarehouseStatusLog { get; set; }
         public decimal? Weight { get; set; }

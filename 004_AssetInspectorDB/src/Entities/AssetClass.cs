@@ -14,6 +14,7 @@ namespace AssetInspector.DB
         public int ClassID { get; set; }
         public string ClassName { get; set; }
         public string ClassParentPath { get; set; }
+        public int? ParentClassID { get; set; }
         public bool IsActive { get; set; }
         public bool IsDeleted { get; set; }
         public int? UserID { get; set; }

@@ -17,7 +17,7 @@ namespace AssetInspector.DB
         public string CustomRefNo { get; set; }
         public virtual Manufacturer Manufacturer { get; set; }
         public string Model { get; set; }
-        public string SaleType { get; set; }
+        public StockSaleType? SaleType { get; set; }
         public string SerialNo { get; set; }
     }
 }

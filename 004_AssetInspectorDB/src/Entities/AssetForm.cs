@@ -13,6 +13,8 @@ namespace AssetInspector.DB
         public virtual SystemTransaction AddSystemTransaction { get; set; }
         public int AddTransactionID { get; set; }
         public virtual ICollection<AssetForm2> AssetForm2 { get; set; }
+        public virtual ICollection<AssetFormEditAssetItem> AssetFormEditAssetItems { get; set; }
+        public virtual ICollection<AssetFormEditTag> AssetFormEditTags { get; set; }
         public virtual AssetFormAuditSession AssetFormAuditSession { get; set; }
         public virtual AssetFormBoxTransaction AssetFormBoxTransaction { get; set; }
         public virtual AssetFormSale AssetFormSale { get; set; }
@@ -28,7 +30,8 @@ namespace AssetInspector.DB
         public DateTime FormDate { get; set; }
         public int FormProcessReasonID { get; set; }
         public int FormProcessStateID { get; set; }
-        public string FormProcessType { get; set; }
+        [ForeignKey("FormProcessTypeID")]
+        public virtual FormProcessType FormProcessType { get; set; }
         public int FormProcessTypeID { get; set; }
         public int? FormProcessedByUserID { get; set; }
         public string FormRefrenceNo { get; set; }
@@ -42,6 +45,10 @@ namespace AssetInspector.DB
         public int? IsSavedForm { get; set; }
         [ForeignKey("NewEmployeeID")]
         public virtual Employee NewEmployee { get; set; }
+        [ForeignKey("NewEmployeeDepartmentID")]
+        public virtual EmployeeDeparment NewEmployeeDeparment { get; set; }
+        [ForeignKey("FormProcessTypeID")]
+        public virtual LTProcessType LTProcessType { get; set; }
         public int? NewEmployeeDepartmentID { get; set; }
         public int? NewEmployeeID { get; set; }
         public string Notes { get; set; }

@@ -10,7 +10,7 @@ namespace AssetInspector.DB
         [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int AssetFormBoxTransactionID { get; set; }
         public virtual AssetForm AssetForm { get; set; }
-        public string AssetFormBoxTransactionItems { get; set; }
+        public virtual ICollection<AssetFormBoxTransactionItem> AssetFormBoxTransactionItems { get; set; }
         public int BoxTransactionTypeID { get; set; }
         public decimal? Cost { get; set; }
         public string CustomerName { get; set; }

@@ -9,7 +9,9 @@ namespace AssetInspector.DB
     {
         public int AssetFormBoxTransactionItemID { get; set; }
         public int AssetID { get; set; }
-        public string AssetTransactionLog { get; set; }
+        public int AssetTransactionID { get; set; }
+        [ForeignKey("AssetTransactionID")]
+        public virtual AssetTransactionLog AssetTransactionLog { get; set; }
         public decimal? ExteraCostUnit { get; set; }
         public int? Quantity { get; set; }
         public decimal? Weight { get; set; }

@@ -9,10 +9,13 @@ namespace AssetInspector.DB
     {
         public int AssetFormEditAssetItemID { get; set; }
         public int AssetFormID { get; set; }
+        [ForeignKey("AssetFormID")]
+        public virtual AssetForm AssetForm { get; set; }
         public int AssetID { get; set; }
         public string AssetPhoto { get; set; }
         public int AssetTransactionID { get; set; }
-        public string AssetTransactionLog { get; set; }
+        [ForeignKey("AssetTransactionID")]
+        public virtual AssetTransactionLog AssetTransactionLog { get; set; }
         public bool? IsContainerNew { get; set; }
         public bool? IsDepreciableNew { get; set; }
         public bool? IsTrackableNew { get; set; }

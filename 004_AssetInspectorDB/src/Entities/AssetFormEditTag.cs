@@ -9,6 +9,8 @@ namespace AssetInspector.DB
     {
         public int AssetFormEditTagID { get; set; }
         public int AssetFormID { get; set; }
+        [ForeignKey("AssetFormID")]
+        public virtual AssetForm AssetForm { get; set; }
         public int? AssetTagID { get; set; }
         public int AssetTypeID { get; set; }
         public virtual LTRFIDTagType LTRFIDTagType { get; set; }

@@ -9,7 +9,10 @@ namespace AssetInspector.DB
     {
         public int AssetFormGurdianshipItemID { get; set; }
         public int AssetID { get; set; }
-        public int AssetTransactionID { get; set; }
+        public int? AssetTransactionID { get; set; }
         public int GurdianshipFormID { get; set; }
+        public int NewStateStateID { get; set; }
+        public int OldAssetStateID { get; set; }
+        public int? ProcessID { get; set; }
     }
 }

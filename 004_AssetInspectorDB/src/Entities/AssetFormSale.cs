@@ -7,27 +7,29 @@ namespace AssetInspector.DB
 {
     public partial class AssetFormSale
     {
-        public string ArtPrice { get; set; }
+        public decimal ArtPrice { get; set; }
         public virtual AssetForm AssetForm { get; set; }
         [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int AssetFormID { get; set; }
         public virtual ICollection<AssetFormSaleIncomItem> AssetFormSaleIncomItems { get; set; }
         public virtual ICollection<AssetFormSaleItem> AssetFormSaleItems { get; set; }
-        public string Avarez { get; set; }
-        public string BuyPrice { get; set; }
+        public decimal Avarez { get; set; }
+        public decimal BuyPrice { get; set; }
         public DateTime CreateDate { get; set; }
         public DateTime EffectiveDate { get; set; }
-        public string Fazakat { get; set; }
+        public decimal Fazakat { get; set; }
         public virtual FormFilling FormFilling { get; set; }
-        public string InvestmentRate { get; set; }
+        public decimal InvestmentRate { get; set; }
         public string ItemName { get; set; }
-        public string Jaryan { get; set; }
+        public decimal Jaryan { get; set; }
         public int LocationID { get; set; }
+        [ForeignKey("LocationID")]
+        public virtual Location Location { get; set; }
         public decimal NetPrice { get; set; }
         public int? OriginalFormID { get; set; }
         public int PaymentMethodID { get; set; }
         public int PoSID { get; set; }
-        public string Quantity { get; set; }
+        public decimal Quantity { get; set; }
         public string Reciver { get; set; }
         public string ReciverTaxNum { get; set; }
         public int SalesTypeID { get; set; }
@@ -35,6 +37,6 @@ namespace AssetInspector.DB
         public decimal TotalDiscount { get; set; }
         public decimal TotalPrice { get; set; }
         public decimal TotalTaxes { get; set; }
-        public string UnitSalePrice { get; set; }
+        public decimal UnitSalePrice { get; set; }
     }
 }

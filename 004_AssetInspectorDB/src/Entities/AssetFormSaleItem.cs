@@ -32,10 +32,10 @@ namespace AssetInspector.DB
         public decimal SaleExtraUnitCost { get; set; }
         public decimal SalePrice { get; set; }
         public decimal SaleProfitUnitAmount { get; set; }
-        public double SaleQuantity { get; set; }
+        public double? SaleQuantity { get; set; }
         public decimal? SaleStonesPercentage { get; set; }
         public decimal SaleUnitPrice { get; set; }
-        public decimal? SaleWeight { get; set; }
+        public decimal SaleWeight { get; set; }
         public int SellerUserID { get; set; }
         public decimal Tax { get; set; }
         public decimal? TaxesPercentage { get; set; }

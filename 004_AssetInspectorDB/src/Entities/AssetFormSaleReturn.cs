@@ -10,10 +10,14 @@ namespace AssetInspector.DB
         public virtual AssetForm AssetForm { get; set; }
         [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int AssetFormID { get; set; }
-        public string AssetFormSaleReturnItems { get; set; }
+        public virtual ICollection<AssetFormSaleReturnItem> AssetFormSaleReturnItems { get; set; }
         public int AssetSaleFormID { get; set; }
+        [ForeignKey("AssetSaleFormID")]
+        public virtual AssetForm SaleAssetForm { get; set; }
         public DateTime CreateDate { get; set; }
         public int LocationID { get; set; }
+        [ForeignKey("LocationID")]
+        public virtual Location Location { get; set; }
         public decimal NetPrice { get; set; }
         public int PoSID { get; set; }
         public string SaleReturnFormCode { get; set; }

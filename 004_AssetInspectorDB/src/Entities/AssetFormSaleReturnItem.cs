@@ -9,6 +9,8 @@ namespace AssetInspector.DB
     {
         public int AssetFormSaleReturnItemID { get; set; }
         public int AssetFormSaleItemID { get; set; }
+        [ForeignKey("AssetFormSaleItemID")]
+        public virtual AssetFormSaleItem AssetFormSaleItem { get; set; }
         public virtual AssetTransactionLog AssetTransactionLog { get; set; }
         public decimal Discount { get; set; }
         public decimal PriceAfterVAT { get; set; }

@@ -11,9 +11,9 @@ namespace AssetInspector.DB
         public int? AssetCount { get; set; }
         public string AssetInvoiceNum { get; set; }
         public int AssetLocID { get; set; }
-        public int? AssetNetWeigth { get; set; }
+        public decimal? AssetNetWeigth { get; set; }
         public string AssetSaleTypeWeight { get; set; }
-        public int? AssetTotalWeigth { get; set; }
+        public decimal? AssetTotalWeigth { get; set; }
         public string AssetTypeCategoryIDs { get; set; }
         public string AssetTypeIDs { get; set; }
         public DateTime FromDate { get; set; }

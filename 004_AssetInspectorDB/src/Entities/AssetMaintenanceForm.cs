@@ -10,7 +10,7 @@ namespace AssetInspector.DB
         [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int AssetMaintenanceFormID { get; set; }
         public virtual AssetForm AssetForm { get; set; }
-        public string AssetFormMaintenanceItems { get; set; }
+        public virtual ICollection<AssetFormMaintenanceItem> AssetFormMaintenanceItems { get; set; }
         public DateTime? ExpectedReturnDate { get; set; }
         public DateTime MaintananceDate { get; set; }
         public int MaintenanceLocationID { get; set; }

@@ -13,7 +13,7 @@ namespace AssetInspector.DB
         public decimal? CostPrice { get; set; }
         public decimal? CurrentPrice { get; set; }
         public decimal? ExtraUnitCost { get; set; }
-        public string FirstPrice { get; set; }
+        public decimal? FirstPrice { get; set; }
         public DateTime LastPriceDate { get; set; }
         public decimal? ProfitUnitAmount { get; set; }
         public decimal? SalePrice { get; set; }

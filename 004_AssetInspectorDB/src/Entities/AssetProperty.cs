@@ -10,5 +10,6 @@ namespace AssetInspector.DB
         public int AssetPropertyID { get; set; }
         public int AssetID { get; set; }
         public int FieldNameID { get; set; }
+        public string Value { get; set; }
     }
 }

@@ -9,6 +9,7 @@ namespace AssetInspector.DB
     {
         public int AssetTagRegistrationID { get; set; }
         public int AssetID { get; set; }
+        public string TagID { get; set; }
         public int TransactionID { get; set; }
         public int WorkingPlaceID { get; set; }
     }

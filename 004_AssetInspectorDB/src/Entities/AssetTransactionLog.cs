@@ -12,6 +12,8 @@ namespace AssetInspector.DB
         public int AssetTransactionID { get; set; }
         public int AssetID { get; set; }
         public int? AssetClassID { get; set; }
+        [ForeignKey("AssetClassID")]
+        public virtual AssetsClassfication AssetsClassfication { get; set; }
         public int AssetCode { get; set; }
         public string AssetPhoto { get; set; }
         public DateTime? StartMaintancePlanDate { get; set; }
@@ -20,8 +22,12 @@ namespace AssetInspector.DB
         public int? AssetUnit { get; set; }
         public int AssetWeightUnit { get; set; }
         public int AssetStateID { get; set; }
+        [ForeignKey("AssetStateID")]
+        public virtual LTAssetState LTAssetState { get; set; }
         public int MaintenanceStatusID { get; set; }
         public int LocationID { get; set; }
+        [ForeignKey("LocationID")]
+        public virtual Location Location { get; set; }
         public int? GurdianShipFormID { get; set; }
         public double Quantity { get; set; }
         public bool IsContainer { get; set; }
@@ -51,7 +57,7 @@ namespace AssetInspector.DB
         public int? TransactionID { get; set; }
         public string AssetName { get; set; }
         public string Note { get; set; }
-        public string Stage { get; set; }
+        public bool? Stage { get; set; }
         public int? AssetDetailID { get; set; }
         [ForeignKey("AssetID")]
         public virtual Asset Asset { get; set; }

@@ -9,6 +9,6 @@ namespace AssetInspector.DB
     {
         public int ChildAssetID { get; set; }
         public virtual AssetDetail AssetDetail { get; set; }
-        public string ExclusiveSellingPrice { get; set; }
+        public decimal? ExclusiveSellingPrice { get; set; }
     }
 }

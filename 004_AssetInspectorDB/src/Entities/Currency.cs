@@ -9,6 +9,8 @@ namespace AssetInspector.DB
     {
         public int CurrencyID { get; set; }
         public int ClientID { get; set; }
+        public string Code { get; set; }
+        public string Title { get; set; }
         public bool IsActive { get; set; }
         public bool IsDeleted { get; set; }
     }

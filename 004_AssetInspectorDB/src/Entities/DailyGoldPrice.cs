@@ -8,7 +8,7 @@ namespace AssetInspector.DB
     public partial class DailyGoldPrice
     {
         public int ID { get; set; }
-        public DateTime? Date { get; set; }
-        public string Price { get; set; }
+        public DateTime Date { get; set; }
+        public decimal Price { get; set; }
     }
 }

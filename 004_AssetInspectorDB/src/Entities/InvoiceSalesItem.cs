@@ -14,7 +14,9 @@ namespace AssetInspector.DB
         public int? InvoiceSalesID { get; set; }
         public int ItemStateID { get; set; }
         public int LocationID { get; set; }
-        public string Quantity { get; set; }
-        public string TotalCost { get; set; }
+        public decimal? Quantity { get; set; }
+        public decimal? TotalCost { get; set; }
+        public decimal? Weight { get; set; }
+        public int? KaratID { get; set; }
     }
 }

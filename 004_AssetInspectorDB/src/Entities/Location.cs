@@ -9,6 +9,7 @@ namespace AssetInspector.DB
     {
         public int LocationID { get; set; }
         public int ClientId { get; set; }
+        public int? CurrencyId { get; set; }
         public string FullLocationName { get; set; }
         public string FullLocationNameEN { get; set; }
         public bool IsActive { get; set; }

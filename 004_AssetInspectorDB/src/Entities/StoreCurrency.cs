@@ -8,6 +8,11 @@ namespace AssetInspector.DB
     public partial class StoreCurrency
     {
         public int StoreCurrencyID { get; set; }
-        public string CurrencyType { get; set; }
+        public int CurrencyType { get; set; }
+        public int ClientID { get; set; }
+        public int LocationID { get; set; }
+        public bool IsActive { get; set; }
+        public bool IsDeleted { get; set; }
+        public bool IsLocal { get; set; }
     }
 }

@@ -8,6 +8,11 @@ namespace AssetInspector.DB
     public partial class v_AssetsTobeAudited
     {
         public int v_AssetsTobeAuditedID { get; set; }
-        public string date { get; set; }
+        public DateTime date { get; set; }
+        public int ObjectID { get; set; }
+        public int ClassID { get; set; }
+        public int LocationID { get; set; }
+        public int EmployeeID { get; set; }
+        public string Lend { get; set; }
     }
 }

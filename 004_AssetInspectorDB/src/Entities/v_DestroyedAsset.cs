@@ -9,6 +9,6 @@ namespace AssetInspector.DB
     {
         public int v_DestroyedAssetID { get; set; }
         public int AssetFormAuditSessionID { get; set; }
-        public string ItemTotalCost { get; set; }
+        public decimal ItemTotalCost { get; set; }
     }
 }

@@ -10,6 +10,6 @@ namespace AssetInspector.DB
         public int v_ExistingAssetID { get; set; }
         public int AssetFormAuditItemID { get; set; }
         public int AssetFormAuditSessionID { get; set; }
-        public string Cost { get; set; }
+        public decimal Cost { get; set; }
     }
 }

@@ -9,16 +9,16 @@ namespace AssetInspector.DB
     {
         [Key]
         public int InvoiceSalesID { get; set; }
-        public string ExtraUnitCost { get; set; }
+        public decimal? ExtraUnitCost { get; set; }
         public int FormStateID { get; set; }
         public int InvoiceID { get; set; }
         public int LocationID { get; set; }
         public string LocationName { get; set; }
         public string ManagerName { get; set; }
-        public string NumOfItem { get; set; }
+        public int NumOfItem { get; set; }
         public string SalesCode { get; set; }
         public DateTime SalesDate { get; set; }
-        public string UnitCost { get; set; }
-        public string Weight { get; set; }
+        public decimal? UnitCost { get; set; }
+        public decimal? Weight { get; set; }
     }
 }

@@ -12,6 +12,6 @@ namespace AssetInspector.DB
         public int InvoiceSalesID { get; set; }
         public int LocationID { get; set; }
         public DateTime SalesDate { get; set; }
-        public string UnitCost { get; set; }
+        public decimal? UnitCost { get; set; }
     }
 }

@@ -10,9 +10,9 @@ namespace AssetInspector.DB
         [Key]
         public int InvoiceDetailsID { get; set; }
         public string ItemDescription { get; set; }
-        public string Quantity { get; set; }
+        public decimal Quantity { get; set; }
         public string SalesCode { get; set; }
         public DateTime SalesDate { get; set; }
-        public string TotalCost { get; set; }
+        public decimal TotalCost { get; set; }
     }
 }

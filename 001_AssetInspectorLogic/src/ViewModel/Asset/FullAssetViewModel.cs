@@ -32,7 +32,7 @@ namespace AssetInspector.Logic.ViewModel.Asset
             }
         }
         public int AssetClassID { get; set; }
-        public int AssetLocationID { get; set; }
+        public int? AssetLocationID { get; set; }
         public Nullable<int> GurdianShipFormID { get; set; }
         public string AssetName { get; set; }
         public List<AssetTag> AssetTags { get; set; }
@@ -84,6 +84,52 @@ namespace AssetInspector.Logic.ViewModel.Asset
         /// </summary>
         public List<Location> FullLocationParents { get; set; }
         public Employee AssetGuardian { get; set; }
+
+        public string WarehouseName { get; set; }
+        public string AreaName { get; set; }
+        public string BinLocationName { get; set; }
+        public string WarehouseArabicName { get; set; }
+        public string AreaArabicName { get; set; }
+        public string BinLocationArabicName { get; set; }
+        public DateTime? AcquisitionDate { get; set; }
+        public int AssetStateId { get; set; }
+        public string AutoAssetNumber { get; set; }
+        public string PhotoBeforePath { get; set; }
+        public string PhotoAfterPath { get; set; }
+        public string DocumentPath { get; set; }
+        public decimal? NetBookValue { get; set; }
+        public string AssetDescription { get; set; }
+        public string NameAR { get; set; }
+        public string NameEN { get; set; }
+        public decimal? Price { get; set; }
+        public int GlobalID { get; set; }
+        public DateTime? AdditionDate { get; set; }
+        public string AdditionReason { get; set; }
+        public string AllowanceReason { get; set; }
+        public DateTime? AllowanceDate { get; set; }
+        public decimal? AllowanceValue { get; set; }
+        public int DepreciationMethId { get; set; }
+        public decimal? DepreciableCost { get; set; }
+        public decimal? DepreciationAssetAge { get; set; }
+        public decimal? AccumilatedDepAmount { get; set; }
+        public string AssetQuantityStatus { get; set; }
+        public int? WarehouseAddId { get; set; }
+        public int CostCenterId { get; set; }
+        public string SerialNumber { get; set; }
+        public DateTime? WarantyStartDate { get; set; }
+        public DateTime? WarantyEndDate { get; set; }
+        public int? WarantyMonths { get; set; }
+        public string PurchaseInvoiceNumber { get; set; }
+        public DateTime? LastDepreciationDate { get; set; }
+        public string InsurancePolicyNumber { get; set; }
+        public string SupportReason { get; set; }
+        public int? ParentClassID { get; set; }
+        public int? ParentLocationID { get; set; }
+        public string RoomName { get; set; }
+        public string FloorName { get; set; }
+        public string BuildingName { get; set; }
+        public string GurdianshipName { get; set; }
+        public string GurdianshipNumber { get; set; }
 
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Resources;
 using System.Text;
@@ -13,6 +14,10 @@ namespace AssetInspector.Logic.ViewModel.Asset
         public ProcessTypesListViewModel[] ProcessDataList { get; set; }
 
         public ProcessInfoViewModel[] ProcessList { get; set; }
+
+        public List<ProcessTypesListViewModel> ProcessTypes { get; set; }
+        public ProcessInfoViewModel[] ProcessInfo { get; set; }
+        public List<ProcessStatusViewModel> ProcessStatus { get; set; } = new List<ProcessStatusViewModel>();
     }
     public class ProcessInfoViewModel
     {
@@ -25,6 +30,24 @@ namespace AssetInspector.Logic.ViewModel.Asset
         public string date { get; set; }
         public DateTime tdate { get; set; }
         public int count { get; set; }
+
+        public int? TransactionId { get; set; }
+        public DateTime TransactionDate { get; set; }
+        public string TransactionProcessTypeKey { get; set; }
+        public string Color { get; set; }
+        public string Note { get; set; }
+        public bool? State { get; set; }
+        public int? AssetId { get; set; }
+        public string SerialNo { get; set; }
+        public string QrCode { get; set; }
+    }
+
+    // Share of successful or failed transactions; Precentage is out of 100.
+    public class ProcessStatusViewModel
+    {
+        public string Value { get; set; }
+        public int Count { get; set; }
+        public double Precentage { get; set; }
     }
 
     public class ProcessViewModel
@@ -54,5 +77,10 @@ namespace AssetInspector.Logic.ViewModel.Asset
         }
 
         public int Count { get; set; }
+
+        public int ID { get; set; }
+        public string Name { get; set; }
+        public string ArabicName { get; set; }
+        public int Type { get; set; }
     }
 }

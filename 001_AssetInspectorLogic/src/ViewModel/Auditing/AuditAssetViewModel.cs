@@ -1,13 +1,10 @@
 using AssetInspector.Common;
 using AssetInspector.DB;
 using AssetInspector.Logic.Utility.Culture;
-using AssetInspector.Logic.Utility.Messaging;
 using AssetInspector.Logic.Validator;
 using AssetInspector.Resuorces.Asset;
 using AssetInspector.Resuorces.Common;
-using AssetInspector.Resuorces.Company;
 using AssetInspector.Resuorces.Lookup;
-using AssetInspector.Resuorces.Process;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;

@@ -2,7 +2,6 @@ using AssetInspector.DB;
 using AssetInspector.Logic.Utility.Culture;
 using AssetInspector.Logic.Validator;
 using AssetInspector.Resuorces.Asset;
-using AssetInspector.Resuorces.Company;
 using AssetInspector.Resuorces.Lookup;
 using System;
 using System.Collections.Generic;
