@@ -27,7 +27,7 @@ namespace AssetInspector.Logic.Model
             {
                 using (AssetInspectorEntities Context = new AssetInspectorEntities())
                 {
-                    return await Context.Locations.OrderBy(location => location.LocationID).Select(location => location.ToLocationViewModel()).Skip(pageNumber * PageSize).Take(PageSize).ToListAsync();
+                    return await Context.Locations.OrderBy(location => location.LocationID).Select(ViewModelExtensions.LocationViewModelMap).Skip(pageNumber * PageSize).Take(PageSize).ToListAsync();
                 }
             }
             catch (Exception ex)
@@ -48,7 +48,7 @@ namespace AssetInspector.Logic.Model
                     // A null parentLocationId returns root locations. Comparing against a nullable
                     // value would not produce IS NULL, so the null case is checked separately.
                     return await Context.Locations.Where(locatione => !parentLocationId.HasValue ? locatione.ParentLocationID == null : locatione.ParentLocationID == parentLocationId.Value)
-                        .Select(location => location.ToLocationViewModel()).ToListAsync();
+                        .Select(ViewModelExtensions.LocationViewModelMap).ToListAsync();
                 }
             }
             catch (Exception ex)

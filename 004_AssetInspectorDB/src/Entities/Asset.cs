@@ -8,6 +8,15 @@ namespace AssetInspector.DB
     [Table("Assets")]
     public partial class Asset
     {
+        public Asset()
+        {
+            AssetAttachments = new HashSet<AssetAttachment>();
+            AssetFeeTransactions = new HashSet<AssetFeeTransaction>();
+            AssetTags = new HashSet<AssetTag>();
+            AssetTransactionLogs = new HashSet<AssetTransactionLog>();
+            ChildAssets = new HashSet<ChildAsset>();
+        }
+
         public int AssetID { get; set; }
         public Guid AssetUID { get; set; }
         public decimal? AccumilatedDepAmount { get; set; }

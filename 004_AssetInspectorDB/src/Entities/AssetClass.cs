@@ -7,6 +7,12 @@ namespace AssetInspector.DB
 {
     public partial class AssetClass
     {
+        public AssetClass()
+        {
+            AssetClassClassifications = new HashSet<AssetClassClassification>();
+            Categories = new HashSet<Category>();
+        }
+
         public int AssetClassID { get; set; }
         public virtual ICollection<AssetClassClassification> AssetClassClassifications { get; set; }
         public string AssetClassName { get; set; }

@@ -7,6 +7,12 @@ namespace AssetInspector.DB
 {
     public partial class AssetDetail
     {
+        public AssetDetail()
+        {
+            AssetDetailBrands = new HashSet<AssetDetailBrand>();
+            AssetLabels = new HashSet<AssetLabel>();
+        }
+
         public int AssetDetailID { get; set; }
         public virtual AssetClass AssetClass { get; set; }
         public virtual ICollection<AssetDetailBrand> AssetDetailBrands { get; set; }

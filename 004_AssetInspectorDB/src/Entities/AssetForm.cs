@@ -7,6 +7,13 @@ namespace AssetInspector.DB
 {
     public partial class AssetForm
     {
+        public AssetForm()
+        {
+            AssetForm2 = new HashSet<AssetForm2>();
+            AssetFormEditAssetItems = new HashSet<AssetFormEditAssetItem>();
+            AssetFormEditTags = new HashSet<AssetFormEditTag>();
+        }
+
         [Key]
         public int FormID { get; set; }
         [ForeignKey("AddTransactionID")]

@@ -7,6 +7,11 @@ namespace AssetInspector.DB
 {
     public partial class AssetFormBoxTransaction
     {
+        public AssetFormBoxTransaction()
+        {
+            AssetFormBoxTransactionItems = new HashSet<AssetFormBoxTransactionItem>();
+        }
+
         [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int AssetFormBoxTransactionID { get; set; }
         public virtual AssetForm AssetForm { get; set; }

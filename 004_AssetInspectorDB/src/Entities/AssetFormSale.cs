@@ -7,6 +7,12 @@ namespace AssetInspector.DB
 {
     public partial class AssetFormSale
     {
+        public AssetFormSale()
+        {
+            AssetFormSaleIncomItems = new HashSet<AssetFormSaleIncomItem>();
+            AssetFormSaleItems = new HashSet<AssetFormSaleItem>();
+        }
+
         public decimal ArtPrice { get; set; }
         public virtual AssetForm AssetForm { get; set; }
         [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]

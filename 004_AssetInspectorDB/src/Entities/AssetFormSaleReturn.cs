@@ -7,6 +7,11 @@ namespace AssetInspector.DB
 {
     public partial class AssetFormSaleReturn
     {
+        public AssetFormSaleReturn()
+        {
+            AssetFormSaleReturnItems = new HashSet<AssetFormSaleReturnItem>();
+        }
+
         public virtual AssetForm AssetForm { get; set; }
         [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int AssetFormID { get; set; }

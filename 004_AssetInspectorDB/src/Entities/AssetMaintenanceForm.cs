@@ -7,6 +7,11 @@ namespace AssetInspector.DB
 {
     public partial class AssetMaintenanceForm
     {
+        public AssetMaintenanceForm()
+        {
+            AssetFormMaintenanceItems = new HashSet<AssetFormMaintenanceItem>();
+        }
+
         [Key, ForeignKey("AssetForm"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int AssetMaintenanceFormID { get; set; }
         public virtual AssetForm AssetForm { get; set; }

@@ -8,6 +8,11 @@ namespace AssetInspector.DB
     // The columns up to SalePrice stand in the order AssetModel.AddAssetTransaction inserts them without a column list.
     public partial class AssetTransactionLog
     {
+        public AssetTransactionLog()
+        {
+            AssetTagTransactionLogs = new HashSet<AssetTagTransactionLog>();
+        }
+
         [Key]
         public int AssetTransactionID { get; set; }
         public int AssetID { get; set; }

@@ -7,6 +7,11 @@ namespace AssetInspector.DB
 {
     public partial class Employee
     {
+        public Employee()
+        {
+            AssetForms = new HashSet<AssetForm>();
+        }
+
         public int EmployeeID { get; set; }
         public virtual ICollection<AssetForm> AssetForms { get; set; }
         public int? DepartmentID { get; set; }

@@ -7,6 +7,11 @@ namespace AssetInspector.DB
 {
     public partial class UserGroup
     {
+        public UserGroup()
+        {
+            UserRoles = new HashSet<UserRole>();
+        }
+
         public int UserGroupID { get; set; }
         public virtual ICollection<UserRole> UserRoles { get; set; }
     }

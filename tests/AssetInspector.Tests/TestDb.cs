@@ -1,0 +1,57 @@
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using AssetInspector.DB;
+using AssetInspector.DB.Utility;
+
+namespace AssetInspector.Tests
+{
+    /// <summary>The tests' database: one file (test.config), emptied before each test that calls Reset.</summary>
+    public static class TestDb
+    {
+        public static void Reset()
+        {
+            using (var context = new AssetInspectorEntities())
+            {
+                context.Database.Initialize(false);
+                var tables = context.Database.SqlQuery<string>(
+                    "SELECT name FROM sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite_%' AND name <> '__MigrationHistory'").ToList();
+                foreach (var table in tables)
+                    context.Database.ExecuteSqlCommand("DELETE FROM \"" + table + "\"");
+            }
+            // The library caches look-ups for the life of the process; a new database starts with none.
+            ((IDictionary)typeof(SystemCache).GetField("items", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        }
+
+        public static T Add<T>(T entity) where T : class
+        {
+            using (var context = new AssetInspectorEntities())
+            {
+                context.Set<T>().Add(entity);
+                context.SaveChanges();
+                return entity;
+            }
+        }
+
+        public static UserAccount User(string userName = "admin")
+        {
+            return Add(new UserAccount { UserName = userName, FullName = userName, Id = userName });
+        }
+
+        public static Location Location(string name, Location parent = null, int locationTypeID = 1)
+        {
+            var location = Add(new Location { LocationName = name, LocationNameEn = name, IsActive = true, LocationTypeID = locationTypeID, ParentLocationID = parent?.LocationID, LocationParentPath = parent == null ? null : (parent.LocationParentPath ?? "/") + parent.LocationID + "/" });
+            return location;
+        }
+
+        public static AssetsClassfication Class(string name, AssetsClassfication parent = null)
+        {
+            return Add(new AssetsClassfication { ClassName = name, ClassNameEn = name, ClassCode = name, ParentClassID = parent?.ClassID, ParentClassPath = parent == null ? null : (parent.ParentClassPath ?? "/") + parent.ClassID + "/" });
+        }
+
+        public static Employee Employee(string name, Location location)
+        {
+            return Add(new Employee { EmployeeName = name, DisplayName = name, FirstName = name, EmployeeCode = name, IsActive = true, LocationID = location.LocationID });
+        }
+    }
+}
