@@ -1,4 +1,7 @@
 using System.Collections;
+using System.Configuration;
+using System.Data.Common;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using AssetInspector.DB;
@@ -9,6 +12,13 @@ namespace AssetInspector.Tests
     /// <summary>The tests' database: one file (test.config), emptied before each test that calls Reset.</summary>
     public static class TestDb
     {
+        // Each run starts from a new file, so the tables always match the model being tested.
+        static TestDb()
+        {
+            var source = new DbConnectionStringBuilder { ConnectionString = ConfigurationManager.ConnectionStrings["AssetInspectorEntities"].ConnectionString }["Data Source"];
+            File.Delete((string)source);
+        }
+
         public static void Reset()
         {
             using (var context = new AssetInspectorEntities())

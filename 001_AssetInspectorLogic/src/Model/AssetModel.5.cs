@@ -82,7 +82,7 @@ namespace AssetInspector.Logic.Model
                                     where !followers.IsDeleted && a.IsValid
                                     orderby followers.ClassName
 
-                                    group a by new GeneralLocationViewModel { ClassId = followers.ClassId, ClassName = followers.ClassName, ClassCode = followers.ClassCode, ClassPhoto = followers.ClassPhoto, ParentClassPath = followers.ParentClassPath } into aGroup
+                                    group a by new { ClassId = followers.ClassId, ClassName = followers.ClassName, ClassCode = followers.ClassCode, ClassPhoto = followers.ClassPhoto, ParentClassPath = followers.ParentClassPath } into aGroup
                                     select new GeneralLocationViewModel
                                     {
                                         ClassId = aGroup.Key.ClassId,

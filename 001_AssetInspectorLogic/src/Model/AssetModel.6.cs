@@ -211,7 +211,6 @@ namespace AssetInspector.Logic.Model
             using (AssetInspectorEntities context = new AssetInspectorEntities())
             {
                 context.Database.CommandTimeout = 120;
-                context.Configuration.AutoDetectChangesEnabled = false;
                 context.Configuration.ValidateOnSaveEnabled = false;
                 var asset = context.Assets.FirstOrDefault(x => x.AssetID == assetID);
                 var location = context.Locations.FirstOrDefault(x => x.LocationID == locationID);
@@ -271,6 +270,7 @@ namespace AssetInspector.Logic.Model
                     {
                         AssetForm2 assetForm2 = new AssetForm2()
                         {
+                            AssetID = asset.AssetID,
                             SerialNumber = new FormsModel(UserID).GetMaxFormTransferSerial(FixedTemplateType.DirectAssetTransfer.ToString(), UserID),
                             Title = "Transfer Form Single Asset " + asset.NameEN,
                             Location = context.Locations.FirstOrDefault(x => x.LocationID == locationID),
@@ -324,6 +324,7 @@ namespace AssetInspector.Logic.Model
                     {
                         AssetForm2 assetForm2 = new AssetForm2()
                         {
+                            AssetID = asset.AssetID,
                             SerialNumber = new FormsModel(UserID).GetMaxFormTransferSerial(FixedTemplateType.DirectAssetTransfer.ToString(), UserID),
                             Title = "Transfer Form Single Asset " + asset.NameEN,
                             Location = context.Locations.FirstOrDefault(x => x.LocationID == locationID),
@@ -335,8 +336,6 @@ namespace AssetInspector.Logic.Model
                         // both the navigation and the foreign key are cleared.
                         asset.Warehouse = null;
                         asset.WarehouseAddId = null;
-                        // Change detection is off, so this scalar change reaches the database only
-                        // if the entity is tracked when SaveChanges runs.
                         asset.AssetLocationID = location.LocationID;
 
                         context.AssetForms2.Add(assetForm2);
@@ -388,6 +387,7 @@ namespace AssetInspector.Logic.Model
 
                         AssetForm2 assetForm2 = new AssetForm2()
                         {
+                            AssetID = asset.AssetID,
                             SerialNumber = new FormsModel(UserID).GetMaxFormTransferSerial(FixedTemplateType.DirectAssetTransfer.ToString(), UserID),
                             Title = "Transfer Form Single Asset " + asset.NameEN,
                             Location = context.Locations.FirstOrDefault(x => x.LocationID == locationID),
@@ -460,6 +460,7 @@ namespace AssetInspector.Logic.Model
 
                         AssetForm2 assetForm2 = new AssetForm2()
                         {
+                            AssetID = asset.AssetID,
                             SerialNumber = new FormsModel(UserID).GetMaxFormTransferSerial(FixedTemplateType.DirectAssetTransfer.ToString(), UserID),
                             Title = "Transfer Form Single Asset " + asset.NameEN,
                             Location = context.Locations.FirstOrDefault(x => x.LocationID == locationID),
@@ -495,7 +496,6 @@ namespace AssetInspector.Logic.Model
             using (AssetInspectorEntities context = new AssetInspectorEntities())
             {
                 context.Database.CommandTimeout = 120;
-                context.Configuration.AutoDetectChangesEnabled = false;
                 context.Configuration.ValidateOnSaveEnabled = false;
                 var user = context.AppUsers.FirstOrDefault(x => x.UserID == UserID);
                 var location = context.Locations.FirstOrDefault(x => x.LocationID == locationID);
@@ -577,6 +577,7 @@ namespace AssetInspector.Logic.Model
                         {
                             AssetForm2 assetForm2 = new AssetForm2()
                             {
+                                AssetID = asset.AssetID,
                                 SerialNumber = new FormsModel(UserID).GetMaxFormTransferSerial(FixedTemplateType.DirectAssetTransfer.ToString(), UserID),
                                 Title = "Transfer Form Batch Asset " + asset.NameEN,
                                 Location = context.Locations.FirstOrDefault(x => x.LocationID == locationID),
@@ -611,6 +612,7 @@ namespace AssetInspector.Logic.Model
                         {
                             AssetForm2 assetForm2 = new AssetForm2()
                             {
+                                AssetID = asset.AssetID,
                                 SerialNumber = new FormsModel(UserID).GetMaxFormTransferSerial(FixedTemplateType.DirectAssetTransfer.ToString(), UserID),
                                 Title = "Transfer Form Batch Asset " + asset.NameEN,
                                 Location = context.Locations.FirstOrDefault(x => x.LocationID == locationID),
@@ -672,6 +674,7 @@ namespace AssetInspector.Logic.Model
 
                             AssetForm2 assetForm2 = new AssetForm2()
                             {
+                                AssetID = asset.AssetID,
                                 SerialNumber = new FormsModel(UserID).GetMaxFormTransferSerial(FixedTemplateType.DirectAssetTransfer.ToString(), UserID),
                                 Title = "Transfer Form Batch Asset " + asset.NameEN,
                                 Location = context.Locations.FirstOrDefault(x => x.LocationID == locationID),
@@ -735,6 +738,7 @@ namespace AssetInspector.Logic.Model
 
                             AssetForm2 assetForm2 = new AssetForm2()
                             {
+                                AssetID = asset.AssetID,
                                 SerialNumber = new FormsModel(UserID).GetMaxFormTransferSerial(FixedTemplateType.DirectAssetTransfer.ToString(), UserID),
                                 Title = "Transfer Form Batch Asset " + asset.NameEN,
                                 Location = context.Locations.FirstOrDefault(x => x.LocationID == locationID),
@@ -835,8 +839,10 @@ namespace AssetInspector.Logic.Model
                 // and its descendants.
                 // The summary is for one class: the first class of the search, 0 when it has none.
                 int ClassID = e.ClassID?.FirstOrDefault() ?? 0;
-                var temp = await db.Assets.Where(Predicates.SearchAssetCriteria(e,null,null,true, db,UserID))
-                   .SelectMany(a => from asset in db.Assets.Where(Predicates.SearchAssetCriteria(e, null,null,true,db,UserID)) where (ClassID == 0 || (asset.AssetClassID == ClassID || (asset.AssetsClassfication.ParentClassPath != null && asset.AssetsClassfication.ParentClassPath.Contains("/" + ClassID.ToString() + "/")))) select asset, (a, asset) => new
+                // The filter is made once outside the query: EF cannot call it from inside the SelectMany lambda.
+                var SearchedAssets = db.Assets.Where(Predicates.SearchAssetCriteria(e, null, null, true, db, UserID));
+                var temp = await SearchedAssets
+                   .SelectMany(a => from asset in SearchedAssets where (ClassID == 0 || (asset.AssetClassID == ClassID || (asset.AssetsClassfication.ParentClassPath != null && asset.AssetsClassfication.ParentClassPath.Contains("/" + ClassID.ToString() + "/")))) select asset, (a, asset) => new
                    {
                        AssetQuantity = asset.Quantity,
                        AssetCount = asset.AssetCount,
@@ -921,8 +927,10 @@ namespace AssetInspector.Logic.Model
                 db.Configuration.AutoDetectChangesEnabled = false;
                 db.Configuration.ValidateOnSaveEnabled = false;
 
-                var temp = await db.Assets.Where(Predicates.SearchAssetCriteria(model, null,null,true,db, UserID))
-                    .SelectMany(a => from asset in db.Assets.Where(Predicates.SearchAssetCriteria(model, null,null,true,db,UserID)) where (asset.AssetLocationID == selectlocationId || asset.AssetLocation.LocationParentPath !=null && asset.AssetLocation.LocationParentPath.Contains("/" + selectlocationId.ToString() + "/")) 
+                // The filter is made once outside the query: EF cannot call it from inside the SelectMany lambda.
+                var SearchedAssets = db.Assets.Where(Predicates.SearchAssetCriteria(model, null, null, true, db, UserID));
+                var temp = await SearchedAssets
+                    .SelectMany(a => from asset in SearchedAssets where (asset.AssetLocationID == selectlocationId || asset.AssetLocation.LocationParentPath !=null && asset.AssetLocation.LocationParentPath.Contains("/" + selectlocationId.ToString() + "/")) 
                     select asset, (a, asset) => new
                     {
                         AssetQuantity = asset.Quantity,

@@ -24,16 +24,18 @@ namespace AssetInspector.Logic.Model
                 // no assets yet starts from 0, so its first new asset gets code 1.
                 var MaxCodeList = Context.AssetsClassfications.Where(e => ClassIdsList.Contains(e.ClassID)).GroupBy(e => e.ClassID, e => e,
                     (key, g) => new tempAssetcodeclass { MaxAssetCode = Context.Assets.Where(e => e.AssetClassID == key).Count() == 0 ? 0 : Context.Assets.Where(e => e.AssetClassID == key).Max(e => e.AssetCode), ClassID = key }).ToList();
-                // Every item in the same class receives the same code, max + 1, because
-                // MaxCodeList is not advanced inside this projection. For example, if class 7 is
-                // at 12 and three items arrive, all three get 13.
+                // The class's entry in MaxCodeList is advanced for each item, so items of the same
+                // class get the next codes in turn. For example, if class 7 is at 12 and three
+                // items arrive, they get 13, 14 and 15.
                 var assetsToInsert = TempAssetList.Select(e => new Asset
                 {
-                    AssetCode = MaxCodeList.FirstOrDefault(x => x.ClassID == e.ClassID) == null ? 1 : MaxCodeList.FirstOrDefault(x => x.ClassID == e.ClassID).MaxAssetCode + 1,
+                    AssetCode = MaxCodeList.FirstOrDefault(x => x.ClassID == e.ClassID) == null ? 1 : ++MaxCodeList.FirstOrDefault(x => x.ClassID == e.ClassID).MaxAssetCode,
                     AssetName = e.AssetName,
                     Description = e.Description,
                     GurdianShipFormID = _AssetForm.FormID,
                     AssetClassID = e.ClassID,
+                    LocationID = e.LocationID,
+                    AssetWeightUnit = e.AssetWeightUnitID,
                     AssetStateID = 1,
                     AssetDepartmentCode = e.DepartmentCode,
                     OrientationID = _AssetForm.OrientationID,
@@ -135,7 +137,7 @@ namespace AssetInspector.Logic.Model
                 // Modified rows are grouped per asset. Each group is treated as the complete
                 // desired tag set for that asset.
                 var groupForUpdateTagsList = AssetList.Where(e => e.State == SyncState.Modified).GroupBy(e => new { e.AssetID }, e =>
-                              new AssetTagBaseViewModel { TagID = e.TagID, TagValue = e.TagValue }).ToList();
+                              new AssetTagBaseViewModel { TagID = e.TagID, TagValue = e.TagValue, TagTypeID = e.AssetTagTypeID }).ToList();
                 foreach (var tagGroup in groupForUpdateTagsList)
                 {
                     try
@@ -162,6 +164,7 @@ namespace AssetInspector.Logic.Model
                                                      {
                                                          AssetID = l.Key.AssetID,
                                                          TagID = e.TagID,
+                                                         TagTypeID = e.TagTypeID,
                                                          ByteValue = e.TagValue,
                                                          CountryID = MySettings.Default.DefaultCountry,
                                                          CreationDate = DateTime.Now
@@ -179,6 +182,8 @@ namespace AssetInspector.Logic.Model
                         });
                         // Incoming tags that match stored ones only overwrite ByteValue. Only
                         // these tags add a Modified SyncResult, with the same old and new GUID.
+                        // Detection goes back on so the save below sees the ByteValue changes.
+                        Context.Configuration.AutoDetectChangesEnabled = true;
                         foreach (var item in l.Where(e => dbTags.Select(d => d.TagID).Contains(e.TagID)))
                         {
                             var tag = dbTags.SingleOrDefault(e => e.TagID == item.TagID);
@@ -224,6 +229,7 @@ namespace AssetInspector.Logic.Model
                         {
                             AssetID = item.Key,
                             TagID = predifinedtag.TagID,
+                            TagTypeID = tag.First().AssetTagTypeID,
                             ByteValue = tag.Key,
                             CountryID = MySettings.Default.DefaultCountry,
                             CreationDate = DateTime.Now,

@@ -70,7 +70,7 @@ namespace AssetInspector.Logic.Utility
             CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
             byte[] plainTextBytes = new byte[cipherTextBytes.Length];
             //perform the decryption operation
-            int decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+            int decryptedByteCount = cryptoStream.ReadAtLeast(plainTextBytes, plainTextBytes.Length, false);
             //close the stream for cleaning
             memoryStream.Close();
             cryptoStream.Close();

@@ -6,6 +6,7 @@ namespace AssetInspector.Logic.ViewModel
     {
         public string TagID { get; set; }
         public string TagValue { get; set; }
+        public int TagTypeID { get; set; }
         public Guid AssetTagUID { get; set; }
     }
 }

@@ -4,6 +4,7 @@ using AssetInspector.Resuorces.Asset;
 using AssetInspector.Resuorces.Common;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using System.Linq;
 
 namespace AssetInspector.Logic.ViewModel
 {
@@ -50,7 +51,22 @@ namespace AssetInspector.Logic.ViewModel
         public int LocationClassId { get; set; }
         public double AssetQuantity { get; set; }
         public string LocationPhoto { get; set; }
-        public IEnumerable<object> AssetList { get; set; }
+        private IEnumerable<object> assetList;
+        /// <summary>
+        /// The location's asset groups (AssetCount, ClassList, AssetPrice each, as AssetModel.GetAssetCreaseLocation
+        /// makes them); setting them fills the asset count, class count and summed price.
+        /// </summary>
+        public IEnumerable<object> AssetList
+        {
+            get { return assetList; }
+            set
+            {
+                assetList = value;
+                AssetCount = value.Sum(g => (int)((dynamic)g).AssetCount);
+                ClassCount = value.SelectMany(g => (IEnumerable<int>)((dynamic)g).ClassList).Distinct().Count();
+                SumAccetCostPrice = value.Sum(g => (decimal?)((dynamic)g).AssetPrice ?? 0);
+            }
+        }
     }
     /// <summary>
     /// One row per location and class pair. The location totals come from the base type.

@@ -25,6 +25,7 @@ namespace AssetInspector.DB
         public virtual AssetFormAuditSession AssetFormAuditSession { get; set; }
         public virtual AssetFormBoxTransaction AssetFormBoxTransaction { get; set; }
         public virtual AssetFormSale AssetFormSale { get; set; }
+        [InverseProperty("AssetForm")]
         public virtual AssetFormSaleReturn AssetFormSaleReturn { get; set; }
         public virtual AssetMaintenanceForm AssetMaintenanceForm { get; set; }
         public DateTime? CreateTime { get; set; }

@@ -15,6 +15,8 @@ namespace AssetInspector.DB
         public int EmployeeID { get; set; }
         public virtual ICollection<AssetForm> AssetForms { get; set; }
         public int? DepartmentID { get; set; }
+        [ForeignKey("DepartmentID")]
+        public virtual EmployeeDeparment EmployeeDeparment { get; set; }
         public string DisplayName { get; set; }
         public string EmployeeCode { get; set; }
         public string EmployeeName { get; set; }

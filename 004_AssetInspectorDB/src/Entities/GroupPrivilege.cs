@@ -11,6 +11,11 @@ namespace AssetInspector.DB
         public int GroupID { get; set; }
         public int ServiceFunctionID { get; set; }
         public int ServiceID { get; set; }
+        [ForeignKey("GroupID")]
         public virtual UserGroup UserGroup { get; set; }
+        [ForeignKey("ServiceFunctionID")]
+        public virtual ServiceFunction ServiceFunction { get; set; }
+        [ForeignKey("ServiceID")]
+        public virtual SystemService SystemService { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace AssetInspector.DB
 {
     public partial class SystemConfig
     {
-        [Key]
+        [Key, DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int SystemKeyID { get; set; }
         public string SystemKeyValue { get; set; }
         public string SystemKeyValueEn { get; set; }

@@ -9,6 +9,8 @@ namespace AssetInspector.DB
     {
         public int UserRoleID { get; set; }
         public int GroupID { get; set; }
+        [ForeignKey("GroupID")]
+        public virtual UserGroup UserGroup { get; set; }
         public int UserID { get; set; }
     }
 }

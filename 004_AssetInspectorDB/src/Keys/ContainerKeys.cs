@@ -62,12 +62,13 @@ namespace AssetInspector.DB
     }
 
     /// <summary>
-    /// AssetsClassProfile.ContainerModeID as read by the sales return.
+    /// AssetsClassProfile.ContainerModeID as read by the sales return; the same ids the sale
+    /// (AssetFormModel.V1_CreateNewSalesForm) reads as numbers: 1 and 3 move the quantity, 1 and 2 the weight.
     /// </summary>
     public enum ContainerMode
     {
-        Quantity = 1,
+        Both = 1,
         Weight = 2,
-        Both = 3
+        Quantity = 3
     }
 }

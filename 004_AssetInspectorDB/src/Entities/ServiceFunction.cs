@@ -1,0 +1,7 @@
+namespace AssetInspector.DB
+{
+    public partial class ServiceFunction
+    {
+        public int ServiceFunctionID { get; set; }
+    }
+}

@@ -1,0 +1,256 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using AssetInspector.DB;
+using AssetInspector.Logic.Model;
+using AssetInspector.Logic.Models;
+using AssetInspector.Logic.ViewModel;
+using AssetInspector.Resuorces.Common;
+using Xunit;
+
+namespace AssetInspector.Tests
+{
+    /// <summary>Jobs 22-29: asset queries, counts, dashboards and statistics over Root > Branch > Room and Root > Store.</summary>
+    public class AssetQueriesTests
+    {
+        private readonly UserAccount user;
+        private readonly Location root, branch, room, store;
+        private readonly AssetsClassfication a, a1, b;
+        private readonly Asset x1, x2, x3;
+
+        public AssetQueriesTests()
+        {
+            TestDb.Reset();
+            // Look-ups with the fixed ids the code uses (a new asset is in state 1).
+            Sql("INSERT INTO LTAssetState (AssetStateID, AssetState, IsDisableTracking) VALUES (1, 'Normal', 0), (2, 'Damaged', 0)");
+            Sql("INSERT INTO LTAssetUnit (AssetUnitID, AssetUnitKey) VALUES (1, 'Piece')");
+            user = TestDb.User();
+            root = TestDb.Location("Root");
+            branch = TestDb.Location("Branch", root);
+            room = TestDb.Location("Room", branch);
+            store = TestDb.Location("Store", root);
+            foreach (var l in new[] { root, branch, room, store })
+                TestDb.Add(new UserAccessLocation { UserID = user.UserID, LocationID = l.LocationID });
+            a = TestDb.Class("A");
+            a1 = TestDb.Class("A-1", a);
+            b = TestDb.Class("B-1");
+            x1 = NewAsset("x1", a1, room, 2, 10);
+            x2 = NewAsset("x2", a1, room, 3, 10);
+            x3 = NewAsset("x3", b, store, 5, 4);
+        }
+
+        private static Asset NewAsset(string name, AssetsClassfication cls, Location location, decimal weight, decimal extraCost)
+        {
+            return TestDb.Add(new Asset { AssetName = name, AssetClassID = cls.ClassID, ClassID = cls.ClassID, LocationID = location.LocationID, AssetStateID = 1, AssetUnit = 1, AssetWeightUnit = 1,
+                Weight = weight, Quantity = 1, IsValid = true, IsActive = true, RegisterDate = DateTime.Now, LastUpdateDate = DateTime.Now, AddedDate = DateTime.Now,
+                AssetPrice = new AssetPrice { ExtraUnitCost = extraCost, CurrentPrice = 100, LastPriceDate = DateTime.Now } });
+        }
+
+        private static void Sql(string sql, params object[] values)
+        {
+            using (var context = new AssetInspectorEntities())
+                context.Database.ExecuteSqlCommand(sql, values);
+        }
+
+        private static void Update<T>(Func<AssetInspectorEntities, IQueryable<T>> rows, Action<T> change) where T : class
+        {
+            using (var context = new AssetInspectorEntities())
+            {
+                rows(context).ToList().ForEach(change);
+                context.SaveChanges();
+            }
+        }
+
+        private static void SetAppSetting(string key, string value)
+        {
+            var settings = ConfigurationManager.AppSettings;
+            typeof(NameObjectCollectionBase).GetField("_readOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settings, false);
+            settings[key] = value;
+        }
+
+        [Fact]
+        public async Task SearchAndReport_FilterByLocationTreeAndDate_GroupTotalsPerLocationAndClass()
+        {
+            Update(c => c.Assets.Where(e => e.AssetID == x3.AssetID), e => e.LastUpdateDate = DateTime.Today.AddDays(-10));
+
+            var all = await AssetModel.getAssets(null, new SearchViewModel(), false, null, user.UserID);
+            var inBranch = await AssetModel.getAssets(null, new SearchViewModel { LocationID = branch.LocationID }, false, null, user.UserID);
+            var updatedSince = await AssetModel.getAssets(null, new SearchViewModel { UpdateFrom = DateTime.Today.AddDays(-1) }, false, null, user.UserID);
+            var report = AssetModel.getClassificationReport(new SearchViewModel(), null, null, true, user.UserID).OrderBy(e => e.LocationId).ToList();
+            var captions = AssetModel.FillSearchData(new SearchViewModel { LocationID = branch.LocationID, ClassID = new List<int> { a.ClassID } });
+            var emptyCaptions = AssetModel.FillSearchData(new SearchViewModel());
+
+            Assert.Equal(3, all.Count);
+            Assert.Equal(new[] { "x1", "x2" }, inBranch.Select(e => e.AssetName).OrderBy(n => n));
+            Assert.Equal(new[] { "x1", "x2" }, updatedSince.Select(e => e.AssetName).OrderBy(n => n));
+            Assert.Equal(new[] { (room.LocationID, a1.ClassID, 2, 5m, 50m), (store.LocationID, b.ClassID, 1, 5m, 20m) },
+                report.Select(e => (e.LocationId, e.ClassId, e.AssetCount, e.AssetWeight, e.AssetExteraCost)));
+            Assert.Equal(("Branch", "A"), (captions.LocationName, captions.ClassName));
+            Assert.Equal((ResCommon.UnSpecified, ResCommon.AllCalss), (emptyCaptions.LocationPath, emptyCaptions.ClassPath));
+        }
+
+        [Fact]
+        public void PickAssets_LeaveOutPendingAndUnauthorized()
+        {
+            var stranger = TestDb.User("stranger");
+            Update(c => c.Assets.Where(e => e.AssetID == x2.AssetID), e => e.IsPendingState = true);
+            var ids = new List<int> { x1.AssetID, x2.AssetID, x3.AssetID };
+
+            var one = AssetModel.getAssets(x1.AssetID, false, user.UserID);
+            var pending = AssetModel.getAssets(x2.AssetID, false, user.UserID);
+            var byId = AssetModel.getAssets(x1.AssetID, true, 2, user.UserID);
+            var searched = AssetModel.getAssets(new SearchViewModel(), true, null, 2, user.UserID);
+            var listed = AssetModel.getAssets(ids, 2, null, user.UserID);
+
+            Assert.Equal("x1", Assert.Single(one).AssetName);
+            Assert.Empty(pending);
+            Assert.Equal((2, "Damaged", true), (Assert.Single(byId).NewAssetStateID, byId[0].NewAssetStateKey, byId[0].IsSelected));
+            Assert.Equal(new[] { "x1", "x3" }, searched.Select(e => e.AssetName).OrderBy(n => n));
+            Assert.Equal(new[] { x1.AssetID, x3.AssetID }, listed.Select(e => e.AssetID).OrderBy(n => n));
+            Assert.Empty(AssetModel.getAssets(ids, 2, null, stranger.UserID));
+        }
+
+        [Fact]
+        public async Task AssetProfile_ShowsRegisteredAssetWithItsLogTagsAndNotes()
+        {
+            Sql("INSERT INTO LTProcessType (ProcessTypeID, ProcessTypKey) VALUES (1, 'AddAsset')");
+            var custodian = TestDb.Employee("custodian", room);
+            var form = new AssetEditFormViewModel { LocationID = room.LocationID, FormDate = DateTime.Now, AssetCount = 1, NewGurdianshipID = custodian.EmployeeID };
+            var items = new List<TempAssetViewModel> { new TempAssetViewModel { AssetName = "laptop", ClassID = a1.ClassID, LocationID = room.LocationID, AssetWeightUnitID = 1, CurrentPrice = 50, FirstPrice = 50 } };
+            Assert.True(await AssetFormModel.CreateRegistationForm(form, items, null, user.UserID, user.UserName) > 0);
+            int id, logId;
+            using (var context = new AssetInspectorEntities())
+            {
+                id = context.Assets.Single(e => e.AssetName == "laptop").AssetID;
+                logId = context.AssetTransactionLogs.Single(e => e.AssetID == id).AssetTransactionID;
+            }
+            TestDb.Add(new AssetTag { AssetID = id, TagID = "E200-01", TagTypeID = 1, CreationDate = DateTime.Now });
+
+            var page = await AssetModel.getAsset(id, user.UserID);
+            var logged = AssetModel.getAssetLog(id, user.UserID, logId);
+            var tags = AssetModel.getAssetTagsForAssetID(id);
+            var full = await AssetModel.GetFullAssetByID(id);
+            var location = await AssetModel.GetFullLocationByAssetID(id);
+            AssetModel.AddAssetNote(id, "checked", user.UserID);
+
+            Assert.Equal(("laptop", "Room", "A-1", 50m), (page.AssetName, page.LocationName, page.ClassName, page.CurrentPrice));
+            Assert.Equal(("laptop", page.AssetCode, room.LocationID), (logged.AssetName, logged.AssetCode, logged.LocationID));
+            Assert.Equal("E200-01", Assert.Single(tags).TagID);
+            Assert.Equal((a1.ClassID, page.AssetCode, "custodian"), (full.AssetClassID, full.AssetCode, full.GurdianshipName));
+            Assert.Equal(room.LocationID, location.LocationID);
+            Assert.Null(await AssetModel.getAsset(id, TestDb.User("stranger").UserID));
+            using (var context = new AssetInspectorEntities())
+            {
+                var note = context.AssetNotes.Single();
+                Assert.Equal((id, user.UserID, "checked"), (note.AssetID, note.UserID, note.Note));
+            }
+        }
+
+        [Fact]
+        public async Task FinanceDashboard_SumsBookValueDepreciationAndFairValue()
+        {
+            TestDb.Add(new FinancialYear { IsDefault = true, StartDateTime = DateTime.Today.AddYears(-1), EndDateTime = DateTime.Today });
+            Update(c => c.AssetsClassfications.Where(e => e.ClassID == a1.ClassID || e.ClassID == b.ClassID), e => { e.ShouldDepreciate = true; e.IsAccessory = e.ClassID == b.ClassID; });
+            Update(c => c.Assets, e =>
+            {
+                e.NetBookValue = e.AssetID == x1.AssetID ? 100 : e.AssetID == x3.AssetID ? 50 : 0;
+                e.Price = e.NetBookValue + 20;
+                e.AccumilatedDepAmount = e.AssetID == x1.AssetID ? 20 : e.AssetID == x3.AssetID ? 5 : 0;
+                e.DepreciatePeriodically = (int)DepreciationType.Annually;
+                e.LastDepreciationDate = e.AssetID == x1.AssetID ? DateTime.Today : DateTime.Today.AddYears(-1);
+            });
+            var employee = TestDb.Employee("custodian", room);
+            var custody = TestDb.Add(new AssetForm { NewEmployeeID = employee.EmployeeID, FormCode = "1", FormDate = DateTime.Now });
+            TestDb.Add(new AssetForm2 { AssetFormID = custody.FormID, AssetID = x1.AssetID });
+
+            var all = await AssetModel.GetAssetFinancialsViewModel(new SearchViewModel(), user.UserID);
+            var inStore = await AssetModel.GetAssetFinancialsViewModel(new SearchViewModel { LocationID = store.LocationID }, user.UserID);
+            var perEmployee = await AssetModel.GetAssetFinancialsViewModelPerEmployee(employee.EmployeeID);
+
+            Assert.Equal((150m, 50m, 20m, 0m, 25m, 5m, 210m, 70m), (all.SumNetBookValue, all.SumNetBookValueAccessories, all.SumCurrentYearDepreciation, all.SumCurrentYearDepreciationAccessories,
+                all.SumAccmulatedDepreciation, all.SumAccmulatedDepreciationAccessories, all.SumFairValue, all.SumFairValueAccessories));
+            Assert.Equal((50m, 70m), (inStore.SumNetBookValue, inStore.SumFairValue));
+            Assert.Equal((100m, 20m, 120m), (perEmployee.SumNetBookValue, perEmployee.SumAccmulatedDepreciation, perEmployee.SumFairValue));
+        }
+
+        [Fact]
+        public async Task CountsByClass_RollSubclassesIntoTopCategories()
+        {
+            var top = await AssetModel.GetAssetsCountByClass();
+            var perClass = await AssetModel.GetAssetCountPerClass(new SearchViewModel(), user.UserID);
+            var perClassInStore = await AssetModel.GetAssetCountPerClass(new SearchViewModel { LocationID = store.LocationID }, user.UserID);
+            var subClasses = AssetModel.GetSubClassCountPerclass(new List<string> { a.ClassID.ToString() });
+            var summary = await AssetModel.GetAssetSummaryQtyPerClass(new SearchViewModel { ClassID = new List<int> { a.ClassID } }, user.UserID);
+
+            Assert.Equal(new[] { (a.ClassID, 2), (b.ClassID, 1) }, top.Select(e => (e.ClassId, e.AssetCount)));
+            Assert.Equal(new[] { (a1.ClassID, 2), (b.ClassID, 1) }, perClass.Select(e => (e.ClassId, e.AssetCount)));
+            Assert.Equal(b.ClassID, Assert.Single(perClassInStore).ClassId);
+            Assert.Equal(a1.ClassID, Assert.Single(subClasses).ClassId);
+            Assert.Equal((a.ClassID, "A-1"), (summary.ClassId, summary.ClassName));
+        }
+
+        [Fact]
+        public async Task CountsByLocation_RollChildrenIntoSecondLevelLocations()
+        {
+            var empty = TestDb.Location("Empty", root);
+            var lc = TestDb.Add(new LocationClass { ClassName = "Offices", ClassCode = "OF" });
+            Update(c => c.Locations.Where(e => e.LocationID == room.LocationID || e.LocationID == store.LocationID), e => e.LocationClassId = lc.ClassId);
+
+            var perLocationClass = await AssetModel.GetLocationStatisticData();
+            var secondLevel = await AssetStatisticsModel.GetLocationQuantities();
+            var crease = await AssetModel.GetAssetCreaseLocation(DateTime.Now);
+            var general = await AssetModel.getGeneralLocationReport();
+
+            Assert.Equal(new[] { (branch.LocationID, a1.ClassID, 2), (store.LocationID, b.ClassID, 1) },
+                perLocationClass.Select(e => (e.LocationId, e.ClassId, e.AssetCount)).OrderBy(e => e.LocationId));
+            Assert.Equal((store.LocationID, 1, 1), (Assert.Single(secondLevel).LocationId, secondLevel[0].AssetCount, secondLevel[0].ClassCount));
+            Assert.Equal((store.LocationID, 1, 1, 100m), (Assert.Single(crease).LocationId, crease[0].AssetCount, crease[0].ClassCount, crease[0].SumAccetCostPrice));
+            Assert.Equal((lc.ClassId, 3), (Assert.Single(general).ClassId, general[0].AssetCount));
+        }
+
+        [Fact]
+        public async Task AssetDashboard_TopClassesLocationsAndCustodians()
+        {
+            var employee = TestDb.Employee("custodian", room);
+            var custody = TestDb.Add(new AssetForm { NewEmployeeID = employee.EmployeeID, FormCode = "1", FormDate = DateTime.Now });
+            Update(c => c.Assets.Where(e => e.LocationID == room.LocationID), e => { e.NewEmployeeID = employee.EmployeeID; e.GurdianShipFormID = custody.FormID; });
+            Update(c => c.Locations.Where(e => e.LocationID == branch.LocationID || e.LocationID == store.LocationID), e => e.LocationTypeIDParent = (int)eLocationType.branch);
+
+            var dashboard = (await AssetStatisticsModel.GetAssetsDashboard(null)).data;
+            var topAssignees = await AssetStatisticsModel.GetTopAssigneeEmployeeOnAssetCount();
+
+            Assert.Equal(new[] { (a1.ClassID, 2), (b.ClassID, 1), (200, 1), (100, 2) }, dashboard.IntroducedToSystem.Select(e => (e.ClassId, e.AssetCount)));
+            Assert.Equal(new[] { (store.LocationID, 1), (branch.LocationID, 0), (-1, 2) }, dashboard.ManagingQuantity.Select(e => (e.ID, e.AssetCount)));
+            Assert.Equal((employee.EmployeeID, 2, "custodian"), (Assert.Single(dashboard.EmployeesPossession).EmployeeId.Value, dashboard.EmployeesPossession[0].AssetCount, dashboard.EmployeesPossession[0].EmployeeName));
+            Assert.Equal((employee.EmployeeID, 2), (Assert.Single(topAssignees).EmployeeID, topAssignees[0].AssetCount));
+        }
+
+        [Fact]
+        public async Task AssetStatistics_CountSincePeriodStartUnderTheLocation()
+        {
+            Update(c => c.Assets.Where(e => e.AssetID == x3.AssetID), e => e.RegisterDate = new DateTime(DateTime.Today.Year, 1, 1).AddDays(-1));
+            Update(c => c.AssetsClassfications.Where(e => e.ClassID == b.ClassID), e => e.IsAccessory = true);
+            foreach (var cls in new[] { a1, b })
+                Sql("INSERT INTO AssetClass (AssetClassID, ClassID, ClassName, IsActive, IsDeleted) VALUES (@p0, @p0, @p1, 1, 0)", cls.ClassID, cls.ClassName);
+
+            var year = await AssetStatisticsModel.GetAssetStatistics(0, null);
+            var yearInBranch = await AssetStatisticsModel.GetAssetStatistics(0, branch.LocationID);
+            var yearInStore = await AssetStatisticsModel.GetAssetStatistics(0, store.LocationID);
+            var all = await AssetStatisticsModel.GetAllStatistics();
+            int everywhere = await AssetStatisticsModel.BranchAssetPurchaseCount(null);
+            int underBranch;
+            try { SetAppSetting("LocationID", branch.LocationID.ToString()); underBranch = await AssetStatisticsModel.BranchAssetPurchaseCount(null); }
+            finally { SetAppSetting("LocationID", null); }
+
+            Assert.Equal((2, 5m, 10m, "Root"), (year.AssetCount, year.AssetWeight, year.AssetAvgCost, year.RootName));
+            Assert.Equal(2, yearInBranch.AssetCount);
+            Assert.Equal((0, 0m), (yearInStore.AssetCount, yearInStore.AssetWeight));
+            Assert.Equal((2, 1), (all.EquipmentViewModel, all.GearViewModel));
+            Assert.Equal((3, 2), (everywhere, underBranch));
+        }
+    }
+}

@@ -1,0 +1,258 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using AssetInspector.DB;
+using AssetInspector.Logic.Model;
+using AssetInspector.Logic.Models;
+using AssetInspector.Logic.ViewModel;
+using AssetInspector.Logic.ViewModel.Auditing;
+using AssetInspector.Resuorces.Asset;
+using Xunit;
+
+namespace AssetInspector.Tests
+{
+    // Jobs 30-36. The v_* views are plain tables on the SQLite stand-in, so their rows are seeded directly.
+    public class StatisticsTests
+    {
+        private readonly UserAccount user;
+        private readonly Location root, branch, room, other;
+        private readonly AssetsClassfication gold, ring;
+
+        public StatisticsTests()
+        {
+            TestDb.Reset();
+            user = TestDb.User();
+            root = TestDb.Location("Root");
+            branch = TestDb.Location("Branch", root, 25);
+            room = TestDb.Location("Room", branch);
+            other = TestDb.Location("Other", root);
+            gold = TestDb.Class("Gold");
+            ring = TestDb.Class("Ring", gold);
+        }
+
+        private static void Sql(string sql) { using (var db = new AssetInspectorEntities()) db.Database.ExecuteSqlCommand(sql); }
+
+        private Asset NewAsset(Location loc, decimal weight, int state = 1, AssetsClassfication cls = null, int? formId = null, int unit = 0) =>
+            TestDb.Add(new Asset { AssetName = "a", AssetClassID = (cls ?? ring).ClassID, ClassID = (cls ?? ring).ClassID, LocationID = loc.LocationID, AssetStateID = state, AssetWeightUnit = unit, Weight = weight, Quantity = 1,
+                GurdianShipFormID = formId, AddedDate = DateTime.Now, LastUpdateDate = DateTime.Now, RegisterDate = DateTime.Now, AssetPrice = new AssetPrice { CurrentPrice = 100, LastPriceDate = DateTime.Now } });
+
+        private Task<int> Sell(Location loc, DateTime date, decimal total, params Asset[] assets) =>
+            AssetFormModel.CreateNewSalesForm(new AssetFormSaleComplex { SellerUserID = user.UserID, LocationID = loc.LocationID, CreateDate = date, TotalPrice = total, NetPrice = total - 10 },
+                assets.Select(a => new SaleItemComplex { AssetID = a.AssetID, SaleWieght = a.Weight.Value, SaleQuantity = 1 }).ToList(), new List<SaleIncomeDataComplex>(), null, null, "R", 1);
+
+        private static v_InvoiceSale Invoice(Location loc, DateTime date, decimal? cost, decimal? extra, decimal? weight = 1, int items = 1, int state = 17) =>
+            TestDb.Add(new v_InvoiceSale { LocationID = loc.LocationID, SalesDate = date, UnitCost = cost, ExtraUnitCost = extra, Weight = weight, NumOfItem = items, FormStateID = state, SalesCode = "S" + cost, LocationName = loc.LocationName, ManagerName = "M" });
+
+        [Fact]
+        public async Task SalesStatisticsCountTheSoldRowsOfTheYearOrOfToday()
+        {
+            var now = DateTime.Now;
+            foreach (var (loc, date, cost, state) in new[] { (room, now, 100m, 17), (branch, now, 50m, 17), (other, now, 7m, 17), (branch, now, 1000m, 18), (branch, now.AddYears(-1), 30m, 17) })
+                TestDb.Add(new v_SaleReport { LocationID = loc.LocationID, SalesDate = date, UnitCost = cost, FormStateID = state });
+
+            var year = await AssetStatisticsModel.GetSalesStatistics(0, branch.LocationID);
+            Assert.Equal((150m, 2, now.ToString("MM-yyyy")), (year.TotalCost, year.Count, year.MonthlySaleReport.Single().date));
+            Assert.Equal(5, year.TotalInvoices); // the whole view, unfiltered
+            var today = await AssetStatisticsModel.GetSalesStatistics(2, null);
+            Assert.Equal((157m, 3, 3), (today.TotalCost, today.Count, today.TotalInvoices));
+
+            var sold = new[] { NewAsset(room, 1), NewAsset(room, 2), NewAsset(room, 3) };
+            using (var db = new AssetInspectorEntities())
+            {
+                foreach (var a in sold) db.AssetSales.Add(new AssetSale { Asset = db.Assets.Find(a.AssetID), IsRemoved = a == sold[2] });
+                db.SaveChanges();
+            }
+            var byClass = await AssetStatisticsModel.AssetSalesStatistics();
+            Assert.Equal(("Gold", 2), (byClass.ClassNamesList.Single(), byClass.ClassSaleCountsList.Single().Value));
+        }
+
+        [Fact]
+        public async Task InvoiceSalesStatisticsSumTheLastThirtyDaysOfSales()
+        {
+            await Sell(room, DateTime.Now.AddDays(-2), 300, NewAsset(room, 3), NewAsset(room, 2));
+            await Sell(room, DateTime.Now.AddDays(-40), 500, NewAsset(room, 9));
+            await Sell(other, DateTime.Now.AddDays(-2), 70, NewAsset(other, 4));
+
+            var stats = await AssetStatisticsModel.GetInvoiceSalesStatistics(branch.LocationID);
+            Assert.Equal((2, 5m, 300m), (stats.InvoicesCount, stats.InvoicesWeight, stats.InvoicesAvgCost));
+            Assert.Equal(new[] { 0m, 0m, 0m, 300m }, stats.ItemsValue);
+            Assert.Equal(DateTime.Now.AddDays(-2).ToString("dd-MM-yyyy"), stats.ItemsName[3]);
+            var all = await AssetStatisticsModel.GetInvoiceSalesStatistics(null);
+            Assert.Equal((3, 370m), (all.InvoicesCount, all.ItemsValue[3]));
+
+            Invoice(room, DateTime.Now, 10, 1, 2); Invoice(branch, DateTime.Now, 20, null, 3); Invoice(other, DateTime.Now, 40, 4, 5); Invoice(room, DateTime.Now, 80, 8, 6, state: 19);
+            var today = await AssetStatisticsModel.GetInvoicesStatistics(2, branch.LocationID);
+            Assert.Equal((11m, 5m, 2), (today.TotalCost, today.TotalWeight, today.TotalInvoices));
+        }
+
+        [Fact]
+        public async Task ReportInvoiceSalesSplitsTheWeightBySalesType()
+        {
+            foreach (var (title, row) in new[] { ("Net", "1"), ("Cash", "2"), ("Credit", "3") }) TestDb.Add(new AssetSalesType { Title = title, RowNumber = row });
+            TestDb.Add(new AssetSalesType { Title = "Old", RowNumber = "0", IsRemoved = true });
+            foreach (var (num, loc, date, cats, net, total, mask) in new[] {
+                ("I1", room, DateTime.Today.AddHours(15), "1,2", 10m, 4m, "s2"), ("I2", branch, DateTime.Today.AddDays(-1), "2", 6m, 5m, "s2,s3"),
+                ("I3", other, DateTime.Today, "1", 100m, 1m, "s2"), ("I4", room, DateTime.Today.AddDays(-10), "1", 100m, 1m, "s2") })
+                TestDb.Add(new AssetInvoice { AssetInvoiceNum = num, AssetLocID = loc.LocationID, FromDate = date, AssetTypeCategoryIDs = cats, AssetNetWeigth = net, AssetTotalWeigth = total, AssetSaleTypeWeight = mask, AssetCount = 1 });
+
+            var report = await AssetStatisticsModel.ReportInvoiceSales(DateTime.Today.AddDays(-3), DateTime.Today, LocationID: branch.LocationID);
+            Assert.Equal(new[] { "I1", "I2" }, report.LabelList);
+            Assert.Equal(new[] { "Net:10,6", "Cash:4,5", "Credit:5" }, report.DataList.Select(d => d.label + ":" + string.Join(",", d.data.Select(v => v.ToString("0")))));
+            Assert.Equal((16m, 14m, 2m, 2m), (report.TotalNetWeigth, report.TotalWeigth, report.TotalQuantity, report.remain));
+            Assert.Equal(new[] { "I1" }, (await AssetStatisticsModel.ReportInvoiceSales(DateTime.Today.AddDays(-3), DateTime.Today, 1, null, branch.LocationID)).LabelList);
+        }
+
+        [Fact]
+        public async Task InvoiceSalesStatisticsGivesTheProfitOfOneSalesTypeAndYear()
+        {
+            foreach (var (type, year, loc) in new[] { (1, DateTime.Now.Year, room), (1, DateTime.Now.Year, room), (2, DateTime.Now.Year, room), (1, DateTime.Now.Year - 1, room), (1, DateTime.Now.Year, other) })
+                TestDb.Add(new AssetForm { FormCode = "S", FormDate = DateTime.Now, AssetFormSale = new AssetFormSale { SalesTypeID = type, ItemName = "Ring", EffectiveDate = new DateTime(year, 1, 2), Quantity = 2, UnitSalePrice = 300, BuyPrice = 250, CreateDate = DateTime.Now, FormFilling = new FormFilling { LocationID = loc.LocationID } } });
+
+            var cs = await AssetStatisticsModel.InvoiceSalesStatistics(1, "Ring", DateTime.Now.Year, room.LocationID);
+            // margin 1200 - 1000 over the default profit rate 100 adds 2 to the 4 sold
+            Assert.Equal((4m, 1200m, 1000m, 6m, 20m, -1194m), (cs.inv, cs.netPrice, cs.buyprice, cs.oldinv, cs.profitrate, cs.Remainforsale));
+            Assert.Equal(8m, (await AssetStatisticsModel.InvoiceSalesStatistics(1, "Ring")).inv);
+        }
+
+        [Fact]
+        public async Task SaleReportsCoverOnlyTheDateRange()
+        {
+            Invoice(branch, DateTime.Now, 10, 1, items: 2); Invoice(room, DateTime.Now, 20, null, items: 3);
+            Invoice(room, DateTime.Today.AddDays(-1).AddHours(9), 5, 1); Invoice(room, DateTime.Today.AddDays(-10), 99, 1);
+            var days = await AssetStatisticsModel.getSaleReport(DateTime.Today.AddDays(-3), DateTime.Now);
+            Assert.Equal(new[] { (DateTime.Today, 11m, 5), (DateTime.Today.AddDays(-1), 6m, 1) }, days.Select(d => (d.Date, d.Cost, d.Count)));
+
+            TestDb.Location("Branch 2", root, 25);
+            await Sell(room, DateTime.Now.AddDays(-2), 300, NewAsset(room, 3), NewAsset(room, 2));
+            await Sell(room, DateTime.Now.AddDays(-20), 500, NewAsset(room, 9));
+            var branches = await AssetStatisticsModel.GetSalesStatisticsAsync(DateTime.Today.AddDays(-3), DateTime.Today);
+            Assert.Equal(new[] { "Branch:Gold=290/5", "Branch 2:Gold=0/0" },
+                branches.Select(b => b.BranchName + ":" + string.Join(",", b.SalesItem.Select(i => i.Title + "=" + i.TotalPrice.ToString("0") + "/" + i.TotalWeight.ToString("0")))));
+        }
+
+        [Fact]
+        public async Task SalesReportListsAssetsSoldInTheRangeFirst()
+        {
+            var assetClass = TestDb.Add(new AssetClass { AssetClassName = "Rings" });
+            Sql("UPDATE AssetClass SET AssetClassID = " + ring.ClassID + " WHERE AssetClassID = " + assetClass.AssetClassID);
+            Asset Sold(string model, int daysAgo) => TestDb.Add(new Asset { AssetName = model, AssetClassID = ring.ClassID, LocationID = room.LocationID, SellingPrice = 10, ExclusiveSellingPrice = 9, AddedDate = DateTime.Now, LastUpdateDate = DateTime.Now, RegisterDate = DateTime.Now,
+                AssetDetail = new AssetDetail { Model = model }, InItemsLookup = new InItemsLookup(), AssetFeeTransactions = new List<AssetFeeTransaction> { new AssetFeeTransaction { AffTransactionDate = DateTime.Now.AddDays(-daysAgo), FeeType = new FeeType { EnFeeTypeName = "Sale" } } } });
+            Sold("Old", 10); Sold("New", 1);
+
+            var report = await AssetStatisticsModel.GetSalesReport(DateTime.Today.AddDays(-3), DateTime.Today);
+            Assert.Equal(new[] { ("New", true, "Rings", "Room"), ("Old", false, "Rings", "Room") }, report.Select(r => (r.Description, r.Sold != null, r.Class, r.Source)));
+        }
+
+        [Fact]
+        public async Task CurrentStockPricesTheLatestInvoicesAndTotalsTheItems()
+        {
+            var main = TestDb.Location("Main"); // the item total is always taken under location 11
+            Sql("UPDATE Location SET LocationID = 11 WHERE LocationID = " + main.LocationID + " AND NOT EXISTS (SELECT 1 FROM Location WHERE LocationID = 11)");
+            var older = Invoice(room, DateTime.Today.AddDays(-5), 1, 0, items: 2);
+            var newer = Invoice(room, DateTime.Now, 2, 0, items: 4);
+            Invoice(room, DateTime.Now, 3, 0, state: 18);
+            foreach (var (date, price) in new[] { (-3, 200m), (-10, 150m), (-1, 999m) }) TestDb.Add(new DailyGoldPrice { Date = DateTime.Today.AddDays(date), Price = price });
+            foreach (var (form, item) in new[] { (17, 1), (17, 21), (18, 1) }) TestDb.Add(new v_InvoiceSalesItem { FormStateID = form, ItemStateID = item });
+            foreach (var (loc, item, karat, weight, qty) in new[] { (11, 1, (int?)1, 2.6m, 4m), (11, 1, null, 0m, 3m), (11, 21, null, 0m, 50m), (0, 1, null, 0m, 7m) })
+                TestDb.Add(new InvoiceSalesItem { LocationID = loc, FormStateID = 17, ItemStateID = item, KaratID = karat, Weight = weight, Quantity = qty });
+
+            var stock = await AssetStatisticsModel.getCurrentStock();
+            Assert.Equal(new[] { (newer.InvoiceSalesID, 4, 200m), (older.InvoiceSalesID, 2, 150m), (0, 14, 0m) }, stock.Select(s => (s.ID, s.Count, s.GoldPrice)));
+            Assert.Equal((1, 13), (stock[2].roods, stock[2].items)); // 2.6 x 4 + 3, cut to int
+            Assert.EndsWith("/InvoiceSales?id=" + newer.InvoiceSalesID, stock[0].Url);
+        }
+
+        [Fact]
+        public async Task BranchStockAndChartsSumTheChosenRows()
+        {
+            TestDb.Class("Silver");
+            NewAsset(room, 3); NewAsset(branch, 2, state: 2, cls: gold); NewAsset(room, 5, state: 7); NewAsset(other, 4);
+            var stock = (await AssetStatisticsModel.ReportStatisticsBranchesStock()).Single();
+            Assert.Equal("Branch: Gold=5 Silver=0", stock.BranchName + ":" + string.Concat(stock.BranchStock.Select(s => " " + s.Title + "=" + s.Quantity.ToString("0"))));
+
+            foreach (var (inv, name, qty, cost, state) in new[] { (1, "Ring", 2m, 50m, 1), (1, "Ring", 1.6m, 20m, 1), (2, "Chain", 1m, 30m, 1), (2, "Chain", 9m, 90m, 21), (3, "Bar", 1m, 1m, 1) })
+                TestDb.Add(new InvoiceSalesItem { InvoiceSalesID = inv, Description = name, Quantity = qty, TotalCost = cost, ItemStateID = state, FormStateID = 17 });
+            Assert.Equal(new[] { ("Ring", 3m, 70m), ("Chain", 1m, 30m) }, (await AssetStatisticsModel.StockChart("1, 2")).Select(s => (s.Name, s.Quantity, s.Cost)));
+
+            var lines = new[] { ("S1", "x", 2m, 9m), ("S1", "y", 1m, 4m), ("S2", "z", 5m, 1m) }.Select(l => TestDb.Add(new v_SalesInvoiceItem { SalesCode = l.Item1, ItemDescription = l.Item2, Quantity = l.Item3, TotalCost = l.Item4, SalesDate = DateTime.Today })).ToList();
+            var chart = await AssetStatisticsModel.SalesChart(lines[0].InvoiceDetailsID + "," + lines[1].InvoiceDetailsID);
+            Assert.Equal(("S1", "x", 3, 13m, DateTime.Today.ToString("dd-MM-yyyy")), chart.Select(c => (c.SalesCode, c.Name, c.Quantity, c.Cost, c.salesDate)).Single());
+        }
+
+        [Fact]
+        public async Task InventoryDashboardTotalsTheChosenCycle()
+        {
+            int Cycle(string name, Location loc, int status) => TestDb.Add(new AssetForm { FormCode = name, FormDate = DateTime.Now, AssetFormAuditSession = new AssetFormAuditSession { SessionName = name, AuditLocationID = loc.LocationID, AuditStatusID = status, StartDate = DateTime.Now } }).FormID;
+            int first = Cycle("First", room, 2), second = Cycle("Second", other, 2);
+            Cycle("Closed", room, 3);
+            TestDb.Add(new v_DestroyedAsset { AssetFormAuditSessionID = first, ItemTotalCost = 5 });
+            foreach (var cost in new[] { 7m, 3m }) TestDb.Add(new v_UnidentifiedAsset { AssetFormAuditSessionID = first, Cost = cost });
+            TestDb.Add(new v_ExistingAsset { AssetFormAuditSessionID = first, Cost = 11 });
+            TestDb.Add(new v_ExistingAsset { AssetFormAuditSessionID = second, Cost = 100 });
+
+            var dashboard = await AssetStatisticsModel.GetInventoryDashboard(first);
+            Assert.Equal((4, 26m, "First", branch.LocationID), (dashboard.TotalAssets, dashboard.TotalCost, dashboard.Cycle.SessionName, dashboard.Cycle.BranchID));
+            Assert.Equal(new[] { "First", "Second" }, dashboard.InventoryCycle.Select(c => c.SessionName));
+            Assert.Equal(new int?[] { branch.LocationID, null }, dashboard.InventoryCycle.Select(c => c.BranchID));
+            Assert.Equal("Branch", dashboard.Branchs.Single().value);
+            var noCycle = await AssetStatisticsModel.GetInventoryDashboard(null);
+            Assert.Equal((0, 2), (noCycle.TotalAssets, noCycle.InventoryCycle.Count));
+            Assert.Equal("First", (await AssetStatisticsModel.GetCyclesData(room.LocationID)).Single().SessionName);
+        }
+
+        [Fact]
+        public async Task ProcessDashboardCountsLogsPerTypeAndTheirSuccess()
+        {
+            Sql("INSERT INTO FormProcessType (FormProcessTypeID, FormProcessType1, ProcessTypeReal) VALUES (24, 'Sold', 'بيع'), (2, 'Transfer', 'نقل'), (1, 'Registration', 'تسجيل')");
+            var employee = TestDb.Employee("Sara", room);
+            int Form(int type, int daysAgo, int? employeeID = null) => TestDb.Add(new AssetForm { FormCode = "F", FormProcessTypeID = type, FormDate = DateTime.Now.AddDays(-daysAgo), NewEmployeeID = employeeID }).FormID;
+            int oldSale = Form(24, 2, employee.EmployeeID), newSale = Form(24, 1), move = Form(2, 1), registration = Form(1, 3);
+            var tagged = NewAsset(room, 1, formId: oldSale);
+            TestDb.Add(new AssetTag { AssetID = tagged.AssetID, TagID = "T1" });
+            NewAsset(room, 1, formId: newSale); NewAsset(room, 1, formId: move);
+            foreach (var i in Enumerable.Range(0, 3)) NewAsset(room, 1, formId: registration);
+
+            Sql("INSERT INTO LTProcessType (ProcessTypeID, ProcessTypKey, TableColor) VALUES (13, 'Auth', 'grey')");
+            var transfer = TestDb.Add(new LTProcessType { ProcessTypKey = "Transfer", TableColor = "blue" });
+            foreach (var (type, stage) in new[] { (transfer.ProcessTypeID, true), (transfer.ProcessTypeID, true), (transfer.ProcessTypeID, true), (transfer.ProcessTypeID, false), (13, true) })
+                TestDb.Add(new AssetTransactionLog { AssetID = tagged.AssetID, ProcessTypeID = type, Stage = stage, TransactionDate = DateTime.Now });
+
+            var data = await AssetStatisticsModel.GetData(transfer.ProcessTypeID);
+            Assert.Equal(("Transfer", 4), (data.ProcessTypes.Single().ProcessName, data.ProcessTypes.Single().Count));
+            Assert.Equal(new[] { "Success:3:75", "Fail:1:25" }, data.ProcessStatus.Select(s => s.Value + ":" + s.Count + ":" + s.Precentage));
+            Assert.Equal(("Transfer", "blue"), (data.ProcessInfo[0].TransactionProcessTypeKey, data.ProcessInfo[0].Color));
+            Assert.Equal(5, (await AssetStatisticsModel.GetData(null)).ProcessInfo.Length);
+
+            var types = await AssetStatisticsModel.GetProcessTypeList();
+            Assert.Equal(new[] { (24, "Sold", "بيع", 2), (2, "Transfer", "نقل", 1) }, types.Select(t => (t.ID, t.Name, t.ArabicName, t.Count)));
+            var sold = await AssetStatisticsModel.GetTransactionList(24);
+            Assert.Equal(new[] { (ResAsset.WithoutGardian, (string)null), ("Sara", "T1") }, sold.Select(t => (t.GuardiansName, t.KeyTagID)));
+        }
+
+        [Fact]
+        public void AuditCycleListsTheAuditedAssetsTheUserMaySee()
+        {
+            TestDb.Add(new UserAccessLocation { UserID = user.UserID, LocationID = room.LocationID });
+            int state = TestDb.Add(new LTAssetState { AssetState = "Normal" }).AssetStateID, unit = TestDb.Add(new LTAssetUnit { AssetUnitKey = "g" }).AssetUnitID;
+            Asset found = NewAsset(room, 1, state, unit: unit), missing = NewAsset(room, 2, state, unit: unit), hidden = NewAsset(other, 3, state, unit: unit);
+            int Cycle(string name)
+            {
+                using (var db = new AssetInspectorEntities())
+                    return AssetFormModel.CreateAuditingForm(db, user.UserName, 1, FormProcessState.New, ProcessTypeID.Registration,
+                        new AuditingCycleViewModel { AuditSessionName = name, AuditLocationID = room.LocationID, AuditStatusID = 2, AuditTypeID = 1, StartDate = DateTime.Today, FormDate = DateTime.Now }, "جرد", "Audit", null).FormID;
+            }
+            int cycle = Cycle("Cycle 1"), next = Cycle("Cycle 2");
+            using (var db = new AssetInspectorEntities())
+                Assert.Equal(("Cycle 1", room.LocationID, 2, "جرد"), db.AssetFormAuditSessions.Where(s => s.AssetFormAuditSessionID == cycle).Select(s => new { s.SessionName, s.AuditLocationID, s.AuditStatusID, s.AssetForm.FormTitle }).AsEnumerable().Select(s => (s.SessionName, s.AuditLocationID, s.AuditStatusID, s.FormTitle)).Single());
+            foreach (var (id, asset, isFound) in new[] { (cycle, found, true), (cycle, missing, false), (cycle, hidden, true), (next, found, true) })
+                TestDb.Add(new AuditSessionPresentAsset { AssetFormAuditSessionID = id, AssetID = asset.AssetID, IsFound = isFound, InLocation = isFound });
+
+            Assert.Equal(new[] { found.AssetID, missing.AssetID }, AssetModel.getAudit(new AuditingReportViewModel { AuditingCycleID = cycle }, user.UserID).Select(a => a.AssetID).OrderBy(i => i));
+            Assert.Equal(new[] { found.AssetID }, AssetModel.getAudit(new AuditingReportViewModel { AuditingCycleID = cycle, IsFound = true }, user.UserID).Select(a => a.AssetID));
+            var captions = AssetModel.FillAuditSearchData(new AuditingReportViewModel { AuditingCycleID = next, LocationID = room.LocationID, ClassID = ring.ClassID });
+            Assert.Equal(("Cycle 2", "Room", "Ring"), (captions.AuditingCycleName, captions.LocationName, captions.ClassName));
+            Assert.Null(AssetModel.FillAuditSearchData(new AuditingReportViewModel { AuditingCycleID = -1, LocationID = room.LocationID }).LocationName);
+        }
+    }
+}
