@@ -164,9 +164,12 @@ namespace AssetInspector.Tests
         public void Helper_EncryptsUrlKeysThatDecryptBack()
         {
             var plain = "UserID=42&Form=" + new string('x', 100);
-            var cipher = Helper.EncryptString(plain, Helper.GenerateEncriptedKey(42));
+            var before = DateTime.Now;
+            var key = Helper.GenerateEncriptedKey(42);
+            Assert.Contains(key, new[] { before, DateTime.Now }.Select(t => "42" + t.Hour + t.ToString("yyyyMMdd")));
+            var cipher = Helper.EncryptString(plain, key);
             Assert.Matches("^[A-Za-z0-9_-]+[0-9]$", cipher);
-            Assert.Equal(plain, Helper.DecryptString(cipher, "42" + DateTime.Now.Hour + DateTime.Now.ToString("yyyyMMdd")));
+            Assert.Equal(plain, Helper.DecryptString(cipher, key));
         }
 
         [Fact]
