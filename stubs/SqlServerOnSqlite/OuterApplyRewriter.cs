@@ -6,10 +6,14 @@
 //   column read from the right side by (SELECT column FROM right side LIMIT 1), correlated to the left row as before.
 // - An apply of many rows whose right side is a filter over a source free of the left row becomes a LEFT / INNER
 //   JOIN (see Visit(DbApplyExpression)).
+// - Inside an apply EF writes a reference navigation of the left row (a.Location) as S LEFT JOIN (T filtered on its
+//   key = a's column) ON TRUE. That is at most one row per S row, so it is the first kind of OUTER APPLY and is read
+//   through scalar subqueries, which leaves S free of the left row.
 // Other applies are left as they are.
 using System.Collections.Generic;
 using System.Data.Entity.Core.Common.CommandTrees;
 using System.Data.Entity.Core.Common.CommandTrees.ExpressionBuilder;
+using System.Data.Entity.Core.Metadata.Edm;
 using System.Linq;
 
 namespace AssetInspector.Stubs.SqlServerOnSqlite
@@ -38,6 +42,11 @@ namespace AssetInspector.Stubs.SqlServerOnSqlite
         protected override DbExpressionBinding VisitExpressionBinding(DbExpressionBinding binding)
         {
             DbExpressionBinding result = base.VisitExpressionBinding(binding);
+            // A filter or sort of a replaced apply's rows passes that row on: reads through it are rewritten alike.
+            DbApplyExpression replaced;
+            string input = result.Expression is DbFilterExpression ? ((DbFilterExpression)result.Expression).Input.VariableName
+                : result.Expression is DbSortExpression ? ((DbSortExpression)result.Expression).Input.VariableName : null;
+            if (input != null && applies.TryGetValue(input, out replaced)) applies[binding.VariableName] = replaced;
             DbApplyExpression apply = result.Expression as DbApplyExpression;
             if (apply == null || apply.ExpressionKind != DbExpressionKind.OuterApply || !IsOneRow(apply.Apply.Expression)) return result;
             applies[binding.VariableName] = apply;
@@ -83,10 +92,37 @@ namespace AssetInspector.Stubs.SqlServerOnSqlite
             return current;
         }
 
+        // S LEFT JOIN K ON c, K a key lookup reading an outer row -> S OUTER APPLY Limit(Filter(K, c), 1).
+        public override DbExpression Visit(DbJoinExpression expression)
+        {
+            DbExpression visited = base.Visit(expression);
+            DbJoinExpression join = visited as DbJoinExpression;
+            if (join == null || join.ExpressionKind != DbExpressionKind.LeftOuterJoin || !IsKeyLookup(join.Right.Expression)) return visited;
+            return join.Left.OuterApply(join.Right.Filter(join.JoinCondition).Limit(DbExpression.FromInt32(1)).BindAs(join.Right.VariableName));
+        }
+
+        // [Project](Filter(Scan(T), ... AND t.Key = x AND ...)), T with a one-column key and x reading a row other than t.
+        private static bool IsKeyLookup(DbExpression e)
+        {
+            while (e is DbProjectExpression) e = ((DbProjectExpression)e).Input.Expression;
+            DbFilterExpression filter = e as DbFilterExpression;
+            DbScanExpression scan = filter == null ? null : filter.Input.Expression as DbScanExpression;
+            if (scan == null || scan.Target.ElementType.KeyMembers.Count != 1) return false;
+            string row = filter.Input.VariableName, key = scan.Target.ElementType.KeyMembers[0].Name;
+            return Conjuncts(filter.Predicate).OfType<DbComparisonExpression>().Any(c => c.ExpressionKind == DbExpressionKind.Equals
+                && (IsColumn(c.Left, row, key) && Reads(c.Right, null) && !Reads(c.Right, row) || IsColumn(c.Right, row, key) && Reads(c.Left, null) && !Reads(c.Left, row)));
+        }
+
+        private static bool IsColumn(DbExpression e, string row, string name)
+        {
+            DbPropertyExpression p = e as DbPropertyExpression;
+            return p != null && p.Property.Name == name && p.Instance is DbVariableReferenceExpression && ((DbVariableReferenceExpression)p.Instance).VariableName == row;
+        }
+
         // An apply of many rows, [Distinct](Project(Filter(S, P), R)) with S and R free of the left row i, becomes a join
         // on the conjuncts of P that read i: each part of such a conjunct that reads only S becomes a column of the right
         // side. Under Distinct only equalities (i.x = s.y, with or without the IS NULL pair) may move to the join, so
-        // that the added columns cannot split a distinct row.
+        // that the added columns cannot split a distinct row. A right side Filter(S, P) is taken with all S's columns as R.
         public override DbExpression Visit(DbApplyExpression expression)
         {
             DbExpression visited = base.Visit(expression);
@@ -96,10 +132,10 @@ namespace AssetInspector.Stubs.SqlServerOnSqlite
             DbExpression right = apply.Apply.Expression;
             bool distinct = right is DbDistinctExpression;
             if (distinct) right = ((DbDistinctExpression)right).Argument;
-            DbProjectExpression project = right as DbProjectExpression;
+            DbProjectExpression project = right as DbProjectExpression ?? AllColumns(right as DbFilterExpression);
             DbFilterExpression filter = project == null ? null : project.Input.Expression as DbFilterExpression;
             DbNewInstanceExpression row = project == null ? null : project.Projection as DbNewInstanceExpression;
-            if (filter == null || row == null || !(row.ResultType.EdmType is System.Data.Entity.Core.Metadata.Edm.RowType)
+            if (filter == null || row == null || !(row.ResultType.EdmType is RowType)
                 || Reads(filter.Input.Expression, left) || Reads(row, left)) return visited;
             string source = filter.Input.VariableName;
             var local = new List<DbExpression>();
@@ -113,7 +149,7 @@ namespace AssetInspector.Stubs.SqlServerOnSqlite
             }
             DbExpressionBinding input = local.Count == 0 ? filter.Input.Expression.BindAs(project.Input.VariableName)
                 : filter.Input.Filter(local.Aggregate((a, b) => a.And(b))).BindAs(project.Input.VariableName);
-            var columns = ((System.Data.Entity.Core.Metadata.Edm.RowType)row.ResultType.EdmType).Properties.Select((p, n) => new KeyValuePair<string, DbExpression>(p.Name, row.Arguments[n])).ToList();
+            var columns = ((RowType)row.ResultType.EdmType).Properties.Select((p, n) => new KeyValuePair<string, DbExpression>(p.Name, row.Arguments[n])).ToList();
             for (int k = 0; k < keys.Count; k++)
                 columns.Add(new KeyValuePair<string, DbExpression>("__Key" + k, keys[k].Accept(new VariableReplacer(source, input.Variable))));
             DbExpression inner = input.Project(DbExpressionBuilder.NewRow(columns));
@@ -128,12 +164,22 @@ namespace AssetInspector.Stubs.SqlServerOnSqlite
                 : apply.Input.InnerJoin(innerBinding, condition);
         }
 
+        // Filter(S, P) -> Project(Filter(S, P), row of S's columns), bound under S's name.
+        private static DbProjectExpression AllColumns(DbFilterExpression filter)
+        {
+            DbExpressionBinding rows = filter == null ? null : filter.BindAs(filter.Input.VariableName);
+            StructuralType type = rows == null ? null : rows.VariableType.EdmType as StructuralType;
+            if (type == null || !type.Members.All(m => m.TypeUsage.EdmType is PrimitiveType)) return null;
+            return rows.Project(DbExpressionBuilder.NewRow(type.Members.Select(m => new KeyValuePair<string, DbExpression>(m.Name, rows.Variable.Property(m.Name)))));
+        }
+
         private static IEnumerable<DbExpression> Conjuncts(DbExpression e)
         {
             DbAndExpression and = e as DbAndExpression;
             return and == null ? new[] { e } : Conjuncts(and.Left).Concat(Conjuncts(and.Right));
         }
 
+        // Whether e reads the variable (any variable when null).
         private static bool Reads(DbExpression e, string variable)
         {
             var finder = new VariableFinder(variable);
@@ -164,7 +210,7 @@ namespace AssetInspector.Stubs.SqlServerOnSqlite
             protected override DbExpression VisitExpression(DbExpression expression)
             {
                 if (expression != null && Reads(expression, source) && !Reads(expression, left)
-                    && expression.ResultType.EdmType is System.Data.Entity.Core.Metadata.Edm.PrimitiveType)
+                    && expression.ResultType.EdmType is PrimitiveType)
                 {
                     keys.Add(expression);
                     return expression.ResultType.Variable("__Key" + (keys.Count - 1));
@@ -191,7 +237,7 @@ namespace AssetInspector.Stubs.SqlServerOnSqlite
             internal VariableFinder(string name) { this.name = name; }
             public override DbExpression Visit(DbVariableReferenceExpression expression)
             {
-                if (expression.VariableName == name) Found = true;
+                if (name == null || expression.VariableName == name) Found = true;
                 return expression;
             }
         }

@@ -252,5 +252,46 @@ namespace AssetInspector.Tests
             Assert.Equal((2, 1), (all.EquipmentViewModel, all.GearViewModel));
             Assert.Equal((3, 2), (everywhere, underBranch));
         }
+
+        [Fact]
+        public async Task FetchAssetStatistics_DaySplitsOfTheUsersStatisticsAndTotalsOfQuantities()
+        {
+            var employee = TestDb.Employee("counter", room);
+            Logic.Models.Common.LoginUserID = employee.EmployeeID;
+            Update(c => c.Assets, e => { e.Quantity = e.AssetID == x1.AssetID ? 2.5 : e.AssetID == x2.AssetID ? 1 : 5; e.CustodianEmployeeId = e.LocationID == room.LocationID ? employee.EmployeeID : 0; });
+            foreach (var cls in new[] { a, a1, b })
+                Sql("INSERT INTO AssetClass (AssetClassID, ClassID, ClassName, ParentClassID, ClassParentPath, IsActive, IsDeleted) VALUES (@p0, @p0, @p1, @p2, @p3, 1, 0)", cls.ClassID, cls.ClassName, (object)cls.ParentClassID ?? DBNull.Value, (object)cls.ParentClassPath ?? DBNull.Value);
+            DateTime today = DateTime.Today.AddHours(9), yesterday = today.AddDays(-1);
+            Statistic(StatisticType.AssetCount, 1, a1, today, "Lend");
+            Statistic(StatisticType.AssetCount, 1, a1, today.AddHours(1), "Lend");
+            Statistic(StatisticType.AssetCount, 2, b, yesterday, "Lend");
+            Statistic(StatisticType.AssetCounted, 10, b, today, "Return");
+            TestDb.Add(new AssetInventory { AssetID = x3.AssetID, AuditDate = today, CurrentAssetStatisticID = 10 });
+            TestDb.Add(new AssetInventory { AssetID = x1.AssetID, AuditDate = today, CurrentAssetStatisticID = 99 });
+            TestDb.Add(new v_AssetsTobeAudited { date = today, ObjectID = 20, ClassID = a1.ClassID, LocationID = store.LocationID, EmployeeID = employee.EmployeeID, Lend = "Lend" });
+
+            Logic.ViewModel.Asset.AssetStatisticsViewModel vm, inStore;
+            try { SetAppSetting("LocationID", root.LocationID.ToString()); vm = await AssetStatisticsModel.FetchAssetStatistics(null, null); inStore = await AssetStatisticsModel.FetchAssetStatistics(store.LocationID, null); }
+            finally { SetAppSetting("LocationID", null); }
+
+            Assert.Equal(3, vm.BranchAssetInventoryCount);
+            Assert.Equal(new[] { (yesterday.Date, 1), (today.Date, 2) }, vm.AssetsCount.Select(e => (e.Date, e.AssetCount)));
+            Assert.Equal((a1.ClassID, "A-1", 1), (Assert.Single(vm.AssetsCountByClass).ClassId, vm.AssetsCountByClass[0].ClassName, vm.AssetsCountByClass[0].AssetCount));
+            Assert.Equal((root.LocationID, employee.EmployeeID, "Lend"), (Assert.Single(vm.AssetsCountByLocation).LocationId, Assert.Single(vm.AssetsCountByEmployee).EmployeeID, Assert.Single(vm.AssetsCountByLendOrReturn).date));
+            Assert.Equal((today.Date, b.ClassID, "Return"), (Assert.Single(vm.AssetsCounted).Date, Assert.Single(vm.AssetsCountedByClass).ClassId, Assert.Single(vm.AssetsCountedByLendOrReturn).date));
+            Assert.Equal((1, b.ClassID, root.LocationID), (Assert.Single(vm.AssetsAudit).AssetCount, Assert.Single(vm.AssetsAuditByClass).ClassId, Assert.Single(vm.AssetsAuditByLocation).LocationId));
+            Assert.Equal((1, a1.ClassID, store.LocationID), (Assert.Single(vm.AssetsAuditPending).AssetCount, Assert.Single(vm.AssetsAuditPendingByClass).ClassId, Assert.Single(vm.AssetsAuditPendingByLocation).LocationId));
+            Assert.Equal(new[] { (b.ClassID, 5), (a.ClassID, 3), (a1.ClassID, 3) }, vm.ClassificationQuantity.Select(e => (e.AssetClass.ClassID, e.AssetCount)).OrderByDescending(e => e.AssetCount).ThenBy(e => e.ClassID));
+            Assert.Equal(new[] { b.ClassID, a.ClassID }, vm.TopLevelClassificationQuantity.Select(e => e.AssetClass.ClassID));
+            Assert.Equal((root.LocationID, 8), (Assert.Single(vm.LocationQuantity).Location.LocationID, vm.LocationQuantity[0].AssetCount));
+            Assert.Equal((employee.EmployeeID, 3), (Assert.Single(vm.EmployeeAssetQuantity).EmployeeID, vm.EmployeeAssetQuantity[0].AssetCount));
+            Assert.Equal((0, "Lend"), (inStore.AssetsCountByLendOrReturn.Count, Assert.Single(inStore.AssetsAuditPendingByLendOrReturn).date));
+            Assert.Equal(DateTime.Today.DayOfYear > 1 ? new[] { (yesterday.Date, 1) } : new (DateTime, int)[0], vm.AssetCountLastWeek.Select(e => (e.Date, e.AssetCount)));
+        }
+
+        private void Statistic(StatisticType type, int objectID, AssetsClassfication cls, DateTime date, string lend)
+        {
+            TestDb.Add(new v_Statistic { StatisticType = (int)type, ObjectID = objectID, ClassID = cls.ClassID, LocationID = root.LocationID, EmployeeID = Logic.Models.Common.LoginUserID ?? 0, date = date, Lend = lend });
+        }
     }
 }

@@ -179,10 +179,10 @@ namespace AssetInspector.Logic.Models
                                    && RowValue(e, dateName) is DateTime date && date.Date >= dateMin.Date && date.Date <= dateMax.Date).ToList();
         }
 
-        // A row's member by name, ignoring case (ClassId and ClassID alike).
+        // A row's member by name, ignoring case (ClassId and ClassID alike); null when the row has none (v_AssetsTobeAudited has no LocationParentPath).
         private static object RowValue(object row, string name)
         {
-            return row.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase).GetValue(row, null);
+            return row.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)?.GetValue(row, null);
         }
 
         // Also roots: classes none of whose ancestors made the list (inactive or deleted), so each class has one root.
