@@ -81,7 +81,7 @@ namespace AssetInspector.Tests
             var inBranch = await AssetModel.getAssets(null, new SearchViewModel { LocationID = branch.LocationID }, false, null, user.UserID);
             var updatedSince = await AssetModel.getAssets(null, new SearchViewModel { UpdateFrom = DateTime.Today.AddDays(-1) }, false, null, user.UserID);
             var report = AssetModel.getClassificationReport(new SearchViewModel(), null, null, true, user.UserID).OrderBy(e => e.LocationId).ToList();
-            var captions = AssetModel.FillSearchData(new SearchViewModel { LocationID = branch.LocationID, ClassID = new List<int> { a.ClassID } });
+            var captions = AssetModel.FillSearchData(new SearchViewModel { LocationID = branch.LocationID, ClassID = new List<int> { a.ClassID }, UpdateFrom = new DateTime(2024, 3, 5), UpdateTo = new DateTime(2024, 3, 17) });
             var emptyCaptions = AssetModel.FillSearchData(new SearchViewModel());
 
             Assert.Equal(3, all.Count);
@@ -89,7 +89,7 @@ namespace AssetInspector.Tests
             Assert.Equal(new[] { "x1", "x2" }, updatedSince.Select(e => e.AssetName).OrderBy(n => n));
             Assert.Equal(new[] { (room.LocationID, a1.ClassID, 2, 5m, 50m), (store.LocationID, b.ClassID, 1, 5m, 20m) },
                 report.Select(e => (e.LocationId, e.ClassId, e.AssetCount, e.AssetWeight, e.AssetExteraCost)));
-            Assert.Equal(("Branch", "A"), (captions.LocationName, captions.ClassName));
+            Assert.Equal(("Branch", "A", "05-03-2024", "17-03-2024"), (captions.LocationName, captions.ClassName, captions.UpdateFromDisplay, captions.UpdateToDisplay));
             Assert.Equal((ResCommon.UnSpecified, ResCommon.AllCalss), (emptyCaptions.LocationPath, emptyCaptions.ClassPath));
         }
 

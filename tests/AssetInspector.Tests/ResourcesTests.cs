@@ -1,6 +1,7 @@
 using System.Resources;
 using AssetInspector.Resuorces.Asset;
 using AssetInspector.Resuorces.Lookup;
+using AssetInspector.Resuorces.Messages;
 using Xunit;
 
 namespace AssetInspector.Tests
@@ -11,7 +12,7 @@ namespace AssetInspector.Tests
         public void ResourceClassesReadTheirEmbeddedStrings()
         {
             Assert.Equal("AddAssetProfile", ResAsset.AddAssetProfile);
-            Assert.Equal("Asset", ResTableName.Asset);
+            Assert.Equal("This Field Is Required", ResErrorMessage.RequiredField);
             Assert.Equal("Normal", new ResourceManager(typeof(ResAssetState)).GetString("Normal"));
         }
     }
