@@ -4,8 +4,8 @@
 // - the provider manifest, made by reflection (the provider's own manifest constructor calls
 //   SQLiteConnection.ParseConnectionString(string,bool,bool), which System.Data.SQLite 2.0.4 lacks);
 // - command definitions whose commands are the stand-in's wrapper commands, made from the tree after
-//   IntegerCastRewriter (CAST of a fraction to an integer) and OuterApplyRewriter (the APPLY joins SQLite lacks, as
-//   scalar subqueries or joins);
+//   IntegerCastRewriter (CAST of a fraction to an integer, of a non-text value to text) and OuterApplyRewriter (the
+//   APPLY joins SQLite lacks, as scalar subqueries or joins);
 // - database existence and creation from the StoreItemCollection (tables with columns, primary keys, identity
 //   keys as INTEGER PRIMARY KEY AUTOINCREMENT, text columns case-insensitive like SQL Server's default
 //   collation), so EF6's CreateDatabaseIfNotExists works on a new or empty file.

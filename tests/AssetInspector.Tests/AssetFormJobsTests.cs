@@ -54,9 +54,16 @@ namespace AssetInspector.Tests
             };
         }
 
+        // An active signer of the forms of one service (FormSigns); the forms carry its SignID.
+        private static string Signer(int serviceID)
+        {
+            return TestDb.Add(new FormSign { ServiceID = serviceID, EmployeeSign = new EmployeeSign { SignTitle = "Manager", IsActive = true } }).SignID.ToString();
+        }
+
         [Fact]
         public async Task MobileRegistrationFilesAFormPerCustodianAndMarksTagsUsed()
         {
+            string sign = Signer(24);
             var a = TestDb.Employee("A", store);
             var b = TestDb.Employee("B", store);
             foreach (var tag in new[] { "T1", "T2", "T3" })
@@ -70,6 +77,7 @@ namespace AssetInspector.Tests
             {
                 var forms = db.AssetForms.Where(e => e.FormProcessTypeID == (int)ProcessTypeID.Registration).ToList();
                 Assert.Equal(new int?[] { a.EmployeeID, b.EmployeeID }, forms.OrderBy(e => e.FormID).Select(e => e.NewEmployeeID));
+                Assert.All(forms, e => Assert.Equal(sign, e.FormSigns));
                 Assert.Equal(3, db.Assets.Count());
                 Assert.Equal(2, db.Assets.Count(e => e.AssetForm.NewEmployeeID == a.EmployeeID));
                 Assert.True(db.PredefindTags.All(e => e.IsUsed));
@@ -158,7 +166,8 @@ namespace AssetInspector.Tests
             int first = assets[0].AssetID, second = assets[1].AssetID;
             TestDb.Add(new AssetTag { AssetID = first, TagID = "OLD", TagTypeID = 1, CreationDate = DateTime.Now });
             var form = new AssetEditFormViewModel { TransferReasonID = 5, FormDate = DateTime.Now, RefrenceNo = "ED1", NewAssetName = "Desk", AssetStateID = 2, CostPrice = 99, AssetCount = 2 };
-            var tags = new List<AssetTagViewModel> { new AssetTagViewModel { NewTagID = "NEW", NewTagTypeID = 1 } };
+            var rfid = TestDb.Add(new LTRFIDTagType { TagType = "RFID" });
+            var tags = new List<AssetTagViewModel> { new AssetTagViewModel { NewTagID = "NEW", NewTagTypeID = rfid.TagTypeID } };
 
             int formID = await AssetFormModel.CreateEditAssetForm(form, new List<int> { first, second }, tags, user.UserID, user.UserName);
 
@@ -171,6 +180,7 @@ namespace AssetInspector.Tests
                 int logID = items.Single(i => i.AssetID == first).AssetTransactionID;
                 Assert.Equal("OLD", db.AssetTagTransactionLogs.Single(e => e.AssetTransactionID == logID).TagID);
                 Assert.Equal("NEW", db.AssetFormEditTags.Single(e => e.AssetFormID == formID).TagID);
+                Assert.Equal("RFID", AssetModel.getAssetTempTagsForAssetID(formID).Single().NewTagTypeKey);
                 Assert.All(db.Assets.ToList(), a => { Assert.Equal("Desk", a.AssetName); Assert.Equal(2, a.AssetStateID); Assert.Equal(formID, a.GurdianShipFormID); });
                 Assert.All(db.AssetPrices.ToList(), p => Assert.Equal(99, p.CostPrice));
                 Assert.Equal("NEW", db.AssetTags.Single(e => e.AssetID == first).TagID);
@@ -185,6 +195,7 @@ namespace AssetInspector.Tests
         [Fact]
         public async Task SettlementFilesOneEditFormPerCustodian()
         {
+            string sign = Signer(67);
             var a = TestDb.Employee("A", store);
             var b = TestDb.Employee("B", store);
             var assets = (await Register(2, a)).Concat(await Register(1, b)).ToList();
@@ -196,6 +207,7 @@ namespace AssetInspector.Tests
                 var forms = db.AssetForms.Where(e => e.FormProcessTypeID == (int)ProcessTypeID.Update).OrderBy(e => e.FormID).ToList();
                 Assert.Equal(new int?[] { a.EmployeeID, b.EmployeeID }, forms.Select(e => e.NewEmployeeID));
                 Assert.Equal(new int?[] { a.EmployeeID, b.EmployeeID }, forms.Select(e => e.OldEmployeeID));
+                Assert.All(forms, e => Assert.Equal(sign, e.FormSigns));
                 Assert.Equal(3, db.AssetFormEditAssetItems.Count());
                 Assert.All(db.Assets.Include(e => e.AssetForm).ToList(), e => { Assert.Equal(3, e.AssetStateID); Assert.True(e.IsTrackable); Assert.Equal(7, e.AssetForm.FormProcessReasonID); });
             }

@@ -52,6 +52,21 @@ namespace AssetInspector.Tests
 
         private static Asset Asset(AssetInspectorEntities db, int id) => db.Assets.Include("AssetPrice").Single(a => a.AssetID == id);
 
+        // One container of each mode 1-4: 1 and 4 move weight and quantity, 2 weight, 3 quantity.
+        private async Task<List<int>> Containers(double quantity, decimal weight, decimal extraCost)
+        {
+            var ids = new List<int>();
+            for (int mode = 1; mode <= 4; mode++)
+                ids.Add(await Container(quantity, weight, extraCost, mode));
+            return ids;
+        }
+
+        private static (double, decimal, decimal)[] Stock(List<int> ids)
+        {
+            using (var db = new AssetInspectorEntities())
+                return ids.Select(id => Asset(db, id)).Select(a => (a.Quantity, a.Weight.Value, a.AssetPrice.ExtraUnitCost.Value)).ToArray();
+        }
+
         private AssetFormSaleComplex Sale(int? originalFormId = null) => new AssetFormSaleComplex { SellerUserID = user.UserID, LocationID = location.LocationID, CreateDate = DateTime.Now, PoSID = 3, TotalPrice = 300, NetPrice = 290, TotalDiscount = 10, TotalTaxes = 15, Reciver = "Client", OriginalFormID = originalFormId };
 
         private static SaleItemComplex Line(int assetId, double quantity, decimal weight, decimal price = 150) => new SaleItemComplex { AssetID = assetId, SaleQuantity = quantity, SaleWieght = weight, SalePrice = price, OrignalPrice = price, Discount = 5, Tax = 7, TaxesPercentage = 15, SaleExtraUnitCost = 4 };
@@ -90,24 +105,23 @@ namespace AssetInspector.Tests
         [Fact]
         public async Task BoxFormsMoveContainerStockAndAverageExtraCost()
         {
-            int box = await Container(4, 10, 10);
-            int inId = await AssetFormModel.CreateBoxForm(new BoxTransactionViewModel { FormDate = DateTime.Now, BoxTransactionTypeID = 1, Quantity = 1, AssetWeight = 2, ExteraCostUnit = 20, TransferReasonID = 1 }, new List<int> { box }, user.UserID, user.UserName);
+            var boxes = await Containers(4, 10, 10);
+            int inId = await AssetFormModel.CreateBoxForm(new BoxTransactionViewModel { FormDate = DateTime.Now, BoxTransactionTypeID = 1, Quantity = 1, AssetWeight = 2, ExteraCostUnit = 20, TransferReasonID = 1 }, boxes, user.UserID, user.UserName);
+            // Each mode moves the measures it names; the extra cost is averaged where the quantity moves.
+            Assert.Equal(new[] { (5d, 12m, 12m), (4d, 12m, 10m), (5d, 10m, 12m), (5d, 12m, 12m) }, Stock(boxes));
             using (var db = new AssetInspectorEntities())
             {
-                var asset = Asset(db, box);
-                Assert.Equal((5d, 12m, 12m, inId), (asset.Quantity, asset.Weight.Value, asset.AssetPrice.ExtraUnitCost.Value, asset.GurdianShipFormID.Value));
+                Assert.All(boxes, id => Assert.Equal(inId, Asset(db, id).GurdianShipFormID.Value));
                 var form = db.AssetForms.Include("AssetFormBoxTransaction.AssetFormBoxTransactionItems").Single(f => f.FormID == inId);
                 Assert.Equal((35, (int)ProcessTypeID.DefiniedTransfer, 1), (form.FormProcessReasonID, form.FormProcessTypeID, form.AssetFormBoxTransaction.Quantity.Value));
-                var item = form.AssetFormBoxTransaction.AssetFormBoxTransactionItems.Single();
+                var item = form.AssetFormBoxTransaction.AssetFormBoxTransactionItems.Single(i => i.AssetID == boxes[0]);
                 Assert.Equal(4d, db.AssetTransactionLogs.Single(l => l.AssetTransactionID == item.AssetTransactionID).Quantity);
                 Assert.Equal(1, db.AssetFormLogs.Count(l => l.FormID == inId));
             }
-            int outId = await AssetFormModel.CreateBoxFormWithoutTrans(new BoxTransactionViewModel { FormDate = DateTime.Now, BoxTransactionTypeID = 2, Quantity = 2, AssetWeight = 3, ExteraCostUnit = 50 }, new List<int> { box }, user.UserID, user.UserName);
+            int outId = await AssetFormModel.CreateBoxFormWithoutTrans(new BoxTransactionViewModel { FormDate = DateTime.Now, BoxTransactionTypeID = 2, Quantity = 2, AssetWeight = 3, ExteraCostUnit = 50 }, boxes, user.UserID, user.UserName);
+            Assert.Equal(new[] { (3d, 9m, 12m), (4d, 9m, 10m), (3d, 10m, 12m), (3d, 9m, 12m) }, Stock(boxes));
             using (var db = new AssetInspectorEntities())
-            {
-                var asset = Asset(db, box);
-                Assert.Equal((3d, 9m, 12m, outId), (asset.Quantity, asset.Weight.Value, asset.AssetPrice.ExtraUnitCost.Value, asset.GurdianShipFormID.Value));
-            }
+                Assert.All(boxes, id => Assert.Equal(outId, Asset(db, id).GurdianShipFormID.Value));
         }
 
         [Fact]
@@ -198,8 +212,10 @@ namespace AssetInspector.Tests
         {
             var other = TestDb.Location("Shop");
             var ids = await Register(assetClass, "Ring", "Chain");
-            int ring = ids[0], chain = ids[1], box = await Container(4, 10, 10);
-            int saleId = await Sell("B-1", Line(ring, 1, 3.5m), Line(chain, 1, 2), Line(box, 1, 2));
+            int ring = ids[0], chain = ids[1];
+            var boxes = await Containers(4, 10, 10);
+            int saleId = await Sell("B-1", new[] { Line(ring, 1, 3.5m), Line(chain, 1, 2) }.Concat(boxes.Select(b => Line(b, 1, 2))).ToArray());
+            Assert.Equal(new[] { (3d, 8m, 10m), (4d, 8m, 10m), (3d, 10m, 10m), (3d, 8m, 10m) }, Stock(boxes));
             Assert.Equal(1, await AssetFormModel.CreateRetrunSalesForm(saleId, new List<int> { ring }, "RT-1", user.UserID, 3, 9, other.LocationID, location.LocationID));
             using (var db = new AssetInspectorEntities())
             {
@@ -213,10 +229,9 @@ namespace AssetInspector.Tests
                 Assert.Equal(("RT-1", (int)ProcessTypeID.ClosingForm, saleId, 150m), (form.FormCode, form.FormProcessTypeID, form.AssetFormSaleReturn.AssetSaleFormID, form.AssetFormSaleReturn.TotalPrice));
                 Assert.Equal(line.AssetFormSaleItemID, form.AssetFormSaleReturn.AssetFormSaleReturnItems.Single().AssetFormSaleItemID);
             }
-            // A container gets back the stock the sale took (mode 1: quantity and weight).
-            Assert.Equal(1, await AssetFormModel.CreateRetrunSalesForm(saleId, new List<int> { box }, "RT-2", user.UserID, 3, 9, 0, location.LocationID));
-            using (var db = new AssetInspectorEntities())
-                Assert.Equal((4d, 10m), (Asset(db, box).Quantity, Asset(db, box).Weight.Value));
+            // Each container gets back the stock the sale took.
+            Assert.Equal(1, await AssetFormModel.CreateRetrunSalesForm(saleId, boxes, "RT-2", user.UserID, 3, 9, 0, location.LocationID));
+            Assert.All(Stock(boxes), stock => Assert.Equal((4d, 10m, 10m), stock));
             // Already returned, or not on the sale at all.
             Assert.Equal(-2, await AssetFormModel.CreateRetrunSalesForm(saleId, new List<int> { ring }, "RT-3", user.UserID, 3, 9, 0, location.LocationID));
             Assert.Equal(-2, await AssetFormModel.CreateRetrunSalesForm(saleId + 1000, new List<int> { chain }, "RT-3", user.UserID, 3, 9, 0, location.LocationID));

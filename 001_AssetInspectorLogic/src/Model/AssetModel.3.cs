@@ -252,13 +252,13 @@ namespace AssetInspector.Logic.Model
                 Context.Configuration.AutoDetectChangesEnabled = false;
                 Context.Configuration.ValidateOnSaveEnabled = false;
                 // Only the New fields are set, because these are pending edits for a form. The
-                // type comes from AssetTypeID, and a null AssetTagID makes materialization fail.
+                // type comes from AssetTypeID, and a new tag (no AssetTagID) reads as 0.
                 return Context.AssetFormEditTags.Where(e => e.AssetFormID == FormID).Select(tag => new AssetTagViewModel
                 {
                     NewTagID = tag.TagID,
                     NewTagTypeKey = tag.LTRFIDTagType.TagType,
                     NewTagTypeID = tag.AssetTypeID,
-                    AssetTagID = tag.AssetTagID.Value
+                    AssetTagID = tag.AssetTagID ?? 0
                 }).ToList();
             }
         }

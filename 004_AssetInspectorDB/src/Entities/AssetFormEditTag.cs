@@ -13,6 +13,7 @@ namespace AssetInspector.DB
         public virtual AssetForm AssetForm { get; set; }
         public int? AssetTagID { get; set; }
         public int AssetTypeID { get; set; }
+        [ForeignKey("AssetTypeID")]
         public virtual LTRFIDTagType LTRFIDTagType { get; set; }
         public string TID { get; set; }
         public string TagID { get; set; }

@@ -6,14 +6,16 @@ namespace AssetInspector.DB
     public static class SystemEnums
     {
         /// <summary>
-        /// AssetsClassProfile.ContainerModeID.
+        /// AssetsClassProfile.ContainerModeID, the ids the sale and its return read as numbers
+        /// (ContainerMode): the box form (AssetFormModel.2) moves quantity for 1, 3 and 4, weight
+        /// for 1, 2 and 4; mode 4 gets both back on a return.
         /// </summary>
         public enum AssetClassContainerModeNumber
         {
-            OnlyQty = 1,
-            Qty = 2,
-            WeightAndQty = 3,
-            QtyAndMeterSquer = 4
+            OnlyQty = 4,
+            Qty = 3,
+            WeightAndQty = 1,
+            QtyAndMeterSquer = 2
         }
 
         /// <summary>
@@ -30,15 +32,15 @@ namespace AssetInspector.DB
     /// <summary>
     /// AssetsClassProfile.ContainerModeID, as read by AssetFormModel.3. The values follow the
     /// modes of SystemEnums.AssetClassContainerModeNumber that the other box-form overload
-    /// (AssetFormModel.2) treats the same way: quantity moves for 1, 2 and 3, weight moves for
-    /// 1, 3 and 4.
+    /// (AssetFormModel.2) treats the same way: quantity moves for 1, 3 and 4, weight moves for
+    /// 1, 2 and 4.
     /// </summary>
     public enum AssetsContainerTypes
     {
-        FixedAsset = 1,
-        WeightedAsset = 2,
-        QuantityAsset = 3,
-        QuantisebirdWeightyAsset = 4
+        FixedAsset = 4,
+        WeightedAsset = 3,
+        QuantityAsset = 1,
+        QuantisebirdWeightyAsset = 2
     }
 
     /// <summary>
