@@ -138,13 +138,10 @@ namespace AssetInspector.DB
         public virtual DbSet<WarehouseForm> WarehouseForms { get; set; }
         public virtual DbSet<WarehouseStatusLog> WarehouseStatusLogs { get; set; }
         public virtual DbSet<v_AssetsTobeAudited> v_AssetsTobeAudited { get; set; }
-        public virtual DbSet<v_DestroyedAsset> v_DestroyedAsset { get; set; }
-        public virtual DbSet<v_ExistingAsset> v_ExistingAsset { get; set; }
         public virtual DbSet<v_InvoiceSale> v_InvoiceSales { get; set; }
         public virtual DbSet<v_InvoiceSalesItem> v_InvoiceSalesItems { get; set; }
         public virtual DbSet<v_SaleReport> v_SaleReport { get; set; }
         public virtual DbSet<v_SalesInvoiceItem> v_SalesInvoiceItem { get; set; }
         public virtual DbSet<v_Statistic> v_Statistics { get; set; }
-        public virtual DbSet<v_UnidentifiedAsset> v_UnidentifiedAsset { get; set; }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Configuration;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -210,6 +211,13 @@ namespace AssetInspector.Tests
             Assert.Equal((store.LocationID, 1, 1), (Assert.Single(secondLevel).LocationId, secondLevel[0].AssetCount, secondLevel[0].ClassCount));
             Assert.Equal((store.LocationID, 1, 1, 100m), (Assert.Single(crease).LocationId, crease[0].AssetCount, crease[0].ClassCount, crease[0].SumAccetCostPrice));
             Assert.Equal((lc.ClassId, 3), (Assert.Single(general).ClassId, general[0].AssetCount));
+
+            // Children's counts roll into every ancestor on their "/"-path.
+            var tree = AssetStatisticsModel.parentLocationAssetTotals(new List<LocationQuantity> {
+                new LocationQuantity { LocationId = root.LocationID, AssetCount = 1 },
+                new LocationQuantity { LocationId = branch.LocationID, ParentLocationId = root.LocationID, LocationParentPath = branch.LocationParentPath, AssetCount = 2 },
+                new LocationQuantity { LocationId = room.LocationID, ParentLocationId = branch.LocationID, LocationParentPath = room.LocationParentPath, AssetCount = 4 } });
+            Assert.Equal(new[] { 7, 6, 4 }, tree.Select(e => e.AssetCount));
         }
 
         [Fact]
@@ -220,35 +228,54 @@ namespace AssetInspector.Tests
             Update(c => c.Assets.Where(e => e.LocationID == room.LocationID), e => { e.NewEmployeeID = employee.EmployeeID; e.GurdianShipFormID = custody.FormID; });
             Update(c => c.Locations.Where(e => e.LocationID == branch.LocationID || e.LocationID == store.LocationID), e => e.LocationTypeIDParent = (int)eLocationType.branch);
 
-            var dashboard = (await AssetStatisticsModel.GetAssetsDashboard(null)).data;
+            var dashboard = await AssetStatisticsModel.GetAssetsDashboard(null);
+            var inBranch = await AssetStatisticsModel.GetAssetsDashboard(branch.LocationID);
             var topAssignees = await AssetStatisticsModel.GetTopAssigneeEmployeeOnAssetCount();
+            var possession = await AssetStatisticsModel.getGuardianAssetsQuantity();
 
-            Assert.Equal(new[] { (a1.ClassID, 2), (b.ClassID, 1), (200, 1), (100, 2) }, dashboard.IntroducedToSystem.Select(e => (e.ClassId, e.AssetCount)));
-            Assert.Equal(new[] { (store.LocationID, 1), (branch.LocationID, 0), (-1, 2) }, dashboard.ManagingQuantity.Select(e => (e.ID, e.AssetCount)));
-            Assert.Equal((employee.EmployeeID, 2, "custodian"), (Assert.Single(dashboard.EmployeesPossession).EmployeeId.Value, dashboard.EmployeesPossession[0].AssetCount, dashboard.EmployeesPossession[0].EmployeeName));
+            Assert.Equal((3, 2, 2, 1, 1), (dashboard.AssetsCount, dashboard.ClassificationCount, dashboard.LocationsCount, dashboard.GuardiansCount, dashboard.GuardianersCount));
+            Assert.Equal(new[] { "custodian:2" }, dashboard.GuardiansName.Zip(dashboard.GuardiansValue, (n, v) => n + ":" + v));
+            Assert.Equal(new[] { "A-1:2", "B-1:1" }, dashboard.ClassName.Zip(dashboard.ClassValue, (n, v) => n + ":" + v));
+            Assert.Equal(new[] { "Normal:100" }, dashboard.StateName.Zip(dashboard.StateValue, (n, v) => n + ":" + v));
+            Assert.Equal(new[] { "Room:66", "Store:33" }, dashboard.ItemsName.Zip(dashboard.ItemsValue, (n, v) => n + ":" + v));
+            Assert.Equal((2, 2), (inBranch.AssetsCount, inBranch.ClassValue[0]));
+            Assert.Equal(new[] { (a1.ClassID, 2), (b.ClassID, 1), (200, 1), (100, 2) }, (await AssetStatisticsModel.getClassificationQuantity()).Select(e => (e.ClassId, e.AssetCount)));
+            Assert.Equal(new[] { (store.LocationID, 1), (branch.LocationID, 0), (-1, 2) }, (await AssetStatisticsModel.getLocationQuantity()).Select(e => (e.ID, e.AssetCount)));
+            Assert.Equal((employee.EmployeeID, 2, "custodian"), (Assert.Single(possession).EmployeeId.Value, possession[0].AssetCount, possession[0].EmployeeName));
             Assert.Equal((employee.EmployeeID, 2), (Assert.Single(topAssignees).EmployeeID, topAssignees[0].AssetCount));
         }
 
         [Fact]
         public async Task AssetStatistics_CountSincePeriodStartUnderTheLocation()
         {
-            Update(c => c.Assets.Where(e => e.AssetID == x3.AssetID), e => e.RegisterDate = new DateTime(DateTime.Today.Year, 1, 1).AddDays(-1));
+            Update(c => c.Assets.Where(e => e.AssetID == x3.AssetID), e => e.RegisterDate = DateTime.Today.AddDays(1 - DateTime.Today.Day).AddDays(-1));
             Update(c => c.AssetsClassfications.Where(e => e.ClassID == b.ClassID), e => e.IsAccessory = true);
             foreach (var cls in new[] { a1, b })
                 Sql("INSERT INTO AssetClass (AssetClassID, ClassID, ClassName, IsActive, IsDeleted) VALUES (@p0, @p0, @p1, 1, 0)", cls.ClassID, cls.ClassName);
 
-            var year = await AssetStatisticsModel.GetAssetStatistics(0, null);
-            var yearInBranch = await AssetStatisticsModel.GetAssetStatistics(0, branch.LocationID);
-            var yearInStore = await AssetStatisticsModel.GetAssetStatistics(0, store.LocationID);
+            // GetAssetStatistics parses its own "dd-MM-yyyy" text, so it runs in a culture that reads the day first, as the front end's.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+            Logic.ViewModel.Asset.AssetStatisticsViewModel allTime, month, monthInBranch, monthInStore;
+            try
+            {
+                allTime = await AssetStatisticsModel.GetAssetStatistics(null, 0);
+                month = await AssetStatisticsModel.GetAssetStatistics(null, 1);
+                monthInBranch = await AssetStatisticsModel.GetAssetStatistics(branch.LocationID, 1);
+                monthInStore = await AssetStatisticsModel.GetAssetStatistics(store.LocationID, 1);
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
             var all = await AssetStatisticsModel.GetAllStatistics();
             int everywhere = await AssetStatisticsModel.BranchAssetPurchaseCount(null);
             int underBranch;
             try { SetAppSetting("LocationID", branch.LocationID.ToString()); underBranch = await AssetStatisticsModel.BranchAssetPurchaseCount(null); }
             finally { SetAppSetting("LocationID", null); }
 
-            Assert.Equal((2, 5m, 10m, "Root"), (year.AssetCount, year.AssetWeight, year.AssetAvgCost, year.RootName));
-            Assert.Equal(2, yearInBranch.AssetCount);
-            Assert.Equal((0, 0m), (yearInStore.AssetCount, yearInStore.AssetWeight));
+            Assert.Equal((3, 10m, 8m, "Root"), (allTime.AssetCount, allTime.AssetWeight, allTime.AssetAvgCost, allTime.RootName));
+            Assert.Equal(new[] { "A-1:2", "B-1:1" }, allTime.ItemsName.Zip(allTime.ItemsValue, (n, v) => n + ":" + v));
+            Assert.Equal((2, 5m, 10m, "A-1"), (month.AssetCount, month.AssetWeight, month.AssetAvgCost, month.ItemsName.Single()));
+            Assert.Equal(2, monthInBranch.AssetCount);
+            Assert.Equal((0, 0m), (monthInStore.AssetCount, monthInStore.AssetWeight));
             Assert.Equal((2, 1), (all.EquipmentViewModel, all.GearViewModel));
             Assert.Equal((3, 2), (everywhere, underBranch));
         }

@@ -41,6 +41,14 @@ namespace AssetInspector.Tests
             AssetFormModel.CreateNewSalesForm(new AssetFormSaleComplex { SellerUserID = user.UserID, LocationID = loc.LocationID, CreateDate = date, TotalPrice = total, NetPrice = total - 10 },
                 assets.Select(a => new SaleItemComplex { AssetID = a.AssetID, SaleWieght = a.Weight.Value, SaleQuantity = 1 }).ToList(), new List<SaleIncomeDataComplex>(), null, null, "R", 1);
 
+        // An audit session opened through the library's auditing form.
+        private int Cycle(string name, Location loc, int status = 2)
+        {
+            using (var db = new AssetInspectorEntities())
+                return AssetFormModel.CreateAuditingForm(db, user.UserName, 1, FormProcessState.New, ProcessTypeID.Registration,
+                    new AuditingCycleViewModel { AuditSessionName = name, AuditLocationID = loc.LocationID, AuditStatusID = status, AuditTypeID = 1, StartDate = DateTime.Today, FormDate = DateTime.Now }, "جرد", "Audit", null).FormID;
+        }
+
         private static v_InvoiceSale Invoice(Location loc, DateTime date, decimal? cost, decimal? extra, decimal? weight = 1, int items = 1, int state = 17) =>
             TestDb.Add(new v_InvoiceSale { LocationID = loc.LocationID, SalesDate = date, UnitCost = cost, ExtraUnitCost = extra, Weight = weight, NumOfItem = items, FormStateID = state, SalesCode = "S" + cost, LocationName = loc.LocationName, ManagerName = "M" });
 
@@ -113,6 +121,8 @@ namespace AssetInspector.Tests
             // margin 1200 - 1000 over the default profit rate 100 adds 2 to the 4 sold
             Assert.Equal((4m, 1200m, 1000m, 6m, 20m, -1194m), (cs.inv, cs.netPrice, cs.buyprice, cs.oldinv, cs.profitrate, cs.Remainforsale));
             Assert.Equal(8m, (await AssetStatisticsModel.InvoiceSalesStatistics(1, "Ring")).inv);
+            var none = await AssetStatisticsModel.InvoiceSalesStatistics(3, "Ring");
+            Assert.Equal((0m, 0m, 0m), (none.inv, none.netPrice, none.oldinv));
         }
 
         [Fact]
@@ -181,23 +191,26 @@ namespace AssetInspector.Tests
         }
 
         [Fact]
-        public async Task InventoryDashboardTotalsTheChosenCycle()
+        public async Task InventoryDashboardGivesTheClassResultsOfTheChosenCycle()
         {
-            int Cycle(string name, Location loc, int status) => TestDb.Add(new AssetForm { FormCode = name, FormDate = DateTime.Now, AssetFormAuditSession = new AssetFormAuditSession { SessionName = name, AuditLocationID = loc.LocationID, AuditStatusID = status, StartDate = DateTime.Now } }).FormID;
-            int first = Cycle("First", room, 2), second = Cycle("Second", other, 2);
+            Sql("INSERT INTO LTAuditSessionType (AuditSessionTypeID, AuditSessionTypeName) VALUES (1, 'Full')");
+            Sql("INSERT INTO LTAuditSessionStatu (AuditSessionStatusID, AuditSessionStatusName) VALUES (2, 'Open'), (3, 'Closed')");
+            int first = Cycle("First", room), second = Cycle("Second", other);
             Cycle("Closed", room, 3);
-            TestDb.Add(new v_DestroyedAsset { AssetFormAuditSessionID = first, ItemTotalCost = 5 });
-            foreach (var cost in new[] { 7m, 3m }) TestDb.Add(new v_UnidentifiedAsset { AssetFormAuditSessionID = first, Cost = cost });
-            TestDb.Add(new v_ExistingAsset { AssetFormAuditSessionID = first, Cost = 11 });
-            TestDb.Add(new v_ExistingAsset { AssetFormAuditSessionID = second, Cost = 100 });
+            // The readers' results per class, which no form of the library writes.
+            foreach (var (session, registered, found, extra, missing) in new[] { (first, 40, 30, 2, 10), (first, 20, 15, 1, 5), (second, 9, 9, 0, 0) })
+                TestDb.Add(new AuditSessionClassResult { AssetFormAuditSessionID = session, LocationID = room.LocationID, ClassID = ring.ClassID, NoOfRegistred = registered, TotalAssetFound = found, NoOfExtra = extra, NoOfMissing = missing });
 
             var dashboard = await AssetStatisticsModel.GetInventoryDashboard(first);
-            Assert.Equal((4, 26m, "First", branch.LocationID), (dashboard.TotalAssets, dashboard.TotalCost, dashboard.Cycle.SessionName, dashboard.Cycle.BranchID));
-            Assert.Equal(new[] { "First", "Second" }, dashboard.InventoryCycle.Select(c => c.SessionName));
-            Assert.Equal(new int?[] { branch.LocationID, null }, dashboard.InventoryCycle.Select(c => c.BranchID));
-            Assert.Equal("Branch", dashboard.Branchs.Single().value);
-            var noCycle = await AssetStatisticsModel.GetInventoryDashboard(null);
-            Assert.Equal((0, 2), (noCycle.TotalAssets, noCycle.InventoryCycle.Count));
+            Assert.Equal(new[] { "المسجل", "المتواجد", "الزائد", "مفقود" }, dashboard.ItemsName);
+            Assert.Equal(new[] { 60, 45, 3, 15 }, dashboard.ItemsValue);
+            Assert.Equal((first.ToString(), DateTime.Today.ToString("dd-MM-yyyy"), "-", "Room", 75m), (dashboard.FormNo, dashboard.StartDate, dashboard.EndDate, dashboard.InventoryLocation, dashboard.Persantage));
+            Assert.Empty((await AssetStatisticsModel.GetInventoryDashboard(null)).ItemsValue);
+
+            var filter = await AssetStatisticsModel.GetFilterData();
+            Assert.Equal(new[] { "First", "Second" }, filter.InventoryCycle.Select(c => c.SessionName));
+            Assert.Equal(new int?[] { branch.LocationID, null }, filter.InventoryCycle.Select(c => c.BranchID));
+            Assert.Equal("Branch", filter.Branchs.Single().value);
             Assert.Equal("First", (await AssetStatisticsModel.GetCyclesData(room.LocationID)).Single().SessionName);
         }
 
@@ -216,7 +229,15 @@ namespace AssetInspector.Tests
             Sql("INSERT INTO LTProcessType (ProcessTypeID, ProcessTypKey, TableColor) VALUES (13, 'Auth', 'grey')");
             var transfer = TestDb.Add(new LTProcessType { ProcessTypKey = "Transfer", TableColor = "blue" });
             foreach (var (type, stage) in new[] { (transfer.ProcessTypeID, true), (transfer.ProcessTypeID, true), (transfer.ProcessTypeID, true), (transfer.ProcessTypeID, false), (13, true) })
-                TestDb.Add(new AssetTransactionLog { AssetID = tagged.AssetID, ProcessTypeID = type, Stage = stage, TransactionDate = DateTime.Now });
+                TestDb.Add(new AssetTransactionLog { AssetID = tagged.AssetID, LocationID = room.LocationID, ProcessTypeID = type, Stage = stage, TransactionDate = DateTime.Now });
+
+            var processes = await AssetStatisticsModel.GetProcessesDashboard(null);
+            Assert.Equal(new[] { (transfer.ProcessTypeID, 4), (13, 1) }, processes.ProcessDataList.Select(p => (p.ProcessId, p.Count)));
+            Assert.Equal(new[] { (transfer.ProcessTypeID, DateTime.Now.Month + "-" + DateTime.Now.Year, 4), (13, DateTime.Now.Month + "-" + DateTime.Now.Year, 1) },
+                processes.ProcessList.Select(p => (p.Id, p.date, p.count)).OrderByDescending(p => p.Item3));
+            Assert.Equal(5, processes.Total);
+            Assert.Equal(5, (await AssetStatisticsModel.GetProcessesDashboard(branch.LocationID)).Total);
+            Assert.Empty((await AssetStatisticsModel.GetProcessesDashboard(other.LocationID)).ProcessDataList);
 
             var data = await AssetStatisticsModel.GetData(transfer.ProcessTypeID);
             Assert.Equal(("Transfer", 4), (data.ProcessTypes.Single().ProcessName, data.ProcessTypes.Single().Count));
@@ -236,13 +257,7 @@ namespace AssetInspector.Tests
             TestDb.Add(new UserAccessLocation { UserID = user.UserID, LocationID = room.LocationID });
             int state = TestDb.Add(new LTAssetState { AssetState = "Normal" }).AssetStateID, unit = TestDb.Add(new LTAssetUnit { AssetUnitKey = "g" }).AssetUnitID;
             Asset found = NewAsset(room, 1, state, unit: unit), missing = NewAsset(room, 2, state, unit: unit), hidden = NewAsset(other, 3, state, unit: unit);
-            int Cycle(string name)
-            {
-                using (var db = new AssetInspectorEntities())
-                    return AssetFormModel.CreateAuditingForm(db, user.UserName, 1, FormProcessState.New, ProcessTypeID.Registration,
-                        new AuditingCycleViewModel { AuditSessionName = name, AuditLocationID = room.LocationID, AuditStatusID = 2, AuditTypeID = 1, StartDate = DateTime.Today, FormDate = DateTime.Now }, "جرد", "Audit", null).FormID;
-            }
-            int cycle = Cycle("Cycle 1"), next = Cycle("Cycle 2");
+            int cycle = Cycle("Cycle 1", room), next = Cycle("Cycle 2", room);
             using (var db = new AssetInspectorEntities())
                 Assert.Equal(("Cycle 1", room.LocationID, 2, "جرد"), db.AssetFormAuditSessions.Where(s => s.AssetFormAuditSessionID == cycle).Select(s => new { s.SessionName, s.AuditLocationID, s.AuditStatusID, s.AssetForm.FormTitle }).AsEnumerable().Select(s => (s.SessionName, s.AuditLocationID, s.AuditStatusID, s.FormTitle)).Single());
             foreach (var (id, asset, isFound) in new[] { (cycle, found, true), (cycle, missing, false), (cycle, hidden, true), (next, found, true) })

@@ -222,12 +222,9 @@ namespace AssetInspector.Logic.Models
                 {
                     if (myList[i].LocationParentPath != null)
                     {
-                        var parentLocationPath = myList[i].LocationParentPath.Split('\\');
+                        var parentLocationPath = myList[i].LocationParentPath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
                         foreach (var currentPath in parentLocationPath)
                         {
-                            // Each path segment must parse as an integer; an empty segment, such
-                            // as one produced by a leading or trailing backslash, makes
-                            // Convert.ToInt32 throw rather than being skipped.
                             var parent = myList.FirstOrDefault(x => x.LocationId == Convert.ToInt32(currentPath));
 
                             if (parent != null)

@@ -53,9 +53,7 @@ namespace AssetInspector.Logic.Models
                     query = query.Where(c => c.FormFilling.LocationID == LocationID);
                 }
 
-                // This sum is not cast to a nullable type, so an empty result depends on how
-                // Quantity is declared.
-                cs.inv = await query.SumAsync(c => c.Quantity);
+                cs.inv = await query.SumAsync(c => (decimal?)c.Quantity) ?? 0m;
                 // The cast to decimal? lets an empty filter return null, which becomes 0.
                 cs.centazakat = await query.SumAsync(c => (decimal?)(c.Quantity * c.Fazakat)) ?? 0m;
                 cs.art = await query.SumAsync(c => (decimal?)(c.Quantity * c.ArtPrice)) ?? 0m;

@@ -11,70 +11,9 @@ using System.Threading.Tasks;
 
 namespace AssetInspector.Logic.Models
 {
-    // Helpers the other pieces call: the GetAssetStatistics reports and the FetchAssetStatistics series and splits.
+    // Helpers the other pieces call: the FetchAssetStatistics series and splits.
     public static partial class AssetStatisticsModel
     {
-        #region Asset reports (GetAssetStatistics tabs)
-
-        // Assets registered this year, one point per month ("MM-yyyy").
-        public static Task<AssetStatisticsViewModel> getCurrentYearReport(int? LocationID)
-        {
-            return getAssetReport(LocationID, new DateTime(DateTime.Now.Year, 1, 1), "MM-yyyy");
-        }
-
-        // Assets registered since Sunday, one point per weekday name.
-        public static Task<AssetStatisticsViewModel> getWeeklyReport(int? LocationID)
-        {
-            return getAssetReport(LocationID, DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek), "dddd");
-        }
-
-        // Assets registered today, one point per hour ("HH").
-        public static Task<AssetStatisticsViewModel> getDailyReport(int? LocationID)
-        {
-            return getAssetReport(LocationID, DateTime.Today, "HH");
-        }
-
-        // Assets registered in the current hour, one point per minute ("HH:mm").
-        public static Task<AssetStatisticsViewModel> getHourlyReport(int? LocationID)
-        {
-            DateTime now = DateTime.Now;
-            return getAssetReport(LocationID, new DateTime(now.Year, now.Month, now.Day, now.Hour, 0, 0), "HH:mm");
-        }
-
-        // Live assets registered since dateMin at the location and below it (all locations when null).
-        private static async Task<AssetStatisticsViewModel> getAssetReport(int? LocationID, DateTime dateMin, string labelFormat)
-        {
-            var result = new AssetStatisticsViewModel();
-            try
-            {
-                var DestroyedStateList = SystemKeys.DestroyAssetStateList;
-                using (var db = new AssetInspectorEntities())
-                {
-                    IQueryable<int> LocationList = LocationModel.GetChiledLocationId(LocationID ?? 0, db);
-                    var assets = await db.Assets.Where(e => (!LocationID.HasValue || LocationList.Contains(e.LocationID))
-                                                            && !DestroyedStateList.Contains(e.AssetStateID) && !e.IsRemoved && e.RegisterDate >= dateMin)
-                                                .Select(e => new { e.RegisterDate, e.Weight, e.AssetPrice.ExtraUnitCost }).ToListAsync();
-                    var series = assets.OrderBy(e => e.RegisterDate).GroupBy(e => e.RegisterDate.ToString(labelFormat)).ToList();
-
-                    result.AssetCount = assets.Count;
-                    result.AssetAvgCost = Math.Round(assets.Average(e => e.ExtraUnitCost) ?? 0, 2);
-                    result.AssetWeight = Math.Round(assets.Sum(e => e.Weight) ?? 0, 2);
-                    result.ItemsName = series.Select(e => e.Key).ToArray();
-                    result.ItemsValue = series.Select(e => e.Count()).ToArray();
-                    result.Branchs = db.Locations.Where(e => e.LocationTypeID == 25).Select(k => new { LocationID = k.LocationID, LocationName = k.LocationName }).ToList();
-                    result.RootName = db.Locations.Where(e => e.LocationTypeID == 1 && e.LocationParentPath == null).Select(e => e.LocationName).FirstOrDefault();
-                }
-                return result;
-            }
-            catch (Exception ex)
-            {
-                Operation.AddSystemBug(ex, "AssetStatisticsModel.getAssetReport", "AssetInspector..Mobile.Server", "System");
-                return result;
-            }
-        }
-
-        #endregion
-
         #region Statistic series and splits (FetchAssetStatistics)
 
         // Rows of one statistic type counted per calendar day, oldest day first.

@@ -14,25 +14,6 @@ namespace AssetInspector.Logic.Models
 {
     public static partial class AssetStatisticsModel {
         /// <summary>
-        /// Dispatches on the tab index: 0 is the current-year report, 1 the weekly, 2 the daily.
-        /// Any other value, null included, falls through to the hourly report. The value argument
-        /// is passed on as the location ID.
-        /// </summary>
-        public static async Task<AssetStatisticsViewModel> GetAssetStatistics(int? tab, int? value) {
-            switch (tab) {
-                case 0:
-                    return await getCurrentYearReport(value);
-                case 1:
-                    return await getWeeklyReport(value);
-                case 2:
-                    return await getDailyReport(value);
-                default:
-                    return await getHourlyReport(value);
-                    
-            }
-        }
-
-        /// <summary>
         /// Same tab mapping as GetAssetStatistics. Each report method already catches and logs its
         /// own exceptions and returns a partly filled model, so this outer catch only returns null
         /// when the dispatch itself fails.
@@ -359,76 +340,6 @@ namespace AssetInspector.Logic.Models
             }
         }
 
-        /// <summary>
-        /// Each section is awaited in turn and opens its own context. The value parameter is not
-        /// used. The transaction list uses the process type preset in the view model's filter.
-        /// </summary>
-        public static async Task<AssetDashBoardViewModel> GetAssetsDashboard(int? value) {
-            var data = new AssetDashBoardViewModel();
-            data.data.IntroducedToSystem = await getClassificationQuantity();
-            data.data.ManagingQuantity = await getLocationQuantity();
-            data.data.EmployeesPossession =  await getGuardianAssetsQuantity();
-            data.data.StockQuantity = await getCurrentStock();
-            data.data.Transactions = await GetTransactionList(data.data.Filter.ProcessTypes.value);
-            // Covers the last 30 days counted from this moment, so the oldest day is partial and
-            // today runs up to now.
-            data.data.SalesReport = await getSaleReport(DateTime.Now.AddDays(-30) , DateTime.Now);
-            return data;
-        }
-
-        /// <summary>
-        /// Returns an empty model; no data is loaded.
-        /// </summary>
-        public static async Task<ProcessDashBoardViewModel> GetProcessesDashboard(int? value) {
-            var data = new ProcessDashBoardViewModel();
-            return data;
-        }
-
-        /// <summary>
-        /// A null cycle makes cycle.Value throw. That exception is logged, and the model already
-        /// filled by GetFilterData is returned without totals.
-        /// </summary>
-        public static async Task<InventoryDashBoardViewModel> GetInventoryDashboard(int? cycle) {
-
-            InventoryDashBoardViewModel Data = new InventoryDashBoardViewModel();
-            try
-            {
-                using (AssetInspectorEntities Context = new AssetInspectorEntities())
-                {
-                    // Replaces the instance created above. GetFilterData returns null on failure,
-                    // in which case the next line throws and the catch returns null.
-                    Data = await GetFilterData();
-                    // Cycle stays null when the requested session is not among the sessions with
-                    // AuditStatusID 2.
-                    Data.Cycle = Data.InventoryCycle.FirstOrDefault(e => e.AssetFormAuditSessionID == cycle);
-
-                    // Destroyed rows are loaded in full, while the other two views load only ID
-                    // and cost; only counts and costs are used below.
-                    var DestroyedAssets = await Context.v_DestroyedAsset.Where(e => e.AssetFormAuditSessionID == cycle.Value).ToListAsync();
-                    var DestroyedAssetsMoney = DestroyedAssets.Sum(e => e.ItemTotalCost);
-
-                    var UnidentifiedAssets = await Context.v_UnidentifiedAsset.Where(e => e.AssetFormAuditSessionID == cycle.Value).Select(k => new { k.AssetFormAuditItemID, k.Cost }).ToListAsync();
-                    var UnidentifiedAssetsMoney = UnidentifiedAssets.Sum(e => e.Cost);
-
-                    var ExistingAssets = await Context.v_ExistingAsset.Where(e => e.AssetFormAuditSessionID == cycle.Value).Select(k => new { k.AssetFormAuditItemID, k.Cost }).ToListAsync();
-                    var ExistingAssetsMoney = ExistingAssets.Sum(e => e.Cost);
-
-                    // The asset total is the sum of destroyed, unidentified and existing items for
-                    // the one audit session.
-                    Data.TotalAssets = DestroyedAssets.Count() + UnidentifiedAssets.Count() + ExistingAssets.Count();
-                    Data.TotalCost = DestroyedAssetsMoney + UnidentifiedAssetsMoney + ExistingAssetsMoney;
-
-                }
-                return Data;
-
-            }
-            catch (Exception Ex)
-            {
-                DB.Operation.AddSystemBug(Ex, "AssetStatisticsModel.GetInventoryDashboard", "AssetInspector..Mobile.Server", "System");
-                return Data;
-            }
-           
-        }
 
 
 

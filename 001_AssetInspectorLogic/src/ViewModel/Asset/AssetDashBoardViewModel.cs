@@ -1,5 +1,4 @@
 using AssetInspector.DB;
-using System.Collections.Generic;
 
 namespace AssetInspector.Logic.ViewModel.Asset
 {
@@ -27,30 +26,5 @@ namespace AssetInspector.Logic.ViewModel.Asset
         public string[] StateName { get; set; }
 
         public dynamic Branchs { get; set; }
-
-        public AssetDashBoardDataViewModel data { get; set; } = new AssetDashBoardDataViewModel();
-    }
-
-    // The sections AssetStatisticsModel.GetAssetsDashboard fills.
-    public class AssetDashBoardDataViewModel
-    {
-        public List<ClassificationQuantity> IntroducedToSystem { get; set; }
-        public List<LocationQuantity> ManagingQuantity { get; set; }
-        public List<EmployeeAssetQuantity> EmployeesPossession { get; set; }
-        public List<BranchStockViewModel> StockQuantity { get; set; }
-        public List<TransactionData> Transactions { get; set; }
-        public List<SalesReportViewModel> SalesReport { get; set; }
-        public AssetDashBoardFilterViewModel Filter { get; set; } = new AssetDashBoardFilterViewModel();
-    }
-
-    // The transaction list shows the process type in ProcessTypes.value, assignment unless the user picks another.
-    public class AssetDashBoardFilterViewModel
-    {
-        public AssetDashBoardFilterValue ProcessTypes { get; set; } = new AssetDashBoardFilterValue { value = (int)eAssetFormProcessTypes.AssetAssignment };
-    }
-
-    public class AssetDashBoardFilterValue
-    {
-        public int value { get; set; }
     }
 }

@@ -24,9 +24,6 @@ namespace AssetInspector.Logic.ViewModel.Asset
         public List<InventoryCycleViewModel> InventoryCycle { get; set; }
         public List<InventoryBranchViewModel> Branchs { get; set; }
 
-        public InventoryCycleViewModel Cycle { get; set; }
-        public int TotalAssets { get; set; }
-        public decimal TotalCost { get; set; }
         public int AssetFormAuditSessionID { get; set; }
         public string SessionName { get; set; }
     }
