@@ -9,7 +9,6 @@ namespace AssetInspector.DB
         public virtual DbSet<Asset> Assets { get; set; }
         public virtual DbSet<AssetAlarmRole> AssetAlarmRoles { get; set; }
         public virtual DbSet<AssetAttachment> AssetAttachments { get; set; }
-        public virtual DbSet<AssetClass> AssetClasses { get; set; }
         public virtual DbSet<AssetClassClassification> AssetClassClassifications { get; set; }
         public virtual DbSet<AssetCustomField> AssetCustomFields { get; set; }
         public virtual DbSet<AssetDepreciation> AssetDepreciations { get; set; }
@@ -46,7 +45,6 @@ namespace AssetInspector.DB
         public virtual DbSet<AssetNote> AssetNotes { get; set; }
         public virtual DbSet<AssetPrice> AssetPrices { get; set; }
         public virtual DbSet<AssetProperty> AssetProperties { get; set; }
-        public virtual DbSet<AssetSale> AssetSales { get; set; }
         public virtual DbSet<AssetSalesType> AssetSalesTypes { get; set; }
         public virtual DbSet<AssetTag> AssetTags { get; set; }
         public virtual DbSet<AssetTagRegistration> AssetTagRegistrations { get; set; }
@@ -63,7 +61,6 @@ namespace AssetInspector.DB
         public virtual DbSet<Category> Categories { get; set; }
         public virtual DbSet<ChildAsset> ChildAssets { get; set; }
         public virtual DbSet<Classification> Classifications { get; set; }
-        public virtual DbSet<ClildernClassfication> ClildernClassfications { get; set; }
         public virtual DbSet<Color> Colors { get; set; }
         public virtual DbSet<Currency> Currencies { get; set; }
         public virtual DbSet<CustomFieldsValue> CustomFieldsValues { get; set; }

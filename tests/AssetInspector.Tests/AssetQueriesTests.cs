@@ -21,6 +21,7 @@ namespace AssetInspector.Tests
         private readonly UserAccount user;
         private readonly Location root, branch, room, store;
         private readonly AssetsClassfication a, a1, b;
+        private readonly Employee custodian, keeper;
         private readonly Asset x1, x2, x3;
 
         public AssetQueriesTests()
@@ -39,16 +40,26 @@ namespace AssetInspector.Tests
             a = TestDb.Class("A");
             a1 = TestDb.Class("A-1", a);
             b = TestDb.Class("B-1");
-            x1 = NewAsset("x1", a1, room, 2, 10);
-            x2 = NewAsset("x2", a1, room, 3, 10);
-            x3 = NewAsset("x3", b, store, 5, 4);
+            custodian = TestDb.Employee("custodian", room);
+            keeper = TestDb.Employee("keeper", store);
+            // The assets are registered through the registration form, each in its custodian's
+            // keeping; x3 then moves to the store through a transfer form that keeps its custodian.
+            var inRoom = Register(room, custodian, ("x1", a1, 2, 10), ("x2", a1, 3, 10));
+            var moved = Register(room, keeper, ("x3", b, 5, 4));
+            var transfer = new AssetEditFormViewModel { LocationID = store.LocationID, TransferReasonID = 1, RefrenceNo = "T1", FullLocationName = "Store", NewGurdianshipID = keeper.EmployeeID };
+            Assert.True(Task.Run(() => AssetFormModel.CreateTransfareForm(transfer, new List<AssetHeader> { new AssetHeader { AssetID = moved[0].AssetID } }, null, FormProcessState.Compelete, user.UserID)).Result > 0);
+            (x1, x2, x3) = (inRoom[0], inRoom[1], moved[0]);
         }
 
-        private static Asset NewAsset(string name, AssetsClassfication cls, Location location, decimal weight, decimal extraCost)
+        private Asset[] Register(Location location, Employee guardian, params (string Name, AssetsClassfication Class, decimal Weight, decimal ExtraCost)[] items)
         {
-            return TestDb.Add(new Asset { AssetName = name, AssetClassID = cls.ClassID, ClassID = cls.ClassID, LocationID = location.LocationID, AssetStateID = 1, AssetUnit = 1, AssetWeightUnit = 1,
-                Weight = weight, Quantity = 1, IsValid = true, IsActive = true, RegisterDate = DateTime.Now, LastUpdateDate = DateTime.Now, AddedDate = DateTime.Now,
-                AssetPrice = new AssetPrice { ExtraUnitCost = extraCost, CurrentPrice = 100, LastPriceDate = DateTime.Now } });
+            var form = new AssetEditFormViewModel { LocationID = location.LocationID, FormDate = DateTime.Now, AssetCount = items.Length, NewGurdianshipID = guardian.EmployeeID };
+            var list = items.Select(i => new TempAssetViewModel { AssetName = i.Name, ClassID = i.Class.ClassID, LocationID = location.LocationID, AssetWeightUnitID = 1, Quantity = 1,
+                Weight = i.Weight, ExtraUnitCostPrice = i.ExtraCost, CurrentPrice = 100, FirstPrice = 100 }).ToList();
+            int formID = Task.Run(() => AssetFormModel.CreateRegistationForm(form, list, null, user.UserID, user.UserName)).Result;
+            Assert.True(formID > 0);
+            using (var context = new AssetInspectorEntities())
+                return context.Assets.Where(e => e.GurdianShipFormID == formID).OrderBy(e => e.AssetID).ToArray();
         }
 
         private static void Sql(string sql, params object[] values)
@@ -119,7 +130,6 @@ namespace AssetInspector.Tests
         public async Task AssetProfile_ShowsRegisteredAssetWithItsLogTagsAndNotes()
         {
             Sql("INSERT INTO LTProcessType (ProcessTypeID, ProcessTypKey) VALUES (1, 'AddAsset')");
-            var custodian = TestDb.Employee("custodian", room);
             var form = new AssetEditFormViewModel { LocationID = room.LocationID, FormDate = DateTime.Now, AssetCount = 1, NewGurdianshipID = custodian.EmployeeID };
             var items = new List<TempAssetViewModel> { new TempAssetViewModel { AssetName = "laptop", ClassID = a1.ClassID, LocationID = room.LocationID, AssetWeightUnitID = 1, CurrentPrice = 50, FirstPrice = 50 } };
             Assert.True(await AssetFormModel.CreateRegistationForm(form, items, null, user.UserID, user.UserName) > 0);
@@ -164,13 +174,12 @@ namespace AssetInspector.Tests
                 e.DepreciatePeriodically = (int)DepreciationType.Annually;
                 e.LastDepreciationDate = e.AssetID == x1.AssetID ? DateTime.Today : DateTime.Today.AddYears(-1);
             });
-            var employee = TestDb.Employee("custodian", room);
-            var custody = TestDb.Add(new AssetForm { NewEmployeeID = employee.EmployeeID, FormCode = "1", FormDate = DateTime.Now });
+            var custody = TestDb.Add(new AssetForm { NewEmployeeID = custodian.EmployeeID, FormCode = "1", FormDate = DateTime.Now });
             TestDb.Add(new AssetForm2 { AssetFormID = custody.FormID, AssetID = x1.AssetID });
 
             var all = await AssetModel.GetAssetFinancialsViewModel(new SearchViewModel(), user.UserID);
             var inStore = await AssetModel.GetAssetFinancialsViewModel(new SearchViewModel { LocationID = store.LocationID }, user.UserID);
-            var perEmployee = await AssetModel.GetAssetFinancialsViewModelPerEmployee(employee.EmployeeID);
+            var perEmployee = await AssetModel.GetAssetFinancialsViewModelPerEmployee(custodian.EmployeeID);
 
             Assert.Equal((150m, 50m, 20m, 0m, 25m, 5m, 210m, 70m), (all.SumNetBookValue, all.SumNetBookValueAccessories, all.SumCurrentYearDepreciation, all.SumCurrentYearDepreciationAccessories,
                 all.SumAccmulatedDepreciation, all.SumAccmulatedDepreciationAccessories, all.SumFairValue, all.SumFairValueAccessories));
@@ -223,9 +232,6 @@ namespace AssetInspector.Tests
         [Fact]
         public async Task AssetDashboard_TopClassesLocationsAndCustodians()
         {
-            var employee = TestDb.Employee("custodian", room);
-            var custody = TestDb.Add(new AssetForm { NewEmployeeID = employee.EmployeeID, FormCode = "1", FormDate = DateTime.Now });
-            Update(c => c.Assets.Where(e => e.LocationID == room.LocationID), e => { e.NewEmployeeID = employee.EmployeeID; e.GurdianShipFormID = custody.FormID; });
             Update(c => c.Locations.Where(e => e.LocationID == branch.LocationID || e.LocationID == store.LocationID), e => e.LocationTypeIDParent = (int)eLocationType.branch);
 
             var dashboard = await AssetStatisticsModel.GetAssetsDashboard(null);
@@ -233,36 +239,33 @@ namespace AssetInspector.Tests
             var topAssignees = await AssetStatisticsModel.GetTopAssigneeEmployeeOnAssetCount();
             var possession = await AssetStatisticsModel.getGuardianAssetsQuantity();
 
-            Assert.Equal((3, 2, 2, 1, 1), (dashboard.AssetsCount, dashboard.ClassificationCount, dashboard.LocationsCount, dashboard.GuardiansCount, dashboard.GuardianersCount));
-            Assert.Equal(new[] { "custodian:2" }, dashboard.GuardiansName.Zip(dashboard.GuardiansValue, (n, v) => n + ":" + v));
+            Assert.Equal((3, 2, 2, 2, 2), (dashboard.AssetsCount, dashboard.ClassificationCount, dashboard.LocationsCount, dashboard.GuardiansCount, dashboard.GuardianersCount));
+            Assert.Equal(new[] { "custodian:2", "keeper:1" }, dashboard.GuardiansName.Zip(dashboard.GuardiansValue, (n, v) => n + ":" + v));
             Assert.Equal(new[] { "A-1:2", "B-1:1" }, dashboard.ClassName.Zip(dashboard.ClassValue, (n, v) => n + ":" + v));
             Assert.Equal(new[] { "Normal:100" }, dashboard.StateName.Zip(dashboard.StateValue, (n, v) => n + ":" + v));
             Assert.Equal(new[] { "Room:66", "Store:33" }, dashboard.ItemsName.Zip(dashboard.ItemsValue, (n, v) => n + ":" + v));
             Assert.Equal((2, 2), (inBranch.AssetsCount, inBranch.ClassValue[0]));
             Assert.Equal(new[] { (a1.ClassID, 2), (b.ClassID, 1), (200, 1), (100, 2) }, (await AssetStatisticsModel.getClassificationQuantity()).Select(e => (e.ClassId, e.AssetCount)));
             Assert.Equal(new[] { (store.LocationID, 1), (branch.LocationID, 0), (-1, 2) }, (await AssetStatisticsModel.getLocationQuantity()).Select(e => (e.ID, e.AssetCount)));
-            Assert.Equal((employee.EmployeeID, 2, "custodian"), (Assert.Single(possession).EmployeeId.Value, possession[0].AssetCount, possession[0].EmployeeName));
-            Assert.Equal((employee.EmployeeID, 2), (Assert.Single(topAssignees).EmployeeID, topAssignees[0].AssetCount));
+            Assert.Equal(new[] { (custodian.EmployeeID, 2, "custodian"), (keeper.EmployeeID, 1, "keeper") }, possession.Select(e => (e.EmployeeId.Value, e.AssetCount, e.EmployeeName)));
+            Assert.Equal(new[] { (custodian.EmployeeID, 2), (keeper.EmployeeID, 1) }, topAssignees.Select(e => (e.EmployeeID, e.AssetCount)));
         }
 
         [Fact]
         public async Task AssetStatistics_CountSincePeriodStartUnderTheLocation()
         {
-            Update(c => c.Assets.Where(e => e.AssetID == x3.AssetID), e => e.RegisterDate = DateTime.Today.AddDays(1 - DateTime.Today.Day).AddDays(-1));
             Update(c => c.AssetsClassfications.Where(e => e.ClassID == b.ClassID), e => e.IsAccessory = true);
-            foreach (var cls in new[] { a1, b })
-                Sql("INSERT INTO AssetClass (AssetClassID, ClassID, ClassName, IsActive, IsDeleted) VALUES (@p0, @p0, @p1, 1, 0)", cls.ClassID, cls.ClassName);
 
             // GetAssetStatistics parses its own "dd-MM-yyyy" text, so it runs in a culture that reads the day first, as the front end's.
             var culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = new CultureInfo("en-GB");
-            Logic.ViewModel.Asset.AssetStatisticsViewModel allTime, month, monthInBranch, monthInStore;
+            Logic.ViewModel.Asset.AssetStatisticsViewModel allTime, today, todayInBranch, todayInStore;
             try
             {
                 allTime = await AssetStatisticsModel.GetAssetStatistics(null, 0);
-                month = await AssetStatisticsModel.GetAssetStatistics(null, 1);
-                monthInBranch = await AssetStatisticsModel.GetAssetStatistics(branch.LocationID, 1);
-                monthInStore = await AssetStatisticsModel.GetAssetStatistics(store.LocationID, 1);
+                today = await AssetStatisticsModel.GetAssetStatistics(null, 3);
+                todayInBranch = await AssetStatisticsModel.GetAssetStatistics(branch.LocationID, 3);
+                todayInStore = await AssetStatisticsModel.GetAssetStatistics(store.LocationID, 3);
             }
             finally { CultureInfo.CurrentCulture = culture; }
             var all = await AssetStatisticsModel.GetAllStatistics();
@@ -273,9 +276,9 @@ namespace AssetInspector.Tests
 
             Assert.Equal((3, 10m, 8m, "Root"), (allTime.AssetCount, allTime.AssetWeight, allTime.AssetAvgCost, allTime.RootName));
             Assert.Equal(new[] { "A-1:2", "B-1:1" }, allTime.ItemsName.Zip(allTime.ItemsValue, (n, v) => n + ":" + v));
-            Assert.Equal((2, 5m, 10m, "A-1"), (month.AssetCount, month.AssetWeight, month.AssetAvgCost, month.ItemsName.Single()));
-            Assert.Equal(2, monthInBranch.AssetCount);
-            Assert.Equal((0, 0m), (monthInStore.AssetCount, monthInStore.AssetWeight));
+            Assert.Equal((3, 10m, 8m), (today.AssetCount, today.AssetWeight, today.AssetAvgCost));
+            Assert.Equal((2, 5m, "A-1"), (todayInBranch.AssetCount, todayInBranch.AssetWeight, todayInBranch.ItemsName.Single()));
+            Assert.Equal((1, 5m, "B-1"), (todayInStore.AssetCount, todayInStore.AssetWeight, todayInStore.ItemsName.Single()));
             Assert.Equal((2, 1), (all.EquipmentViewModel, all.GearViewModel));
             Assert.Equal((3, 2), (everywhere, underBranch));
         }
@@ -285,9 +288,6 @@ namespace AssetInspector.Tests
         {
             var employee = TestDb.Employee("counter", room);
             Logic.Models.Common.LoginUserID = employee.EmployeeID;
-            Update(c => c.Assets, e => { e.Quantity = e.AssetID == x1.AssetID ? 2.5 : e.AssetID == x2.AssetID ? 1 : 5; e.CustodianEmployeeId = e.LocationID == room.LocationID ? employee.EmployeeID : 0; });
-            foreach (var cls in new[] { a, a1, b })
-                Sql("INSERT INTO AssetClass (AssetClassID, ClassID, ClassName, ParentClassID, ClassParentPath, IsActive, IsDeleted) VALUES (@p0, @p0, @p1, @p2, @p3, 1, 0)", cls.ClassID, cls.ClassName, (object)cls.ParentClassID ?? DBNull.Value, (object)cls.ParentClassPath ?? DBNull.Value);
             DateTime today = DateTime.Today.AddHours(9), yesterday = today.AddDays(-1);
             Statistic(StatisticType.AssetCount, 1, a1, today, "Lend");
             Statistic(StatisticType.AssetCount, 1, a1, today.AddHours(1), "Lend");
@@ -308,10 +308,10 @@ namespace AssetInspector.Tests
             Assert.Equal((today.Date, b.ClassID, "Return"), (Assert.Single(vm.AssetsCounted).Date, Assert.Single(vm.AssetsCountedByClass).ClassId, Assert.Single(vm.AssetsCountedByLendOrReturn).date));
             Assert.Equal((1, b.ClassID, root.LocationID), (Assert.Single(vm.AssetsAudit).AssetCount, Assert.Single(vm.AssetsAuditByClass).ClassId, Assert.Single(vm.AssetsAuditByLocation).LocationId));
             Assert.Equal((1, a1.ClassID, store.LocationID), (Assert.Single(vm.AssetsAuditPending).AssetCount, Assert.Single(vm.AssetsAuditPendingByClass).ClassId, Assert.Single(vm.AssetsAuditPendingByLocation).LocationId));
-            Assert.Equal(new[] { (b.ClassID, 5), (a.ClassID, 3), (a1.ClassID, 3) }, vm.ClassificationQuantity.Select(e => (e.AssetClass.ClassID, e.AssetCount)).OrderByDescending(e => e.AssetCount).ThenBy(e => e.ClassID));
-            Assert.Equal(new[] { b.ClassID, a.ClassID }, vm.TopLevelClassificationQuantity.Select(e => e.AssetClass.ClassID));
-            Assert.Equal((root.LocationID, 8), (Assert.Single(vm.LocationQuantity).Location.LocationID, vm.LocationQuantity[0].AssetCount));
-            Assert.Equal((employee.EmployeeID, 3), (Assert.Single(vm.EmployeeAssetQuantity).EmployeeID, vm.EmployeeAssetQuantity[0].AssetCount));
+            Assert.Equal(new[] { (a.ClassID, 2), (a1.ClassID, 2), (b.ClassID, 1) }, vm.ClassificationQuantity.Select(e => (e.AssetClass.ClassID, e.AssetCount)).OrderByDescending(e => e.AssetCount).ThenBy(e => e.ClassID));
+            Assert.Equal(new[] { a.ClassID, b.ClassID }, vm.TopLevelClassificationQuantity.Select(e => e.AssetClass.ClassID));
+            Assert.Equal((root.LocationID, 3), (Assert.Single(vm.LocationQuantity).Location.LocationID, vm.LocationQuantity[0].AssetCount));
+            Assert.Equal(new[] { (custodian.EmployeeID, 2), (keeper.EmployeeID, 1), (employee.EmployeeID, 0) }, vm.EmployeeAssetQuantity.Select(e => (e.EmployeeID, e.AssetCount)));
             Assert.Equal((0, "Lend"), (inStore.AssetsCountByLendOrReturn.Count, Assert.Single(inStore.AssetsAuditPendingByLendOrReturn).date));
             Assert.Equal(DateTime.Today.DayOfYear > 1 ? new[] { (yesterday.Date, 1) } : new (DateTime, int)[0], vm.AssetCountLastWeek.Select(e => (e.Date, e.AssetCount)));
         }

@@ -23,7 +23,7 @@ namespace AssetInspector.Tests
 
         private static Asset Asset(Location location, AssetsClassfication cls, bool removed = false)
         {
-            return TestDb.Add(new Asset { AssetUID = Guid.NewGuid(), AssetName = "a", AddedDate = DateTime.Now, LocationID = location.LocationID, AssetClassID = cls.ClassID, ClassID = cls.ClassID, IsRemoved = removed });
+            return TestDb.Add(new Asset { AssetUID = Guid.NewGuid(), AssetName = "a", AddedDate = DateTime.Now, LocationID = location.LocationID, AssetClassID = cls.ClassID, IsRemoved = removed });
         }
 
         [Fact]
@@ -72,7 +72,6 @@ namespace AssetInspector.Tests
             TestDb.Class("other");
             Asset(loc, root); Asset(loc, grand); Asset(loc, grand);
             TestDb.Add(new UserProfileFavClass { ClassID = grand.ClassID, UserID = user.UserID });
-            TestDb.Add(new ClildernClassfication { ParentClassPath = "/" + root.ClassID + "/" });
 
             Assert.Equal(3, ClassificationModel.getAssetCount(root.ClassID));
             Assert.Equal(2, ClassificationModel.GetAssetInClassCount(child.ClassID));
@@ -82,8 +81,8 @@ namespace AssetInspector.Tests
             Assert.Equal(1, await ClassificationModel.getChildernFavortedCount(root, user.UserID));
             Assert.True(await ClassificationModel.IsClassHasChildern(child.ClassID));
             Assert.False(await ClassificationModel.IsClassHasChildern(grand.ClassID));
-            Assert.True(ClassificationModel.HasChilder(root.ClassID));
-            Assert.False(ClassificationModel.HasChilder(child.ClassID));
+            Assert.True(ClassificationModel.HasChilder(child.ClassID));
+            Assert.False(ClassificationModel.HasChilder(grand.ClassID));
         }
 
         [Fact]

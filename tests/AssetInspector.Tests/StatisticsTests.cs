@@ -34,7 +34,7 @@ namespace AssetInspector.Tests
         private static void Sql(string sql) { using (var db = new AssetInspectorEntities()) db.Database.ExecuteSqlCommand(sql); }
 
         private Asset NewAsset(Location loc, decimal weight, int state = 1, AssetsClassfication cls = null, int? formId = null, int unit = 0) =>
-            TestDb.Add(new Asset { AssetName = "a", AssetClassID = (cls ?? ring).ClassID, ClassID = (cls ?? ring).ClassID, LocationID = loc.LocationID, AssetStateID = state, AssetWeightUnit = unit, Weight = weight, Quantity = 1,
+            TestDb.Add(new Asset { AssetName = "a", AssetClassID = (cls ?? ring).ClassID, LocationID = loc.LocationID, AssetStateID = state, AssetWeightUnit = unit, Weight = weight, Quantity = 1,
                 GurdianShipFormID = formId, AddedDate = DateTime.Now, LastUpdateDate = DateTime.Now, RegisterDate = DateTime.Now, AssetPrice = new AssetPrice { CurrentPrice = 100, LastPriceDate = DateTime.Now } });
 
         private Task<int> Sell(Location loc, DateTime date, decimal total, params Asset[] assets) =>
@@ -65,12 +65,10 @@ namespace AssetInspector.Tests
             var today = await AssetStatisticsModel.GetSalesStatistics(2, null);
             Assert.Equal((157m, 3, 3), (today.TotalCost, today.Count, today.TotalInvoices));
 
+            // Sold lines through the sales form; a returned line is cancelled and no longer counts.
             var sold = new[] { NewAsset(room, 1), NewAsset(room, 2), NewAsset(room, 3) };
-            using (var db = new AssetInspectorEntities())
-            {
-                foreach (var a in sold) db.AssetSales.Add(new AssetSale { Asset = db.Assets.Find(a.AssetID), IsRemoved = a == sold[2] });
-                db.SaveChanges();
-            }
+            int sale = await Sell(room, DateTime.Now, 60, sold);
+            Assert.Equal(1, await AssetFormModel.CreateRetrunSalesForm(sale, new List<int> { sold[2].AssetID }, "RT-1", user.UserID, 3, 9, 0, room.LocationID));
             var byClass = await AssetStatisticsModel.AssetSalesStatistics();
             Assert.Equal(("Gold", 2), (byClass.ClassNamesList.Single(), byClass.ClassSaleCountsList.Single().Value));
         }
@@ -144,14 +142,12 @@ namespace AssetInspector.Tests
         [Fact]
         public async Task SalesReportListsAssetsSoldInTheRangeFirst()
         {
-            var assetClass = TestDb.Add(new AssetClass { AssetClassName = "Rings" });
-            Sql("UPDATE AssetClass SET AssetClassID = " + ring.ClassID + " WHERE AssetClassID = " + assetClass.AssetClassID);
             Asset Sold(string model, int daysAgo) => TestDb.Add(new Asset { AssetName = model, AssetClassID = ring.ClassID, LocationID = room.LocationID, SellingPrice = 10, ExclusiveSellingPrice = 9, AddedDate = DateTime.Now, LastUpdateDate = DateTime.Now, RegisterDate = DateTime.Now,
                 AssetDetail = new AssetDetail { Model = model }, InItemsLookup = new InItemsLookup(), AssetFeeTransactions = new List<AssetFeeTransaction> { new AssetFeeTransaction { AffTransactionDate = DateTime.Now.AddDays(-daysAgo), FeeType = new FeeType { EnFeeTypeName = "Sale" } } } });
             Sold("Old", 10); Sold("New", 1);
 
             var report = await AssetStatisticsModel.GetSalesReport(DateTime.Today.AddDays(-3), DateTime.Today);
-            Assert.Equal(new[] { ("New", true, "Rings", "Room"), ("Old", false, "Rings", "Room") }, report.Select(r => (r.Description, r.Sold != null, r.Class, r.Source)));
+            Assert.Equal(new[] { ("New", true, "Ring", "Room"), ("Old", false, "Ring", "Room") }, report.Select(r => (r.Description, r.Sold != null, r.Class, r.Source)));
         }
 
         [Fact]

@@ -56,7 +56,7 @@ namespace AssetInspector.Tests
 
         public static AssetsClassfication Class(string name, AssetsClassfication parent = null)
         {
-            return Add(new AssetsClassfication { ClassName = name, ClassNameEn = name, ClassCode = name, ParentClassID = parent?.ClassID, ParentClassPath = parent == null ? null : (parent.ParentClassPath ?? "/") + parent.ClassID + "/" });
+            return Add(new AssetsClassfication { IsActive = true, ClassName = name, ClassNameEn = name, ClassCode = name, ParentClassID = parent?.ClassID, ParentClassPath = parent == null ? null : (parent.ParentClassPath ?? "/") + parent.ClassID + "/" });
         }
 
         public static Employee Employee(string name, Location location)

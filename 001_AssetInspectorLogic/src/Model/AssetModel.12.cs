@@ -99,7 +99,7 @@ namespace AssetInspector.Logic.Model
             using (AssetInspectorEntities Context = new AssetInspectorEntities())
             {
                 var result = await (from a in Context.Assets.Where(Predicates.SearchAssetCriteria(Model, null, null, true, Context, UserID))
-                                    join followers in Context.AssetClasses on a.AssetClassID equals followers.ClassID
+                                    join followers in Context.AssetsClassfications on a.AssetClassID equals followers.ClassID
                                     where followers.UserID != null && !followers.IsDeleted && a.IsValid
                                     orderby followers.ClassName
                                     group a by new { followers.ClassID, followers.ClassName } into aGroup

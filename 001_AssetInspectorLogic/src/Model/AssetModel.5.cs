@@ -23,7 +23,7 @@ namespace AssetInspector.Logic.Model
                 // Inner join, so only valid assets whose class has a UserID and is not deleted are
                 // counted. Assets with no matching class are left out.
                 var result = await (from a in Context.Assets
-                          join followers in Context.AssetClasses on a.AssetClassID equals followers.ClassID
+                          join followers in Context.AssetsClassfications on a.AssetClassID equals followers.ClassID
                           where followers.UserID != null && !followers.IsDeleted && a.IsValid
                           orderby followers.ClassName
                           group a by new{ followers.ClassID,followers.ClassName} into aGroup

@@ -36,6 +36,8 @@ namespace AssetInspector.Logic.Model
                     AssetClassID = e.ClassID,
                     LocationID = e.LocationID,
                     AssetWeightUnit = e.AssetWeightUnitID,
+                    Quantity = e.Quantity,
+                    Weight = e.Weight,
                     AssetStateID = 1,
                     AssetDepartmentCode = e.DepartmentCode,
                     OrientationID = _AssetForm.OrientationID,

@@ -53,9 +53,7 @@ namespace AssetInspector.Logic.Model
         {
             using (AssetInspectorEntities db = new AssetInspectorEntities())
             {
-                // Queries ClildernClassfications, not AssetsClassfications like the other counts
-                // in this class.
-                return db.ClildernClassfications.Where(e => e.ParentClassPath.Contains("/" + classId + "/")).Count() > 0;
+                return db.AssetsClassfications.Where(e => e.ParentClassPath.Contains("/" + classId + "/")).Count() > 0;
             }
         }
         public static async Task<int> GetClassChildernCount(int classId)

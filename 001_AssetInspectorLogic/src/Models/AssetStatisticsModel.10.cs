@@ -209,9 +209,9 @@ namespace AssetInspector.Logic.Models
                 db.Configuration.ValidateOnSaveEnabled = false;// validation  لان الاستعلام عن بيانات فقط وهي
 
 
-                // Sales are grouped by the parent class of the sold asset's class. Removed sales
+                // Sales are grouped by the parent class of the sold asset's class. Cancelled sales
                 // and sales with no asset or class are left out.
-                var branchSaleCountList = await db.AssetSales.Include("Asset.AssetsClassfication").Where(e => !e.IsRemoved && e.Asset != null && e.Asset.AssetClassID != null).GroupBy(e => e.Asset.AssetsClassfication.ClassParent.ClassID, (key, group) => new
+                var branchSaleCountList = await db.AssetFormSaleItems.Include("Asset.AssetsClassfication").Where(e => !e.IsCanceled && e.Asset != null && e.Asset.AssetClassID != null).GroupBy(e => e.Asset.AssetsClassfication.ClassParent.ClassID, (key, group) => new
                 {
                     ClassID = key,
                     ClassCount = group.Count(),

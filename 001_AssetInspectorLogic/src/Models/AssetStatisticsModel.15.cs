@@ -70,12 +70,12 @@ namespace AssetInspector.Logic.Models
 
                 // The date range is not applied in the query; every top-level asset with a detail
                 // is loaded and then filtered in memory.
-                var soldAssets = await data.Assets.Where(e => e.ParentAssetID == null && e.AssetDetailID != null && e.InItemsLookup.ItemState != StateType.PriorYears)
+                var soldAssets = await data.Assets.Where(e => e.AssetParentID == null && e.AssetDetailID != null && e.InItemsLookup.ItemState != StateType.PriorYears)
                         .Select(e => new
                         {
                             e.AssetDetail.AssetDetailID,
-                            e.AssetClass.AssetClassName,
-                            e.AssetClass.AssetClassID,
+                            AssetClassName = e.AssetsClassfication.ClassName,
+                            AssetClassID = e.AssetsClassfication.ClassID,
                             e.AssetDetail.Manufacturer.ManufacturerName,
                             e.AssetDetail.Model,
                             e.AssetDetail.AssetSerialNo,
@@ -90,7 +90,7 @@ namespace AssetInspector.Logic.Models
                             NetCostPrice = (e.CostPrice == null ? null : e.ExclusiveCostPrice),
                             e.StatusType.StatusTitle,
                             AffTransactionDate = e.AssetFeeTransactions.Where(x => x.AffDelete == false && x.FeeType.EnFeeTypeName == "Sale").Max(x => x.AffTransactionDate),
-                            ClassificationsList = e.AssetClass.AssetClassClassifications.Select(x => x.Classification.ClassificationTitle),
+                            ClassificationsList = e.AssetsClassfication.AssetClassClassifications.Select(x => x.Classification.ClassificationTitle),
                             e.Location.LocationName,
                             e.Location.LocationParentPath,
                             AssetSaleType = e.AssetDetail != null ? e.AssetDetail.SaleType : (StockSaleType?)null

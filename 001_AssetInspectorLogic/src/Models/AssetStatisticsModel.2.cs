@@ -64,7 +64,7 @@ namespace AssetInspector.Logic.Models
                                                   && L.IsDeleted == false
                                                   && A.IsActive == true
                                                   && A.IsDeleted == false
-                                                  && A.AssetClass.IsDeleted == false
+                                                  && A.AssetsClassfication.IsDeleted == false
                                                   && (LocationList.Contains(A.LocationID))
                                                   select A.AssetID).CountAsync();
                 if (AssetBranchCountList > 0)
@@ -125,7 +125,7 @@ namespace AssetInspector.Logic.Models
                                                      AP.FieldNameID == (int)PropertyField.PurchasePrice
                                                      && A.IsActive == true
                                                      && A.IsDeleted == false
-                                                     && A.AssetClass.IsDeleted == false
+                                                     && A.AssetsClassfication.IsDeleted == false
                                                      && L.ClientId == Common.ClientID
                                                      && LocationList.Contains(A.LocationID)
                                                      group new { A, AP } by new { L.CurrencyId }
@@ -218,7 +218,7 @@ namespace AssetInspector.Logic.Models
                                        where
                                        A.IsActive == true
                                        && A.IsDeleted == false
-                                       && A.AssetClass.IsDeleted == false
+                                       && A.AssetsClassfication.IsDeleted == false
                                        select new
                                        {
                                            A.AssetID
@@ -273,7 +273,7 @@ namespace AssetInspector.Logic.Models
         {
             using (AssetInspectorEntities dbContext = new AssetInspectorEntities())
             {
-                List<AssetClass> ClassList;
+                List<AssetsClassfication> ClassList;
                 string ServerImagePath;
                 List<AQ<int, int, string>> ClassListCount;
 
@@ -447,20 +447,20 @@ namespace AssetInspector.Logic.Models
                 ClassListCount = await (from A in dbContext.Assets
                                         where A.IsActive == true
                                         && A.IsDeleted == false
-                                        && A.AssetClass.IsDeleted == false
-                                        && A.AssetClass.IsActive == true && (LocationList.Contains(A.LocationID))
+                                        && A.AssetsClassfication.IsDeleted == false
+                                        && A.AssetsClassfication.IsActive == true && (LocationList.Contains(A.LocationID))
                                         select new AQ<int, int, string>
                                         {
-                                            ClassID = A.AssetClass.ClassID,
+                                            ClassID = A.AssetsClassfication.ClassID,
                                             ClassCount = (int)A.Quantity,
-                                            ParentClassPath = A.AssetClass.ClassParentPath
+                                            ParentClassPath = A.AssetsClassfication.ParentClassPath
                                         }).ToListAsync();
 
                
 
 
                 //Getting All Child Classes from the List
-                ClassList = (from AC in await dbContext.AssetClasses.ToListAsync()
+                ClassList = (from AC in await dbContext.AssetsClassfications.ToListAsync()
                                    where AC.IsActive == true
                                    && AC.IsDeleted == false
                                        && (ClassListCount.Select(X => X.ClassID).Contains(AC.ClassID)
@@ -504,8 +504,8 @@ namespace AssetInspector.Logic.Models
                 var AssetList = await (from A in dbContext.Assets
                                        where A.IsActive == true
                                        && A.IsDeleted == false
-                                       && A.AssetClass.IsDeleted == false
-                                       && A.AssetClass.IsActive == true && LocationList.Contains(A.LocationID)
+                                       && A.AssetsClassfication.IsDeleted == false
+                                       && A.AssetsClassfication.IsActive == true && LocationList.Contains(A.LocationID)
                                        select new AR<int, int, int?, string, IEnumerable<int>>
                                        {
                                            LocationID = A.LocationID,
@@ -532,9 +532,9 @@ namespace AssetInspector.Logic.Models
                 var AssetListEmployee = await (from A in dbContext.Assets
                                                where A.IsActive == true
                                                && A.IsDeleted == false
-                                               && A.AssetClass.IsDeleted == false
-                                               && A.AssetClass.IsActive == true && LocationList.Contains(A.LocationID)
-                                               select new { EmployeeID = A.CustodianEmployeeId, A.Quantity, A.LocationID }).ToListAsync();
+                                               && A.AssetsClassfication.IsDeleted == false
+                                               && A.AssetsClassfication.IsActive == true && LocationList.Contains(A.LocationID)
+                                               select new { EmployeeID = A.AssetForm.NewEmployeeID, A.Quantity, A.LocationID }).ToListAsync();
 
                 // Lists every active employee in scope before the counts are filled in. Staff with
                 // no custody stay in the list, because Sum over no rows gives 0.

@@ -83,11 +83,11 @@ namespace AssetInspector.Logic.Models
                     .Where(e => value != 0 ? e.ProcessTypeID == value : true)
                     .Select(e => new ProcessInfoViewModel
                     {
-                        TransactionId = e.TransactionID,
+                        TransactionId = e.AddTransactionID,
                         TransactionDate = e.TransactionDate,
                         TransactionProcessTypeKey = e.LTProcessType != null ? e.LTProcessType.ProcessTypKey : "FW_TRANSACTION_AUTHENTICATION",
                         Color = e.LTProcessType != null ? e.LTProcessType.TableColor : "grey",
-                        Note = e.Note,
+                        Note = e.Notes,
                         State = e.Stage,
                         AssetId = e.AssetDetailID,
                         SerialNo=e.AssetDetail!=null?e.AssetDetail.SerialNo:"",
@@ -110,11 +110,11 @@ namespace AssetInspector.Logic.Models
                         .Where(e => e.ProcessTypeID == value && e.AssetDetail!=null)
                         .Select(e => new ProcessInfoViewModel
                         {
-                            TransactionId = e.TransactionID,
+                            TransactionId = e.AddTransactionID,
                             TransactionDate = e.TransactionDate,
                             TransactionProcessTypeKey = e.LTProcessType != null ? e.LTProcessType.ProcessTypKey : "FW_TRANSACTION_AUTHENTICATION",
                             Color = e.LTProcessType != null ? e.LTProcessType.TableColor : "grey",
-                            Note = e.Note,
+                            Note = e.Notes,
                             State = e.Stage,
                             AssetId = e.AssetDetailID,
                             SerialNo = e.AssetDetail != null ? e.AssetDetail.SerialNo : "",

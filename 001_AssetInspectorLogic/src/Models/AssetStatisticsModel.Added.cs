@@ -68,7 +68,7 @@ namespace AssetInspector.Logic.Models
             var ids = counts.Keys.ToList();
             using (var db = new AssetInspectorEntities())
             {
-                var classes = await db.AssetClasses.Where(e => ids.Contains(e.ClassID)).Select(e => new { e.ClassID, e.ClassName }).ToListAsync();
+                var classes = await db.AssetsClassfications.Where(e => ids.Contains(e.ClassID)).Select(e => new { e.ClassID, e.ClassName }).ToListAsync();
                 return counts.Select(e => new ClassificationQuantity { ClassId = e.Key, ClassName = classes.Where(c => c.ClassID == e.Key).Select(c => c.ClassName).FirstOrDefault(), AssetCount = e.Value })
                              .OrderByDescending(e => e.AssetCount).ToList();
             }
@@ -129,7 +129,7 @@ namespace AssetInspector.Logic.Models
         {
             var roots = TopLevelClassList;
             TopLevelClassList = roots.Concat(ClassList.Where(e => !roots.Contains(e) && !ClassList.Any(p => p != e
-                                    && (p.AssetClass.ClassID == e.AssetClass.ParentClassID || (e.AssetClass.ClassParentPath ?? "").Contains("/" + p.AssetClass.ClassID + "/"))))).ToList();
+                                    && (p.AssetClass.ClassID == e.AssetClass.ParentClassID || (e.AssetClass.ParentClassPath ?? "").Contains("/" + p.AssetClass.ClassID + "/"))))).ToList();
         }
 
         #endregion

@@ -424,7 +424,7 @@ namespace AssetInspector.Logic.Models
                 // holds the summed UnitCost; for every other class it holds the count as text.
                 var Assets = (from assets in Context.Assets
                               where !assets.AssetParentID.HasValue
-                              group assets by assets.ClassID into classArray
+                              group assets by assets.AssetClassID into classArray
                               select new { classID = classArray.Key, Count = classArray.Count(), Cost = classArray.Sum(e => e.UnitCost) })
                               .AsEnumerable()
                               .Select(e => new {
@@ -480,7 +480,7 @@ namespace AssetInspector.Logic.Models
                 // Counts top-level assets, those with a null ParentID, per LocationID. The classID
                 // field holds the location ID here.
                 var Assets = (from assets in Context.Assets
-                              where assets.ParentID == null
+                              where assets.AssetParentID == null
                               group assets by assets.LocationID into classArray
                               select new { classID = classArray.Key, Count = classArray.Count(),Cost = classArray.Sum(e=>e.UnitCost) }).OrderByDescending(e => e.Count).ToList();
                 List<LocationQuantity> totalResult = new List<LocationQuantity>();
@@ -522,16 +522,16 @@ namespace AssetInspector.Logic.Models
         public static async Task<List<EmployeeAssetQuantity>> getGuardianAssetsQuantity() {
             using (DB.AssetInspectorEntities Context = new DB.AssetInspectorEntities()) {
                 var Assets = (from assets in Context.Assets
-                              where assets.NewEmployeeID != null
-                              group assets by assets.NewEmployeeID into guardianArray
+                              where assets.AssetForm.NewEmployeeID != null
+                              group assets by assets.AssetForm.NewEmployeeID into guardianArray
                               select new EmployeeAssetQuantity
                               {
                                   // Every row in a group shares the same NewEmployeeID, so the
                                   // first row supplies that employee's photo and name.
                                   AssetCount = guardianArray.Count(),
                                   EmployeeId = guardianArray.Key,
-                                  EmployeePhoto = guardianArray.FirstOrDefault().NewEmployee.EmployeePhoto,
-                                  EmployeeName = guardianArray.FirstOrDefault().NewEmployee.EmployeeName
+                                  EmployeePhoto = guardianArray.FirstOrDefault().AssetForm.NewEmployee.EmployeePhoto,
+                                  EmployeeName = guardianArray.FirstOrDefault().AssetForm.NewEmployee.EmployeeName
 
                               }).OrderByDescending(e => e.AssetCount).Take(10).ToListAsync();
                 // The query runs here, inside the using block, while the context is still open.

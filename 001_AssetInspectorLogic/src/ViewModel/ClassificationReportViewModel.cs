@@ -69,7 +69,7 @@ namespace AssetInspector.Logic.ViewModel
 
         public double DepreciationRate { get; set; }
 
-        public AssetClass AssetClass { get; set; }
+        public AssetsClassfication AssetClass { get; set; }
         public int AssetCountPerClass { get; set; }
     }
 

@@ -30,8 +30,6 @@ namespace AssetInspector.DB
         public decimal? AllowanceValue { get; set; }
         public DateTime? AssetAgeLastUpdated { get; set; }
         public virtual ICollection<AssetAttachment> AssetAttachments { get; set; }
-        [ForeignKey("AssetClassID")]
-        public virtual AssetClass AssetClass { get; set; }
         public int AssetClassID { get; set; }
         public int AssetCode { get; set; }
         public int? AssetCount { get; set; }
@@ -65,13 +63,11 @@ namespace AssetInspector.DB
         public virtual AssetsClassfication AssetsClassfication { get; set; }
         public string AutoAssetNumber { get; set; }
         public virtual ICollection<ChildAsset> ChildAssets { get; set; }
-        public int ClassID { get; set; }
         public string Color { get; set; }
         public int? ColorID { get; set; }
         public int CostCenterId { get; set; }
         public DateTime? CreationDate { get; set; }
         public decimal? CostPrice { get; set; }
-        public int CustodianEmployeeId { get; set; }
         public int DepartmentID { get; set; }
         public decimal? DepreciableCost { get; set; }
         public int? DepreciatePeriodically { get; set; }
@@ -116,14 +112,9 @@ namespace AssetInspector.DB
         public string NameAR { get; set; }
         public string NameEN { get; set; }
         public decimal? NetBookValue { get; set; }
-        [ForeignKey("NewEmployeeID")]
-        public virtual Employee NewEmployee { get; set; }
-        public int? NewEmployeeID { get; set; }
         public string Notes { get; set; }
         public DateTime? OrganizationFormDate { get; set; }
         public int OrientationID { get; set; }
-        public int? ParentAssetID { get; set; }
-        public int? ParentID { get; set; }
         [ForeignKey("PendingProcessedFormID")]
         public virtual AssetForm PendingAssetForm { get; set; }
         public int? PendingProcessedFormID { get; set; }

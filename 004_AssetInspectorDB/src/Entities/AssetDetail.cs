@@ -14,7 +14,7 @@ namespace AssetInspector.DB
         }
 
         public int AssetDetailID { get; set; }
-        public virtual AssetClass AssetClass { get; set; }
+        public virtual AssetsClassfication AssetClass { get; set; }
         public virtual ICollection<AssetDetailBrand> AssetDetailBrands { get; set; }
         public virtual ICollection<AssetLabel> AssetLabels { get; set; }
         public string AssetQRCode { get; set; }

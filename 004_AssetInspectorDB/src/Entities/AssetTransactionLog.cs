@@ -59,9 +59,7 @@ namespace AssetInspector.DB
         public decimal? ExtraUnitCost { get; set; }
         public decimal? CostPrice { get; set; }
         public decimal? SalePrice { get; set; }
-        public int? TransactionID { get; set; }
         public string AssetName { get; set; }
-        public string Note { get; set; }
         public bool? Stage { get; set; }
         public int? AssetDetailID { get; set; }
         [ForeignKey("AssetID")]

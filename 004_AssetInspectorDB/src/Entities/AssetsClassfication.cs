@@ -7,9 +7,17 @@ namespace AssetInspector.DB
 {
     public partial class AssetsClassfication
     {
+        public AssetsClassfication()
+        {
+            AssetClassClassifications = new HashSet<AssetClassClassification>();
+            Categories = new HashSet<Category>();
+        }
+
         [Key]
         public int ClassID { get; set; }
+        public virtual ICollection<AssetClassClassification> AssetClassClassifications { get; set; }
         public virtual AssetsClassProfile AssetsClassProfile { get; set; }
+        public virtual ICollection<Category> Categories { get; set; }
         public string ClassCode { get; set; }
         public string ClassImage { get; set; }
         public string ClassName { get; set; }
@@ -20,9 +28,11 @@ namespace AssetInspector.DB
         public string FullClassName { get; set; }
         public string FullClassNameEN { get; set; }
         public bool IsAccessory { get; set; }
+        public bool IsActive { get; set; }
         public bool IsDeleted { get; set; }
         public int? ParentClassID { get; set; }
         public string ParentClassPath { get; set; }
         public bool ShouldDepreciate { get; set; }
+        public int? UserID { get; set; }
     }
 }
