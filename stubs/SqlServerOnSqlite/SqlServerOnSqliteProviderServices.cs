@@ -8,7 +8,8 @@
 //   APPLY joins SQLite lacks, as scalar subqueries or joins);
 // - database existence and creation from the StoreItemCollection (tables with columns, primary keys, identity
 //   keys as INTEGER PRIMARY KEY AUTOINCREMENT, text columns case-insensitive like SQL Server's default
-//   collation), so EF6's CreateDatabaseIfNotExists works on a new or empty file.
+//   collation) and the views from the DB project's script (Views.cs) in place of their sets' tables, so EF6's
+//   CreateDatabaseIfNotExists works on a new or empty file.
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -143,16 +144,24 @@ namespace AssetInspector.Stubs.SqlServerOnSqlite
             return Path.GetFullPath(source);
         }
 
-        /// <summary>CREATE TABLE statements for every table of the store model (views and defining queries left out).</summary>
+        /// <summary>CREATE TABLE statements for every table of the store model (views and defining queries left out),
+        /// with the views of the script (Views.cs) in place of the tables of their sets.</summary>
         internal static string CreateTablesScript(StoreItemCollection storeItemCollection)
         {
             StringBuilder sql = new StringBuilder();
+            Dictionary<string, string> views = Views.Batches().ToDictionary(Views.Name, StringComparer.OrdinalIgnoreCase);
+            List<string> created = new List<string>();
             foreach (EntityContainer container in storeItemCollection.GetItems<EntityContainer>())
             {
                 foreach (EntitySet set in container.BaseEntitySets.OfType<EntitySet>())
                 {
                     if (!string.IsNullOrEmpty(set.DefiningQuery)) continue;
                     if (set.MetadataProperties.Contains("Type") && set.MetadataProperties["Type"].Value as string == "Views") continue;
+                    if (views.ContainsKey(TableName(set)))
+                    {
+                        created.Add(views[TableName(set)]);
+                        continue;
+                    }
                     sql.Append("CREATE TABLE IF NOT EXISTS ").Append(Quote(TableName(set))).Append(" (");
                     EntityType type = set.ElementType;
                     List<EdmProperty> keys = type.KeyProperties.ToList();
@@ -174,6 +183,7 @@ namespace AssetInspector.Stubs.SqlServerOnSqlite
                     sql.Append(string.Join(", ", columns)).Append(");\n");
                 }
             }
+            foreach (string view in created) sql.Append(view).Append(";\n");
             return sql.ToString();
         }
 

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace AssetInspector.Tests
 {
-    // Jobs 30-36. The v_* views are plain tables on the SQLite stand-in, so their rows are seeded directly.
+    // Jobs 30-36. The v_* views show what the sales and audit forms wrote.
     public class StatisticsTests
     {
         private readonly UserAccount user;
@@ -39,7 +39,7 @@ namespace AssetInspector.Tests
 
         private Task<int> Sell(Location loc, DateTime date, decimal total, params Asset[] assets) =>
             AssetFormModel.CreateNewSalesForm(new AssetFormSaleComplex { SellerUserID = user.UserID, LocationID = loc.LocationID, CreateDate = date, TotalPrice = total, NetPrice = total - 10 },
-                assets.Select(a => new SaleItemComplex { AssetID = a.AssetID, SaleWieght = a.Weight.Value, SaleQuantity = 1 }).ToList(), new List<SaleIncomeDataComplex>(), null, null, "R", 1);
+                assets.Select(a => new SaleItemComplex { AssetID = a.AssetID, SaleWieght = a.Weight.Value, SaleQuantity = 1, SalePrice = total / assets.Length }).ToList(), new List<SaleIncomeDataComplex>(), null, null, "R", 1);
 
         // An audit session opened through the library's auditing form.
         private int Cycle(string name, Location loc, int status = 2)
@@ -49,21 +49,20 @@ namespace AssetInspector.Tests
                     new AuditingCycleViewModel { AuditSessionName = name, AuditLocationID = loc.LocationID, AuditStatusID = status, AuditTypeID = 1, StartDate = DateTime.Today, FormDate = DateTime.Now }, "جرد", "Audit", null).FormID;
         }
 
-        private static v_InvoiceSale Invoice(Location loc, DateTime date, decimal? cost, decimal? extra, decimal? weight = 1, int items = 1, int state = 17) =>
-            TestDb.Add(new v_InvoiceSale { LocationID = loc.LocationID, SalesDate = date, UnitCost = cost, ExtraUnitCost = extra, Weight = weight, NumOfItem = items, FormStateID = state, SalesCode = "S" + cost, LocationName = loc.LocationName, ManagerName = "M" });
-
         [Fact]
         public async Task SalesStatisticsCountTheSoldRowsOfTheYearOrOfToday()
         {
             var now = DateTime.Now;
-            foreach (var (loc, date, cost, state) in new[] { (room, now, 100m, 17), (branch, now, 50m, 17), (other, now, 7m, 17), (branch, now, 1000m, 18), (branch, now.AddYears(-1), 30m, 17) })
-                TestDb.Add(new v_SaleReport { LocationID = loc.LocationID, SalesDate = date, UnitCost = cost, FormStateID = state });
+            await Sell(room, now, 100, NewAsset(room, 1), NewAsset(room, 1));
+            await Sell(branch, now, 50, NewAsset(branch, 1));
+            await Sell(other, now, 7, NewAsset(other, 1));
+            await Sell(branch, now.AddYears(-1), 30, NewAsset(branch, 1));
 
             var year = await AssetStatisticsModel.GetSalesStatistics(0, branch.LocationID);
-            Assert.Equal((150m, 2, now.ToString("MM-yyyy")), (year.TotalCost, year.Count, year.MonthlySaleReport.Single().date));
-            Assert.Equal(5, year.TotalInvoices); // the whole view, unfiltered
+            Assert.Equal((150m, 3, now.ToString("MM-yyyy")), (year.TotalCost, year.Count, year.MonthlySaleReport.Single().date));
+            Assert.Equal(5, year.TotalInvoices); // every sold line, unfiltered
             var today = await AssetStatisticsModel.GetSalesStatistics(2, null);
-            Assert.Equal((157m, 3, 3), (today.TotalCost, today.Count, today.TotalInvoices));
+            Assert.Equal((157m, 4, 4), (today.TotalCost, today.Count, today.TotalInvoices));
 
             var sold = new[] { NewAsset(room, 1), NewAsset(room, 2), NewAsset(room, 3) };
             using (var db = new AssetInspectorEntities())
@@ -78,20 +77,20 @@ namespace AssetInspector.Tests
         [Fact]
         public async Task InvoiceSalesStatisticsSumTheLastThirtyDaysOfSales()
         {
-            await Sell(room, DateTime.Now.AddDays(-2), 300, NewAsset(room, 3), NewAsset(room, 2));
+            await Sell(room, DateTime.Now, 300, NewAsset(room, 3), NewAsset(room, 2));
+            await Sell(branch, DateTime.Now, 20, NewAsset(branch, 1));
             await Sell(room, DateTime.Now.AddDays(-40), 500, NewAsset(room, 9));
             await Sell(other, DateTime.Now.AddDays(-2), 70, NewAsset(other, 4));
 
             var stats = await AssetStatisticsModel.GetInvoiceSalesStatistics(branch.LocationID);
-            Assert.Equal((2, 5m, 300m), (stats.InvoicesCount, stats.InvoicesWeight, stats.InvoicesAvgCost));
-            Assert.Equal(new[] { 0m, 0m, 0m, 300m }, stats.ItemsValue);
-            Assert.Equal(DateTime.Now.AddDays(-2).ToString("dd-MM-yyyy"), stats.ItemsName[3]);
+            Assert.Equal((3, 6m, 320m), (stats.InvoicesCount, stats.InvoicesWeight, stats.InvoicesAvgCost));
+            Assert.Equal(new[] { 0m, 0m, 0m, 320m }, stats.ItemsValue);
+            Assert.Equal(DateTime.Now.ToString("dd-MM-yyyy"), stats.ItemsName[3]);
             var all = await AssetStatisticsModel.GetInvoiceSalesStatistics(null);
-            Assert.Equal((3, 370m), (all.InvoicesCount, all.ItemsValue[3]));
+            Assert.Equal((4, 390m), (all.InvoicesCount, all.ItemsValue[3]));
 
-            Invoice(room, DateTime.Now, 10, 1, 2); Invoice(branch, DateTime.Now, 20, null, 3); Invoice(other, DateTime.Now, 40, 4, 5); Invoice(room, DateTime.Now, 80, 8, 6, state: 19);
             var today = await AssetStatisticsModel.GetInvoicesStatistics(2, branch.LocationID);
-            Assert.Equal((11m, 5m, 2), (today.TotalCost, today.TotalWeight, today.TotalInvoices));
+            Assert.Equal((320m, 6m, 2), (today.TotalCost, today.TotalWeight, today.TotalInvoices));
         }
 
         [Fact]
@@ -128,16 +127,16 @@ namespace AssetInspector.Tests
         [Fact]
         public async Task SaleReportsCoverOnlyTheDateRange()
         {
-            Invoice(branch, DateTime.Now, 10, 1, items: 2); Invoice(room, DateTime.Now, 20, null, items: 3);
-            Invoice(room, DateTime.Today.AddDays(-1).AddHours(9), 5, 1); Invoice(room, DateTime.Today.AddDays(-10), 99, 1);
-            var days = await AssetStatisticsModel.getSaleReport(DateTime.Today.AddDays(-3), DateTime.Now);
-            Assert.Equal(new[] { (DateTime.Today, 11m, 5), (DateTime.Today.AddDays(-1), 6m, 1) }, days.Select(d => (d.Date, d.Cost, d.Count)));
-
             TestDb.Location("Branch 2", root, 25);
-            await Sell(room, DateTime.Now.AddDays(-2), 300, NewAsset(room, 3), NewAsset(room, 2));
-            await Sell(room, DateTime.Now.AddDays(-20), 500, NewAsset(room, 9));
+            await Sell(branch, DateTime.Now, 40, NewAsset(branch, 1), NewAsset(branch, 2));
+            await Sell(room, DateTime.Now, 20, NewAsset(room, 3), NewAsset(room, 1), NewAsset(room, 1));
+            await Sell(room, DateTime.Today.AddDays(-1).AddHours(9), 16, NewAsset(room, 2));
+            await Sell(room, DateTime.Today.AddDays(-10), 99, NewAsset(room, 9));
+            var days = await AssetStatisticsModel.getSaleReport(DateTime.Today.AddDays(-3), DateTime.Now);
+            Assert.Equal(new[] { (DateTime.Today, 60m, 5), (DateTime.Today.AddDays(-1), 16m, 1) }, days.Select(d => (d.Date, d.Cost, d.Count)));
+
             var branches = await AssetStatisticsModel.GetSalesStatisticsAsync(DateTime.Today.AddDays(-3), DateTime.Today);
-            Assert.Equal(new[] { "Branch:Gold=290/5", "Branch 2:Gold=0/0" },
+            Assert.Equal(new[] { "Branch:Gold=46/10", "Branch 2:Gold=0/0" },
                 branches.Select(b => b.BranchName + ":" + string.Join(",", b.SalesItem.Select(i => i.Title + "=" + i.TotalPrice.ToString("0") + "/" + i.TotalWeight.ToString("0")))));
         }
 
@@ -159,18 +158,19 @@ namespace AssetInspector.Tests
         {
             var main = TestDb.Location("Main"); // the item total is always taken under location 11
             Sql("UPDATE Location SET LocationID = 11 WHERE LocationID = " + main.LocationID + " AND NOT EXISTS (SELECT 1 FROM Location WHERE LocationID = 11)");
-            var older = Invoice(room, DateTime.Today.AddDays(-5), 1, 0, items: 2);
-            var newer = Invoice(room, DateTime.Now, 2, 0, items: 4);
-            Invoice(room, DateTime.Now, 3, 0, state: 18);
+            int older = await Sell(room, DateTime.Today.AddDays(-5), 1, NewAsset(room, 1), NewAsset(room, 1));
+            int newer = await Sell(room, DateTime.Now, 2, NewAsset(room, 1), NewAsset(room, 1), NewAsset(room, 1), NewAsset(room, 1));
+            await Sell(room, DateTime.Now, 3, NewAsset(room, 1));
+            // State 17 is the invoicing program's (the invoices it keeps in stock); no form of the library writes it.
+            Sql("UPDATE AssetForm SET FormProcessStateID = 17 WHERE FormID IN (" + older + ", " + newer + ")");
             foreach (var (date, price) in new[] { (-3, 200m), (-10, 150m), (-1, 999m) }) TestDb.Add(new DailyGoldPrice { Date = DateTime.Today.AddDays(date), Price = price });
-            foreach (var (form, item) in new[] { (17, 1), (17, 21), (18, 1) }) TestDb.Add(new v_InvoiceSalesItem { FormStateID = form, ItemStateID = item });
             foreach (var (loc, item, karat, weight, qty) in new[] { (11, 1, (int?)1, 2.6m, 4m), (11, 1, null, 0m, 3m), (11, 21, null, 0m, 50m), (0, 1, null, 0m, 7m) })
                 TestDb.Add(new InvoiceSalesItem { LocationID = loc, FormStateID = 17, ItemStateID = item, KaratID = karat, Weight = weight, Quantity = qty });
 
             var stock = await AssetStatisticsModel.getCurrentStock();
-            Assert.Equal(new[] { (newer.InvoiceSalesID, 4, 200m), (older.InvoiceSalesID, 2, 150m), (0, 14, 0m) }, stock.Select(s => (s.ID, s.Count, s.GoldPrice)));
-            Assert.Equal((1, 13), (stock[2].roods, stock[2].items)); // 2.6 x 4 + 3, cut to int
-            Assert.EndsWith("/InvoiceSales?id=" + newer.InvoiceSalesID, stock[0].Url);
+            Assert.Equal(new[] { (newer, 4, 200m), (older, 2, 150m), (0, 16, 0m) }, stock.Select(s => (s.ID, s.Count, s.GoldPrice)));
+            Assert.Equal((3, 13), (stock[2].roods, stock[2].items)); // 2.6 x 4 + 3, cut to int
+            Assert.EndsWith("/InvoiceSales?id=" + newer, stock[0].Url);
         }
 
         [Fact]
@@ -185,9 +185,13 @@ namespace AssetInspector.Tests
                 TestDb.Add(new InvoiceSalesItem { InvoiceSalesID = inv, Description = name, Quantity = qty, TotalCost = cost, ItemStateID = state, FormStateID = 17 });
             Assert.Equal(new[] { ("Ring", 3m, 70m), ("Chain", 1m, 30m) }, (await AssetStatisticsModel.StockChart("1, 2")).Select(s => (s.Name, s.Quantity, s.Cost)));
 
-            var lines = new[] { ("S1", "x", 2m, 9m), ("S1", "y", 1m, 4m), ("S2", "z", 5m, 1m) }.Select(l => TestDb.Add(new v_SalesInvoiceItem { SalesCode = l.Item1, ItemDescription = l.Item2, Quantity = l.Item3, TotalCost = l.Item4, SalesDate = DateTime.Today })).ToList();
-            var chart = await AssetStatisticsModel.SalesChart(lines[0].InvoiceDetailsID + "," + lines[1].InvoiceDetailsID);
-            Assert.Equal(("S1", "x", 3, 13m, DateTime.Today.ToString("dd-MM-yyyy")), chart.Select(c => (c.SalesCode, c.Name, c.Quantity, c.Cost, c.salesDate)).Single());
+            int sale = await Sell(room, DateTime.Today, 13, NewAsset(room, 1), NewAsset(room, 1));
+            await Sell(room, DateTime.Today, 5, NewAsset(room, 1));
+            string lines, code;
+            using (var db = new AssetInspectorEntities())
+                (lines, code) = (string.Join(",", db.AssetFormSaleItems.Where(i => i.AssetFormID == sale).Select(i => i.AssetFormSaleItemID).ToList()), db.AssetForms.Find(sale).FormCode);
+            var chart = await AssetStatisticsModel.SalesChart(lines);
+            Assert.Equal((code, "a", 2, 13m, DateTime.Today.ToString("dd-MM-yyyy")), chart.Select(c => (c.SalesCode, c.Name, c.Quantity, c.Cost, c.salesDate)).Single());
         }
 
         [Fact]

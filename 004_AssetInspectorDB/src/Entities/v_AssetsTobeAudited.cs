@@ -7,8 +7,10 @@ namespace AssetInspector.DB
 {
     public partial class v_AssetsTobeAudited
     {
+        [Key, Column(Order = 0)]
         public int v_AssetsTobeAuditedID { get; set; }
         public DateTime date { get; set; }
+        [Key, Column(Order = 1)]
         public int ObjectID { get; set; }
         public int ClassID { get; set; }
         public int LocationID { get; set; }

@@ -5,6 +5,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace AssetInspector.DB
 {
+    [Table("v_InvoiceSales")]
     public partial class v_InvoiceSale
     {
         [Key]

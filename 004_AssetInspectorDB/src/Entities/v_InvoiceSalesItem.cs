@@ -5,6 +5,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace AssetInspector.DB
 {
+    [Table("v_InvoiceSalesItems")]
     public partial class v_InvoiceSalesItem
     {
         public int v_InvoiceSalesItemID { get; set; }

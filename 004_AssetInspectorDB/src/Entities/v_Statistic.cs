@@ -5,8 +5,10 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace AssetInspector.DB
 {
+    [Table("v_Statistics")]
     public partial class v_Statistic
     {
+        [Key, Column(Order = 0)]
         public int v_StatisticID { get; set; }
         public decimal? BookValue { get; set; }
         public int ClassID { get; set; }
@@ -16,6 +18,7 @@ namespace AssetInspector.DB
         public string LocationParentPath { get; set; }
         public int ObjectID { get; set; }
         public decimal? PurchaseValue { get; set; }
+        [Key, Column(Order = 1)]
         public int StatisticType { get; set; }
         public DateTime date { get; set; }
     }
