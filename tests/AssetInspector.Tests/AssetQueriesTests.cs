@@ -10,6 +10,7 @@ using AssetInspector.DB;
 using AssetInspector.Logic.Model;
 using AssetInspector.Logic.Models;
 using AssetInspector.Logic.ViewModel;
+using AssetInspector.Logic.ViewModel.Auditing;
 using AssetInspector.Resuorces.Common;
 using Xunit;
 
@@ -286,39 +287,38 @@ namespace AssetInspector.Tests
         [Fact]
         public async Task FetchAssetStatistics_DaySplitsOfTheUsersStatisticsAndTotalsOfQuantities()
         {
-            var employee = TestDb.Employee("counter", room);
-            Logic.Models.Common.LoginUserID = employee.EmployeeID;
-            DateTime today = DateTime.Today.AddHours(9), yesterday = today.AddDays(-1);
-            Statistic(StatisticType.AssetCount, 1, a1, today, "Lend");
-            Statistic(StatisticType.AssetCount, 1, a1, today.AddHours(1), "Lend");
-            Statistic(StatisticType.AssetCount, 2, b, yesterday, "Lend");
-            Statistic(StatisticType.AssetCounted, 10, b, today, "Return");
-            TestDb.Add(new AssetInventory { AssetID = x3.AssetID, AuditDate = today, CurrentAssetStatisticID = 10 });
-            TestDb.Add(new AssetInventory { AssetID = x1.AssetID, AuditDate = today, CurrentAssetStatisticID = 99 });
-            TestDb.Add(new v_AssetsTobeAudited { date = today, ObjectID = 20, ClassID = a1.ClassID, LocationID = store.LocationID, EmployeeID = employee.EmployeeID, Lend = "Lend" });
+            // The day splits read the statistics views: the user's own assets at the current location (x4, registered in
+            // the custodian's keeping at the root), the assets an open audit session found (the readers' present rows
+            // and audits) and those it still has to find.
+            Sql("INSERT INTO FormProcessType (FormProcessTypeID, FormProcessType1) VALUES (1, 'Registration'), (2, 'Transfer')");
+            var x4 = Register(root, custodian, ("x4", a1, 1, 1))[0];
+            Logic.Models.Common.LoginUserID = custodian.EmployeeID;
+            int session;
+            using (var db = new AssetInspectorEntities())
+                session = AssetFormModel.CreateAuditingForm(db, user.UserName, 1, FormProcessState.New, ProcessTypeID.Registration,
+                    new AuditingCycleViewModel { AuditSessionName = "Cycle", AuditLocationID = root.LocationID, AuditStatusID = 2, AuditTypeID = 1, StartDate = DateTime.Today, FormDate = DateTime.Now }, "جرد", "Audit", null).FormID;
+            var found = TestDb.Add(new AuditSessionPresentAsset { AssetFormAuditSessionID = session, AssetID = x4.AssetID, IsFound = true, InLocation = true });
+            TestDb.Add(new AssetInventory { AssetID = x4.AssetID, AuditDate = DateTime.Now, CurrentAssetStatisticID = found.AuditSessionPresentAssetID });
 
             Logic.ViewModel.Asset.AssetStatisticsViewModel vm, inStore;
             try { SetAppSetting("LocationID", root.LocationID.ToString()); vm = await AssetStatisticsModel.FetchAssetStatistics(null, null); inStore = await AssetStatisticsModel.FetchAssetStatistics(store.LocationID, null); }
             finally { SetAppSetting("LocationID", null); }
 
-            Assert.Equal(3, vm.BranchAssetInventoryCount);
-            Assert.Equal(new[] { (yesterday.Date, 1), (today.Date, 2) }, vm.AssetsCount.Select(e => (e.Date, e.AssetCount)));
+            Assert.Equal(4, vm.BranchAssetInventoryCount);
+            Assert.Equal((DateTime.Today, 1), (Assert.Single(vm.AssetsCount).Date, vm.AssetsCount[0].AssetCount));
             Assert.Equal((a1.ClassID, "A-1", 1), (Assert.Single(vm.AssetsCountByClass).ClassId, vm.AssetsCountByClass[0].ClassName, vm.AssetsCountByClass[0].AssetCount));
-            Assert.Equal((root.LocationID, employee.EmployeeID, "Lend"), (Assert.Single(vm.AssetsCountByLocation).LocationId, Assert.Single(vm.AssetsCountByEmployee).EmployeeID, Assert.Single(vm.AssetsCountByLendOrReturn).date));
-            Assert.Equal((today.Date, b.ClassID, "Return"), (Assert.Single(vm.AssetsCounted).Date, Assert.Single(vm.AssetsCountedByClass).ClassId, Assert.Single(vm.AssetsCountedByLendOrReturn).date));
-            Assert.Equal((1, b.ClassID, root.LocationID), (Assert.Single(vm.AssetsAudit).AssetCount, Assert.Single(vm.AssetsAuditByClass).ClassId, Assert.Single(vm.AssetsAuditByLocation).LocationId));
-            Assert.Equal((1, a1.ClassID, store.LocationID), (Assert.Single(vm.AssetsAuditPending).AssetCount, Assert.Single(vm.AssetsAuditPendingByClass).ClassId, Assert.Single(vm.AssetsAuditPendingByLocation).LocationId));
-            Assert.Equal(new[] { (a.ClassID, 2), (a1.ClassID, 2), (b.ClassID, 1) }, vm.ClassificationQuantity.Select(e => (e.AssetClass.ClassID, e.AssetCount)).OrderByDescending(e => e.AssetCount).ThenBy(e => e.ClassID));
+            Assert.Equal((root.LocationID, custodian.EmployeeID, "Registration"), (Assert.Single(vm.AssetsCountByLocation).LocationId, Assert.Single(vm.AssetsCountByEmployee).EmployeeID, Assert.Single(vm.AssetsCountByLendOrReturn).date));
+            Assert.Equal((DateTime.Today, a1.ClassID), (Assert.Single(vm.AssetsCounted).Date, Assert.Single(vm.AssetsCountedByClass).ClassId));
+            Assert.Equal((1, a1.ClassID, root.LocationID), (Assert.Single(vm.AssetsAudit).AssetCount, Assert.Single(vm.AssetsAuditByClass).ClassId, Assert.Single(vm.AssetsAuditByLocation).LocationId));
+            Assert.Equal(3, Assert.Single(vm.AssetsAuditPending).AssetCount);
+            Assert.Equal(new[] { (a1.ClassID, 2), (b.ClassID, 1) }, vm.AssetsAuditPendingByClass.Select(e => (e.ClassId, e.AssetCount)));
+            Assert.Equal(new[] { ("Registration", 2), ("Transfer", 1) }, vm.AssetsAuditPendingByLendOrReturn.Select(e => (e.date, e.Count)));
+            Assert.Equal(new[] { (a.ClassID, 3), (a1.ClassID, 3), (b.ClassID, 1) }, vm.ClassificationQuantity.Select(e => (e.AssetClass.ClassID, e.AssetCount)).OrderByDescending(e => e.AssetCount).ThenBy(e => e.ClassID));
             Assert.Equal(new[] { a.ClassID, b.ClassID }, vm.TopLevelClassificationQuantity.Select(e => e.AssetClass.ClassID));
             Assert.Equal((root.LocationID, 3), (Assert.Single(vm.LocationQuantity).Location.LocationID, vm.LocationQuantity[0].AssetCount));
-            Assert.Equal(new[] { (custodian.EmployeeID, 2), (keeper.EmployeeID, 1), (employee.EmployeeID, 0) }, vm.EmployeeAssetQuantity.Select(e => (e.EmployeeID, e.AssetCount)));
-            Assert.Equal((0, "Lend"), (inStore.AssetsCountByLendOrReturn.Count, Assert.Single(inStore.AssetsAuditPendingByLendOrReturn).date));
-            Assert.Equal(DateTime.Today.DayOfYear > 1 ? new[] { (yesterday.Date, 1) } : new (DateTime, int)[0], vm.AssetCountLastWeek.Select(e => (e.Date, e.AssetCount)));
-        }
-
-        private void Statistic(StatisticType type, int objectID, AssetsClassfication cls, DateTime date, string lend)
-        {
-            TestDb.Add(new v_Statistic { StatisticType = (int)type, ObjectID = objectID, ClassID = cls.ClassID, LocationID = root.LocationID, EmployeeID = Logic.Models.Common.LoginUserID ?? 0, date = date, Lend = lend });
+            Assert.Equal(new[] { (custodian.EmployeeID, 3), (keeper.EmployeeID, 1) }, vm.EmployeeAssetQuantity.Select(e => (e.EmployeeID, e.AssetCount)));
+            Assert.Equal((0, "Transfer"), (inStore.AssetsCountByLendOrReturn.Count, Assert.Single(inStore.AssetsAuditPendingByLendOrReturn).date));
+            Assert.Empty(vm.AssetCountLastWeek);
         }
     }
 }
