@@ -53,7 +53,8 @@ namespace AssetInspector.Tests
         public async Task SalesStatisticsCountTheSoldRowsOfTheYearOrOfToday()
         {
             var now = DateTime.Now;
-            await Sell(room, now, 100, NewAsset(room, 1), NewAsset(room, 1));
+            var returned = NewAsset(room, 1);
+            int roomSale = await Sell(room, now, 100, returned, NewAsset(room, 1));
             await Sell(branch, now, 50, NewAsset(branch, 1));
             await Sell(other, now, 7, NewAsset(other, 1));
             await Sell(branch, now.AddYears(-1), 30, NewAsset(branch, 1));
@@ -64,12 +65,10 @@ namespace AssetInspector.Tests
             var today = await AssetStatisticsModel.GetSalesStatistics(2, null);
             Assert.Equal((157m, 4, 4), (today.TotalCost, today.Count, today.TotalInvoices));
 
-            // Sold lines through the sales form; a returned line is cancelled and no longer counts.
-            var sold = new[] { NewAsset(room, 1), NewAsset(room, 2), NewAsset(room, 3) };
-            int sale = await Sell(room, DateTime.Now, 60, sold);
-            Assert.Equal(1, await AssetFormModel.CreateRetrunSalesForm(sale, new List<int> { sold[2].AssetID }, "RT-1", user.UserID, 3, 9, 0, room.LocationID));
+            // The sold lines by parent class; a returned line is cancelled and no longer counts.
+            Assert.Equal(1, await AssetFormModel.CreateRetrunSalesForm(roomSale, new List<int> { returned.AssetID }, "RT-1", user.UserID, 3, 9, 0, room.LocationID));
             var byClass = await AssetStatisticsModel.AssetSalesStatistics();
-            Assert.Equal(("Gold", 2), (byClass.ClassNamesList.Single(), byClass.ClassSaleCountsList.Single().Value));
+            Assert.Equal(("Gold", 4), (byClass.ClassNamesList.Single(), byClass.ClassSaleCountsList.Single().Value));
         }
 
         [Fact]
