@@ -10,7 +10,6 @@ using AssetInspector.DB;
 using AssetInspector.Logic.Model;
 using AssetInspector.Logic.Models;
 using AssetInspector.Logic.ViewModel;
-using AssetInspector.Logic.ViewModel.Auditing;
 using AssetInspector.Resuorces.Common;
 using Xunit;
 
@@ -293,10 +292,7 @@ namespace AssetInspector.Tests
             Sql("INSERT INTO FormProcessType (FormProcessTypeID, FormProcessType1) VALUES (1, 'Registration'), (2, 'Transfer')");
             var x4 = Register(root, custodian, ("x4", a1, 1, 1))[0];
             Logic.Models.Common.LoginUserID = custodian.EmployeeID;
-            int session;
-            using (var db = new AssetInspectorEntities())
-                session = AssetFormModel.CreateAuditingForm(db, user.UserName, 1, FormProcessState.New, ProcessTypeID.Registration,
-                    new AuditingCycleViewModel { AuditSessionName = "Cycle", AuditLocationID = root.LocationID, AuditStatusID = 2, AuditTypeID = 1, StartDate = DateTime.Today, FormDate = DateTime.Now }, "جرد", "Audit", null).FormID;
+            int session = TestDb.Cycle(user, "Cycle", root);
             var found = TestDb.Add(new AuditSessionPresentAsset { AssetFormAuditSessionID = session, AssetID = x4.AssetID, IsFound = true, InLocation = true });
             TestDb.Add(new AssetInventory { AssetID = x4.AssetID, AuditDate = DateTime.Now, CurrentAssetStatisticID = found.AuditSessionPresentAssetID });
 

@@ -41,13 +41,7 @@ namespace AssetInspector.Tests
             AssetFormModel.CreateNewSalesForm(new AssetFormSaleComplex { SellerUserID = user.UserID, LocationID = loc.LocationID, CreateDate = date, TotalPrice = total, NetPrice = total - 10 },
                 assets.Select(a => new SaleItemComplex { AssetID = a.AssetID, SaleWieght = a.Weight.Value, SaleQuantity = 1, SalePrice = total / assets.Length }).ToList(), new List<SaleIncomeDataComplex>(), null, null, "R", 1);
 
-        // An audit session opened through the library's auditing form.
-        private int Cycle(string name, Location loc, int status = 2)
-        {
-            using (var db = new AssetInspectorEntities())
-                return AssetFormModel.CreateAuditingForm(db, user.UserName, 1, FormProcessState.New, ProcessTypeID.Registration,
-                    new AuditingCycleViewModel { AuditSessionName = name, AuditLocationID = loc.LocationID, AuditStatusID = status, AuditTypeID = 1, StartDate = DateTime.Today, FormDate = DateTime.Now }, "جرد", "Audit", null).FormID;
-        }
+        private int Cycle(string name, Location loc, int status = 2) => TestDb.Cycle(user, name, loc, status);
 
         [Fact]
         public async Task SalesStatisticsCountTheSoldRowsOfTheYearOrOfToday()

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Configuration;
 using System.Data.Common;
@@ -6,6 +7,8 @@ using System.Linq;
 using System.Reflection;
 using AssetInspector.DB;
 using AssetInspector.DB.Utility;
+using AssetInspector.Logic.Model;
+using AssetInspector.Logic.ViewModel;
 
 namespace AssetInspector.Tests
 {
@@ -57,6 +60,14 @@ namespace AssetInspector.Tests
         public static AssetsClassfication Class(string name, AssetsClassfication parent = null)
         {
             return Add(new AssetsClassfication { IsActive = true, ClassName = name, ClassNameEn = name, ClassCode = name, ParentClassID = parent?.ClassID, ParentClassPath = parent == null ? null : (parent.ParentClassPath ?? "/") + parent.ClassID + "/" });
+        }
+
+        // An audit session opened today through the library's auditing form.
+        public static int Cycle(UserAccount user, string name, Location location, int status = 2)
+        {
+            using (var context = new AssetInspectorEntities())
+                return AssetFormModel.CreateAuditingForm(context, user.UserName, 1, FormProcessState.New, ProcessTypeID.Registration,
+                    new AuditingCycleViewModel { AuditSessionName = name, AuditLocationID = location.LocationID, AuditStatusID = status, AuditTypeID = 1, StartDate = DateTime.Today, FormDate = DateTime.Now }, "جرد", "Audit", null).FormID;
         }
 
         public static Employee Employee(string name, Location location)
