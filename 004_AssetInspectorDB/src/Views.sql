@@ -77,7 +77,7 @@ GO
 -- session's location or below it that the readers have not reported found (keyed by the session and ObjectID).
 CREATE VIEW [dbo].[v_AssetsTobeAudited] AS
 SELECT S.AssetFormAuditSessionID AS v_AssetsTobeAuditedID, S.StartDate AS [date], A.AssetID AS ObjectID,
-       A.AssetClassID AS ClassID, A.LocationID, COALESCE(F.NewEmployeeID, 0) AS EmployeeID, T.FormProcessType1 AS Lend
+       A.AssetClassID AS ClassID, A.LocationID, L.LocationParentPath, COALESCE(F.NewEmployeeID, 0) AS EmployeeID, T.FormProcessType1 AS Lend
 FROM [dbo].[AssetFormAuditSession] S
 JOIN [dbo].[Location] L ON L.LocationID = S.AuditLocationID OR L.LocationParentPath LIKE CONCAT('%/', S.AuditLocationID, '/%')
 JOIN [dbo].[Assets] A ON A.LocationID = L.LocationID

@@ -53,7 +53,7 @@ namespace AssetInspector.Tests
 
         private Asset[] Register(Location location, Employee guardian, params (string Name, AssetsClassfication Class, decimal Weight, decimal ExtraCost)[] items)
         {
-            var form = new AssetEditFormViewModel { LocationID = location.LocationID, FormDate = DateTime.Now, AssetCount = items.Length, NewGurdianshipID = guardian.EmployeeID };
+            var form = new AssetEditFormViewModel { LocationID = location.LocationID, FormDate = DateTime.Now, AssetCount = items.Length, NewGurdianshipID = guardian?.EmployeeID };
             var list = items.Select(i => new TempAssetViewModel { AssetName = i.Name, ClassID = i.Class.ClassID, LocationID = location.LocationID, AssetWeightUnitID = 1, Quantity = 1,
                 Weight = i.Weight, ExtraUnitCostPrice = i.ExtraCost, CurrentPrice = 100, FirstPrice = 100 }).ToList();
             int formID = Task.Run(() => AssetFormModel.CreateRegistationForm(form, list, null, user.UserID, user.UserName)).Result;
@@ -110,18 +110,21 @@ namespace AssetInspector.Tests
         {
             var stranger = TestDb.User("stranger");
             Update(c => c.Assets.Where(e => e.AssetID == x2.AssetID), e => e.IsPendingState = true);
+            Register(store, null, ("x5", b, 1, 1));
             var ids = new List<int> { x1.AssetID, x2.AssetID, x3.AssetID };
 
             var one = AssetModel.getAssets(x1.AssetID, false, user.UserID);
             var pending = AssetModel.getAssets(x2.AssetID, false, user.UserID);
             var byId = AssetModel.getAssets(x1.AssetID, true, 2, user.UserID);
-            var searched = AssetModel.getAssets(new SearchViewModel(), true, null, 2, user.UserID);
+            var withGuardian = AssetModel.getAssets(new SearchViewModel(), true, true, 2, user.UserID);
+            var withoutGuardian = AssetModel.getAssets(new SearchViewModel(), true, false, 2, user.UserID);
             var listed = AssetModel.getAssets(ids, 2, null, user.UserID);
 
             Assert.Equal("x1", Assert.Single(one).AssetName);
             Assert.Empty(pending);
             Assert.Equal((2, "Damaged", true), (Assert.Single(byId).NewAssetStateID, byId[0].NewAssetStateKey, byId[0].IsSelected));
-            Assert.Equal(new[] { "x1", "x3" }, searched.Select(e => e.AssetName).OrderBy(n => n));
+            Assert.Equal(new[] { "x1", "x3" }, withGuardian.Select(e => e.AssetName).OrderBy(n => n));
+            Assert.Equal("x5", Assert.Single(withoutGuardian).AssetName);
             Assert.Equal(new[] { x1.AssetID, x3.AssetID }, listed.Select(e => e.AssetID).OrderBy(n => n));
             Assert.Empty(AssetModel.getAssets(ids, 2, null, stranger.UserID));
         }
@@ -130,6 +133,8 @@ namespace AssetInspector.Tests
         public async Task AssetProfile_ShowsRegisteredAssetWithItsLogTagsAndNotes()
         {
             Sql("INSERT INTO LTProcessType (ProcessTypeID, ProcessTypKey) VALUES (1, 'AddAsset')");
+            Sql("INSERT INTO LTLocationType (LocationTypeID, LocationTypeName) VALUES (1, 'Room'), (2, 'Floor'), (3, 'Building')");
+            Update(c => c.Locations.Where(e => e.LocationID == branch.LocationID || e.LocationID == root.LocationID), e => e.LocationTypeID = e.LocationID == root.LocationID ? 3 : 2);
             var form = new AssetEditFormViewModel { LocationID = room.LocationID, FormDate = DateTime.Now, AssetCount = 1, NewGurdianshipID = custodian.EmployeeID };
             var items = new List<TempAssetViewModel> { new TempAssetViewModel { AssetName = "laptop", ClassID = a1.ClassID, LocationID = room.LocationID, AssetWeightUnitID = 1, CurrentPrice = 50, FirstPrice = 50 } };
             Assert.True(await AssetFormModel.CreateRegistationForm(form, items, null, user.UserID, user.UserName) > 0);
@@ -151,7 +156,8 @@ namespace AssetInspector.Tests
             Assert.Equal(("laptop", "Room", "A-1", 50m), (page.AssetName, page.LocationName, page.ClassName, page.CurrentPrice));
             Assert.Equal(("laptop", page.AssetCode, room.LocationID), (logged.AssetName, logged.AssetCode, logged.LocationID));
             Assert.Equal("E200-01", Assert.Single(tags).TagID);
-            Assert.Equal((a1.ClassID, page.AssetCode, "custodian"), (full.AssetClassID, full.AssetCode, full.GurdianshipName));
+            Assert.Equal((a1.ClassID, page.AssetCode, "custodian", "laptop"), (full.AssetClassID, full.AssetCode, full.GurdianshipName, full.AssetName));
+            Assert.Equal((a.ClassID, branch.LocationID, "Room", "Branch", "Root"), (full.ParentClassID, full.ParentLocationID, full.RoomName, full.FloorName, full.BuildingName));
             Assert.Equal(room.LocationID, location.LocationID);
             Assert.Null(await AssetModel.getAsset(id, TestDb.User("stranger").UserID));
             using (var context = new AssetInspectorEntities())
@@ -214,12 +220,16 @@ namespace AssetInspector.Tests
             var secondLevel = await AssetStatisticsModel.GetLocationQuantities();
             var crease = await AssetModel.GetAssetCreaseLocation(DateTime.Now);
             var general = await AssetModel.getGeneralLocationReport();
+            var perUserLocation = await AssetModel.GetUserAssetCountPerLocation(new SearchViewModel(), null, user.UserID);
+            var underBranch = await AssetModel.GetLocationSummaryQtyPerLocation(new SearchViewModel(), user.UserID, branch.LocationID);
 
             Assert.Equal(new[] { (branch.LocationID, a1.ClassID, 2), (store.LocationID, b.ClassID, 1) },
                 perLocationClass.Select(e => (e.LocationId, e.ClassId, e.AssetCount)).OrderBy(e => e.LocationId));
             Assert.Equal((store.LocationID, 1, 1), (Assert.Single(secondLevel).LocationId, secondLevel[0].AssetCount, secondLevel[0].ClassCount));
             Assert.Equal((store.LocationID, 1, 1, 100m), (Assert.Single(crease).LocationId, crease[0].AssetCount, crease[0].ClassCount, crease[0].SumAccetCostPrice));
             Assert.Equal((lc.ClassId, 3), (Assert.Single(general).ClassId, general[0].AssetCount));
+            Assert.Equal(new[] { (room.LocationID, 2, 1), (store.LocationID, 1, 1) }, perUserLocation.Select(e => (e.LocationId, e.AssetCount, e.ClassCount)).OrderBy(e => e.Item1));
+            Assert.Equal("A-1", underBranch.LocationName);
 
             // Children's counts roll into every ancestor on their "/"-path.
             var tree = AssetStatisticsModel.parentLocationAssetTotals(new List<LocationQuantity> {
@@ -236,7 +246,6 @@ namespace AssetInspector.Tests
 
             var dashboard = await AssetStatisticsModel.GetAssetsDashboard(null);
             var inBranch = await AssetStatisticsModel.GetAssetsDashboard(branch.LocationID);
-            var topAssignees = await AssetStatisticsModel.GetTopAssigneeEmployeeOnAssetCount();
             var possession = await AssetStatisticsModel.getGuardianAssetsQuantity();
 
             Assert.Equal((3, 2, 2, 2, 2), (dashboard.AssetsCount, dashboard.ClassificationCount, dashboard.LocationsCount, dashboard.GuardiansCount, dashboard.GuardianersCount));
@@ -248,7 +257,10 @@ namespace AssetInspector.Tests
             Assert.Equal(new[] { (a1.ClassID, 2), (b.ClassID, 1), (200, 1), (100, 2) }, (await AssetStatisticsModel.getClassificationQuantity()).Select(e => (e.ClassId, e.AssetCount)));
             Assert.Equal(new[] { (store.LocationID, 1), (branch.LocationID, 0), (-1, 2) }, (await AssetStatisticsModel.getLocationQuantity()).Select(e => (e.ID, e.AssetCount)));
             Assert.Equal(new[] { (custodian.EmployeeID, 2, "custodian"), (keeper.EmployeeID, 1, "keeper") }, possession.Select(e => (e.EmployeeId.Value, e.AssetCount, e.EmployeeName)));
-            Assert.Equal(new[] { (custodian.EmployeeID, 2), (keeper.EmployeeID, 1) }, topAssignees.Select(e => (e.EmployeeID, e.AssetCount)));
+            // A second form in the custodian's keeping adds to the first.
+            Register(room, custodian, ("x4", a1, 1, 1));
+            var topAssignees = await AssetStatisticsModel.GetTopAssigneeEmployeeOnAssetCount();
+            Assert.Equal(new[] { (custodian.EmployeeID, 3), (keeper.EmployeeID, 1) }, topAssignees.Select(e => (e.EmployeeID, e.AssetCount)));
         }
 
         [Fact]
@@ -296,8 +308,8 @@ namespace AssetInspector.Tests
             var found = TestDb.Add(new AuditSessionPresentAsset { AssetFormAuditSessionID = session, AssetID = x4.AssetID, IsFound = true, InLocation = true });
             TestDb.Add(new AssetInventory { AssetID = x4.AssetID, AuditDate = DateTime.Now, CurrentAssetStatisticID = found.AuditSessionPresentAssetID });
 
-            Logic.ViewModel.Asset.AssetStatisticsViewModel vm, inStore;
-            try { SetAppSetting("LocationID", root.LocationID.ToString()); vm = await AssetStatisticsModel.FetchAssetStatistics(null, null); inStore = await AssetStatisticsModel.FetchAssetStatistics(store.LocationID, null); }
+            Logic.ViewModel.Asset.AssetStatisticsViewModel vm, inBranch;
+            try { SetAppSetting("LocationID", root.LocationID.ToString()); vm = await AssetStatisticsModel.FetchAssetStatistics(null, null); inBranch = await AssetStatisticsModel.FetchAssetStatistics(branch.LocationID, null); }
             finally { SetAppSetting("LocationID", null); }
 
             Assert.Equal(4, vm.BranchAssetInventoryCount);
@@ -313,7 +325,8 @@ namespace AssetInspector.Tests
             Assert.Equal(new[] { a.ClassID, b.ClassID }, vm.TopLevelClassificationQuantity.Select(e => e.AssetClass.ClassID));
             Assert.Equal((root.LocationID, 3), (Assert.Single(vm.LocationQuantity).Location.LocationID, vm.LocationQuantity[0].AssetCount));
             Assert.Equal(new[] { (custodian.EmployeeID, 3), (keeper.EmployeeID, 1) }, vm.EmployeeAssetQuantity.Select(e => (e.EmployeeID, e.AssetCount)));
-            Assert.Equal((0, "Transfer"), (inStore.AssetsCountByLendOrReturn.Count, Assert.Single(inStore.AssetsAuditPendingByLendOrReturn).date));
+            // x1 and x2 wait in the room below the branch.
+            Assert.Equal((0, "Registration", 2), (inBranch.AssetsCountByLendOrReturn.Count, Assert.Single(inBranch.AssetsAuditPendingByLendOrReturn).date, inBranch.AssetsAuditPendingByLendOrReturn[0].Count));
             Assert.Empty(vm.AssetCountLastWeek);
         }
     }

@@ -139,7 +139,6 @@ namespace AssetInspector.Tests
             int appUser = TestDb.Add(new AppUser()).UserID;
             foreach (var t in new[] { "SingleAssetTransfer", "DirectAssetTransfer" }) TestDb.Add(new FormBilingualTemplate { TemplateType = t });
             int transfared = TestDb.Add(new LTAssetStatee { StateName = "Transfared" }).StateID;
-            int assigned = TestDb.Add(new LTAssetStatee { StateName = "Assigned" }).StateID;
             var store = TestDb.Location("store");
             var office = TestDb.Location("office");
             var pc = TestDb.Class("PC");
@@ -149,17 +148,18 @@ namespace AssetInspector.Tests
                 ids = context.Assets.OrderBy(a => a.AssetID).Select(a => a.AssetID).ToList();
 
             AssetModel.TransferAssetToLocation(ids[0], office.LocationID, false, appUser);
+            Assert.Equal("office", (await AssetModel.GetFullLocationByAssetID(ids[0])).LocationName);
             AssetModel.TransferAssetToLocation(appUser, new[] { ids[0], ids[1] }, store.LocationID, true);
 
             using (var context = new AssetInspectorEntities())
             {
-                Assert.All(context.Assets.ToList(), a => Assert.Equal(store.LocationID, a.AssetLocationID));
+                Assert.All(context.Assets.ToList(), a => Assert.Equal(store.LocationID, a.LocationID));
                 var transfers = context.AssetTransfers.OrderBy(t => t.AssetTransferID).ToList();
-                Assert.Equal(new int?[] { null, office.LocationID, null }, transfers.Select(t => t.FormerLocationID));
+                Assert.Equal(new int?[] { store.LocationID, office.LocationID, store.LocationID }, transfers.Select(t => t.FormerLocationID));
                 Assert.Equal(new[] { ids[0], ids[0], ids[1] }, transfers.Select(t => t.AssetID));
                 var lines = context.AssetForms2.Include(f => f.AssetForm).ToList();
                 Assert.Equal(new[] { ids[0], ids[0], ids[1] }, lines.Select(f => f.AssetID));
-                Assert.Equal(new int?[] { assigned, transfared, assigned }, lines.Select(f => f.AssetForm.IsSavedForm));
+                Assert.Equal(new int?[] { transfared, transfared, transfared }, lines.Select(f => f.AssetForm.IsSavedForm));
                 Assert.Equal(transfers[1].FormID, lines[1].AssetFormID);
             }
         }

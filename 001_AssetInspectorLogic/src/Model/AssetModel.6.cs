@@ -92,12 +92,12 @@ namespace AssetInspector.Logic.Model
                         AutoAssetNumber = e.AutoAssetNumber,
                         AssetClassID = e.AssetClassID,
                         AssetID = e.AssetID,
-                        AssetLocationID = e.AssetLocationID,
+                        AssetLocationID = e.LocationID,
                         PhotoBeforePath = e.PhotoBeforePath,
                         PhotoAfterPath = e.PhotoAfterPath,
                         DocumentPath = e.DocumentPath,
                         NetBookValue = e.NetBookValue,
-                        AssetName = e.Name,
+                        AssetName = e.AssetName,
                         AssetDescription = e.Description,
                         NameAR = e.NameAR,
                         NameEN = e.NameEN,
@@ -219,13 +219,13 @@ namespace AssetInspector.Logic.Model
                 // An asset with a current location gets a transfer record holding the former
                 // location. Otherwise the asset is being assigned for the first time, and the
                 // transfer record's former location is null.
-                if (asset.AssetLocation != null)
+                if (asset.Location != null)
                 {
                     //Asset Transfer .. we should save the last transaction data in transfer table
                     transfer = new AssetTransfer()
                     {
                         AssetID = asset.AssetID,
-                        FormerLocationID = asset.AssetLocation.LocationID,
+                        FormerLocationID = asset.Location.LocationID,
                         CurrentEmployeeID = asset.GurdianShipFormID,
                         CurrentLocationID = locationID,
                         TransferTime = DateTime.Now,
@@ -263,7 +263,7 @@ namespace AssetInspector.Logic.Model
 
 
 
-                    // Only an asset whose IsCost is false moves through the AssetLocation
+                    // Only an asset whose IsCost is false moves through the Location
                     // navigation and has the parent count and quantity updated. An IsCost asset is
                     // moved by its location ID and is cleared from its warehouse.
                     if (asset.IsCost == false)
@@ -284,7 +284,7 @@ namespace AssetInspector.Logic.Model
                         context.AssetForms2.Add(assetForm2);
                         context.SaveChanges();
                         //Asset New Loation and Old Location 
-                        asset.AssetLocation = location;
+                        asset.Location = location;
 
                         context.SaveChanges();
                         // Re-reads the line row written for this form and asset, and attaches it
@@ -305,7 +305,7 @@ namespace AssetInspector.Logic.Model
                             // already at the target location. For example, with siblings of count
                             // 2 and 3 there, the count becomes 5.
                             context.Assets.Where(a => a.AssetID == assetID)
-                            .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value });
+                            .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value });
 
                             // Quantity is summed only when the first sibling under the parent has
                             // a quantity status set.
@@ -313,7 +313,7 @@ namespace AssetInspector.Logic.Model
                                 .FirstOrDefault().AssetQuantityStatus != null)
                             {
                                 context.Assets.Where(a => a.AssetID == assetID)
-                               .Update(a => new Asset { Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
+                               .Update(a => new Asset { Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
                             }
 
                         }
@@ -336,7 +336,7 @@ namespace AssetInspector.Logic.Model
                         // both the navigation and the foreign key are cleared.
                         asset.Warehouse = null;
                         asset.WarehouseAddId = null;
-                        asset.AssetLocationID = location.LocationID;
+                        asset.LocationID = location.LocationID;
 
                         context.AssetForms2.Add(assetForm2);
                         context.SaveChanges();
@@ -399,7 +399,7 @@ namespace AssetInspector.Logic.Model
 
                         context.SaveChanges();
                         //Asset New Loation and Old Location 
-                        asset.AssetLocation = location;
+                        asset.Location = location;
                         context.SaveChanges();
                         newAssetForm.AssetForm2.Add(context.AssetForm2.FirstOrDefault(x => x.AssetFormID == newAssetForm.FormID && x.AssetID == assetID));
 
@@ -412,7 +412,7 @@ namespace AssetInspector.Logic.Model
                             // target location. In the transfer branch, quantity is only updated
                             // when a quantity status exists; this branch always sets it.
                             context.Assets.Where(a => a.AssetID == assetID)
-                            .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
+                            .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
                         }
                         context.SaveChanges();
 
@@ -509,13 +509,13 @@ namespace AssetInspector.Logic.Model
                     // state-bearing form below uses the serial plus 1.
                     int maxSerial = new FormsModel(UserID).GetMaxFormTransferSerial(FixedTemplateType.BatchAssetTransfer.ToString(), UserID);
 
-                    if (asset.AssetLocation != null)
+                    if (asset.Location != null)
                     {
                         //Asset Transfer .. we should save the last transaction data in transfer table
                         transfer = new AssetTransfer()
                         {
                             AssetID = asset.AssetID,
-                            FormerLocationID = asset.AssetLocation.LocationID,
+                            FormerLocationID = asset.Location.LocationID,
                             CurrentEmployeeID = asset.GurdianShipFormID,
                             CurrentLocationID = locationID,
                             TransferTime = DateTime.Now,
@@ -588,7 +588,7 @@ namespace AssetInspector.Logic.Model
                             context.AssetForms2.Add(assetForm2);
                             context.SaveChanges();
                             //Asset New Loation and Old Location 
-                            asset.AssetLocation = location;
+                            asset.Location = location;
                             // Every branch overwrites the count with the current table total, so
                             // after the loop it reflects only the last asset.
                             maxTransfersFromsCount = context.AssetForms2.Count();
@@ -600,7 +600,7 @@ namespace AssetInspector.Logic.Model
                             if (asset.AssetParentID != null)
                             {
                                 context.Assets.Where(a => a.AssetID == assetID)
-                                .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
+                                .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
                             }
                             context.SaveChanges();
 
@@ -626,7 +626,7 @@ namespace AssetInspector.Logic.Model
 
                             asset.Warehouse = null;
                             asset.WarehouseAddId = null;
-                            asset.AssetLocationID = location.LocationID;
+                            asset.LocationID = location.LocationID;
                             maxTransfersFromsCount = context.AssetForms2.Count();
                             context.SaveChanges();
                             newAssetForm.AssetForm2.Add(context.AssetForm2.FirstOrDefault(x => x.AssetFormID == newAssetForm.FormID && x.AssetID == assetID));
@@ -685,7 +685,7 @@ namespace AssetInspector.Logic.Model
                             context.AssetForms2.Add(assetForm2);
                             context.SaveChanges();
                             //Asset New Loation and Old Location 
-                            asset.AssetLocation = location;
+                            asset.Location = location;
 
                             maxTransfersFromsCount = context.AssetForms2.Count();
                             context.SaveChanges();
@@ -694,7 +694,7 @@ namespace AssetInspector.Logic.Model
                             if (asset.AssetParentID != null)
                             {
                                 context.Assets.Where(a => a.AssetID == assetID)
-                                .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.AssetLocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
+                                .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
                             }
                             context.SaveChanges();
 
@@ -882,11 +882,11 @@ namespace AssetInspector.Logic.Model
 
                 var locationIDList = TopLevelLocationIDList.Select(e => (int)e.LocationID);
 
-                var AssetList = db.Assets.Where(Predicates.SearchAssetCriteria(model, null,null,true,db, UserID)).Where(x => (x.AssetLocationID == 0 || locationIDList.Contains(x.AssetLocationID.Value)))
-               .GroupBy(x => new { x.AssetLocationID, x.AssetLocation.LocationName, x.AssetLocation.ParentLocationID, x.AssetLocation.LocationParentPath, x.AssetsClassfication.ClassID, x.NetBookValue })
+                var AssetList = db.Assets.Where(Predicates.SearchAssetCriteria(model, null,null,true,db, UserID)).Where(x => (x.LocationID == 0 || locationIDList.Contains(x.LocationID)))
+               .GroupBy(x => new { x.LocationID, x.Location.LocationName, x.Location.ParentLocationID, x.Location.LocationParentPath, x.AssetsClassfication.ClassID, x.NetBookValue })
                .Select(e => new
                {
-                   LocationId = e.Key.AssetLocationID > 0 ? e.Key.AssetLocationID.Value : 0,
+                   LocationId = e.Key.LocationID > 0 ? e.Key.LocationID : 0,
                    LocationName = e.Key.LocationName,
                    ParentLocationID = e.Key.ParentLocationID,
                    LocationParentPath = e.Key.LocationParentPath,
@@ -930,7 +930,7 @@ namespace AssetInspector.Logic.Model
                 // The filter is made once outside the query: EF cannot call it from inside the SelectMany lambda.
                 var SearchedAssets = db.Assets.Where(Predicates.SearchAssetCriteria(model, null, null, true, db, UserID));
                 var temp = await SearchedAssets
-                    .SelectMany(a => from asset in SearchedAssets where (asset.AssetLocationID == selectlocationId || asset.AssetLocation.LocationParentPath !=null && asset.AssetLocation.LocationParentPath.Contains("/" + selectlocationId.ToString() + "/")) 
+                    .SelectMany(a => from asset in SearchedAssets where (asset.LocationID == selectlocationId || asset.Location.LocationParentPath !=null && asset.Location.LocationParentPath.Contains("/" + selectlocationId.ToString() + "/")) 
                     select asset, (a, asset) => new
                     {
                         AssetQuantity = asset.Quantity,

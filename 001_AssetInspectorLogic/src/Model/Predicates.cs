@@ -31,9 +31,9 @@ namespace AssetInspector.Logic.Model
 
             var WithGuarden = HasGuadern ?? Model.HasGuarden;
             if (WithGuarden == true)
-                Result = And(Result, e => e.GurdianShipFormID.HasValue);
+                Result = And(Result, e => e.AssetForm.NewEmployeeID.HasValue);
             else if (WithGuarden == false)
-                Result = And(Result, e => !e.GurdianShipFormID.HasValue);
+                Result = And(Result, e => !e.AssetForm.NewEmployeeID.HasValue);
             if (Model.GurdianShipID.HasValue && Model.GurdianShipID.Value > 0)
                 Result = And(Result, e => e.AssetForm.NewEmployeeID == Model.GurdianShipID.Value);
 

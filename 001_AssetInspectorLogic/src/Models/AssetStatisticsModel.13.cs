@@ -44,8 +44,8 @@ namespace AssetInspector.Logic.Models
                 // iterations write to shared state.
                 Parallel.ForEach(employees, employee =>
                 {
-                    // Stays 0 when no form group matches this employee.
-                    employee.AssetCount = AssetList.Where(e => e.EmployeeID == employee.EmployeeID).Select(e => e.AssetCount).FirstOrDefault();
+                    // Sums all of the employee's form groups; stays 0 when none matches.
+                    employee.AssetCount = AssetList.Where(e => e.EmployeeID == employee.EmployeeID).Select(e => e.AssetCount).Sum();
                 });
 
 

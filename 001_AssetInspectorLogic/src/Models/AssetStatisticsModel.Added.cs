@@ -118,7 +118,7 @@ namespace AssetInspector.Logic.Models
                                    && RowValue(e, dateName) is DateTime date && date.Date >= dateMin.Date && date.Date <= dateMax.Date).ToList();
         }
 
-        // A row's member by name, ignoring case (ClassId and ClassID alike); null when the row has none (v_AssetsTobeAudited has no LocationParentPath).
+        // A row's member by name, ignoring case (ClassId and ClassID alike); null when the row has none.
         private static object RowValue(object row, string name)
         {
             return row.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)?.GetValue(row, null);

@@ -43,9 +43,6 @@ namespace AssetInspector.DB
         public string AssetGroupCode { get; set; }
         public int? RealtedAssetID { get; set; }
         public int AssetImageID { get; set; }
-        [ForeignKey("AssetLocationID")]
-        public virtual Location AssetLocation { get; set; }
-        public int? AssetLocationID { get; set; }
         [ForeignKey("MaintancePlanID")]
         public virtual AssetMaintenancePlan AssetMaintenancePlan { get; set; }
         public string AssetName { get; set; }
@@ -108,7 +105,6 @@ namespace AssetInspector.DB
         public int? MaintancePlanID { get; set; }
         public int MaintenanceStatusID { get; set; }
         public string ManufactureSN { get; set; }
-        public string Name { get; set; }
         public string NameAR { get; set; }
         public string NameEN { get; set; }
         public decimal? NetBookValue { get; set; }

@@ -14,6 +14,7 @@ namespace AssetInspector.DB
         public int ObjectID { get; set; }
         public int ClassID { get; set; }
         public int LocationID { get; set; }
+        public string LocationParentPath { get; set; }
         public int EmployeeID { get; set; }
         public string Lend { get; set; }
     }
