@@ -104,7 +104,7 @@ namespace AssetInspector.Logic.Model
                             {
                                 TransferReasonID = 30,
                                 AssetCount = AssetIDsList.Count,
-                                RefrenceNo = DateTime.Now.ToString("dd mmyy hhMMss"),
+                                RefrenceNo = DateTime.Now.ToString("dd MMyy HHmmss"),
                                 FormDate = DateTime.Now,
                                 Notes = reason,
                                 OldEmployeeID = EmpID,
