@@ -88,7 +88,7 @@ namespace AssetInspector.Logic.Model
                     item.ExtraUnitCost = item.Asset.AssetsClassfication.AssetsClassProfile.ContainerHaveFixedExtraCost || !(item.Asset.AssetsClassfication.AssetsClassProfile.ContainerModeID == (int)AssetsContainerTypes.FixedAsset ||
                             item.Asset.AssetsClassfication.AssetsClassProfile.ContainerModeID == (int)AssetsContainerTypes.QuantityAsset ||
                             item.Asset.AssetsClassfication.AssetsClassProfile.ContainerModeID == (int)AssetsContainerTypes.WeightedAsset) ? item.ExtraUnitCost :
-                            BoxForm.BoxTransactionTypeID != (int)BoxTransactionsTypes.واریز? ((item.ExtraUnitCost *(decimal)item.Asset.Quantity)/ (decimal)item.Asset.Quantity): (((item.ExtraUnitCost * (decimal)item.Asset.Quantity)+(BoxForm.ExteraCostUnit * BoxForm.Quantity)) / ((decimal?)BoxForm.Quantity+(decimal)item.Asset.Quantity));
+                            BoxForm.BoxTransactionTypeID != (int)BoxTransactionsTypes.واریز? item.ExtraUnitCost : (((item.ExtraUnitCost * (decimal)item.Asset.Quantity)+(BoxForm.ExteraCostUnit * BoxForm.Quantity)) / ((decimal?)BoxForm.Quantity+(decimal)item.Asset.Quantity));
                 }
                 foreach (var item in AssetList)
                 {
