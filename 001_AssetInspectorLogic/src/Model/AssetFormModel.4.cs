@@ -168,7 +168,7 @@ namespace AssetInspector.Logic.Model
                         {
                             // Each distinct container gets one box form whose added weight and
                             // quantity sum all income lines that point to it.
-                            foreach (var ContianerAssetItem in ContianerAsset)
+                            foreach (var ContianerAssetItem in ContianerAsset.ToList())
                             {
                                 var ContainerList = SaleIncomeList.Where(e => e.ConatinerAssetID == ContianerAssetItem.AssetID);
                                 var ContainerItemAssetID = SaleIncomeList.Where(e => e.ConatinerAssetID == ContianerAssetItem.AssetID).Select(e => e.AssetID);
@@ -193,8 +193,8 @@ namespace AssetInspector.Logic.Model
                                     FormDate = DateTime.Now,
                                     RefrenceNo = form.FormCode,
                                 };
-                                // Unlike the call above, this overload receives no context.
-                                await CreateBoxFormWithoutTrans(t, ContianerAsset.Where(e => e.AssetID == ContianerAssetItem.AssetID).Select(e => e.AssetID).ToList(), user.UserID, user.UserName);
+                                // Like the call above, this overload receives the open context.
+                                await CreateBoxFormWithoutTrans(context, t, ContianerAsset.Where(e => e.AssetID == ContianerAssetItem.AssetID).Select(e => e.AssetID).ToList(), user.UserID, user.UserName);
                             }
                         }
                         // This save runs only on the new-sale branch; the branch that links the
