@@ -206,12 +206,9 @@ namespace AssetInspector.Logic.Model
 
                             if (!item.AssetsClassfication.AssetsClassProfile.ContainerHaveFixedExtraCost)
                             {
-                                // Because Quantity was already reduced above, it is both the
-                                // multiplier and the divisor, so the value only changes by
-                                // rounding to 2 decimals. Example: 3.456 stays 3.456 before
-                                // rounding and becomes 3.46. A Quantity of zero here throws
-                                // DivideByZeroException and rolls back the whole transaction.
-                                item.AssetPrice.ExtraUnitCost = Math.Round(item.AssetPrice.ExtraUnitCost.Value * (decimal)item.Quantity / (decimal)item.Quantity, 2);
+                                // The cost is only rounded to 2 decimals, also when the whole
+                                // quantity was sold. Example: 3.456 becomes 3.46.
+                                item.AssetPrice.ExtraUnitCost = Math.Round(item.AssetPrice.ExtraUnitCost.Value, 2);
                             }
 
                         }
