@@ -200,6 +200,7 @@ namespace AssetInspector.Logic.Model
                         // fails, it is only logged, and the form ID is still returned, so the
                         // saved form never depends on the message being sent.
                         ts.Complete();
+                        ts.Dispose();
                         try
                         {
                             // Publishing is skipped entirely when the RabbitMQExchange setting is
