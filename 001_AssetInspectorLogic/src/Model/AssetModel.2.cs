@@ -332,14 +332,14 @@ namespace AssetInspector.Logic.Model
         public static async Task UpdateUserScheule(AssetInspectorEntities Context, AssetForm _AssetForm,
                                                     List<UseScheuleViewModel> ScheuleList, string UserName)
         {
-            // DeleteAsync is a Z.EntityFramework.Plus batch delete with no filter, so it removes
-            // every UserScheduleI row, not only those of this form or these users. It runs against
+            // DeleteAsync is a Z.EntityFramework.Plus batch delete filtered to this form, so it
+            // removes only the UserScheduleI rows of this form. It runs against
             // the database straight away, so the first SaveChangesAsync has no tracked changes to
             // write.
-            await Context.UserScheduleIs.DeleteAsync();
+            await Context.UserScheduleIs.Where(e => e.AssetFormID == _AssetForm.FormID).DeleteAsync();
             await Context.SaveChangesAsync();
             // If ScheuleList is null this throws after the delete has already run, which leaves
-            // the table empty. An empty list also leaves no schedules at all.
+            // this form with no schedules. An empty list also leaves it with none.
             foreach (var t in ScheuleList)
             {
                 var ss = new UserScheduleI
