@@ -219,6 +219,7 @@ namespace AssetInspector.Logic.Model
                             // The rollback undoes every asset registered in this call, including
                             // those saved earlier in the loop.
                             transaction1.Rollback();
+                            list.ForEach(r => r.Result = false);
                         }
 
                     }
@@ -692,18 +693,15 @@ INSERT INTO AssetTransactionLog
            ,{2}
            ,{3} 
 ,AssetGroupCode,AssetPrice.ProfitUnitAmount,AssetPrice.ExtraUnitCost,AssetPrice.CostPrice,AssetPrice.SalePrice
-  from Assets   inner join [dbo].[AssetPrice] on AssetPrice.AssetID = Assets.AssetID where Assets.AssetID={4}";
+  from Assets   inner join [dbo].[AssetPrice] on AssetPrice.AssetID = Assets.AssetID where Assets.AssetID={4};
+select cast(SCOPE_IDENTITY() as int)";
 
             // The arguments fill {0} to {4} in order: UserID, TransactionReasoneID, ProcessTypeID,
-            // FormID, AssetID. ExecuteSqlCommand sends them as parameters rather than pasting them
+            // FormID, AssetID. SqlQuery sends them as parameters rather than pasting them
             // into the text.
-            Context.Database.ExecuteSqlCommand(sql, UserID, TransactionReasoneID, ProcessTypeID, FormID, AssetID);
-
-            sql = @"select max(AssetTransactionID) from AssetTransactionLog ";
-
-            // The new row's ID is taken as the highest ID in the whole table, so the tag copy
-            // below points at whichever log row is newest when this query runs.
-            var LogID = Context.Database.SqlQuery<int>(sql).SingleOrDefault();
+            // The new row's ID is read in the same batch as the insert, so the tag copy
+            // below points at the log row written by this call.
+            var LogID = Context.Database.SqlQuery<int>(sql, UserID, TransactionReasoneID, ProcessTypeID, FormID, AssetID).SingleOrDefault();
 
 
             // Tag rows are copied from the live AssetTag table, so they show the tags as stored at
