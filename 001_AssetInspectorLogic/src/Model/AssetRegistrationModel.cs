@@ -61,8 +61,7 @@ namespace AssetInspector.Logic.Model
             }
         }
         /// <summary>
-        /// Unlike the list methods, this lookup does not filter by authorized location or by
-        /// registered and pending state.
+        /// Unlike the list methods, this lookup does not filter by registered and pending state.
         /// </summary>
         public static TempAssetViewModel getTempAssetForProcessID(int ProcessID, bool IsItemsSelected,int UserID)
         {
@@ -72,7 +71,8 @@ namespace AssetInspector.Logic.Model
             {
                 using (AssetInspectorEntities Context = new AssetInspectorEntities() )
                 {
-                    return await Context.TempProcessRegistrationItems.Where(e => e.ProcessID == ProcessID)
+                    return await Context.TempProcessRegistrationItems.Where(e => e.ProcessID == ProcessID &&
+                    AuthrizeLocationList.Contains(e.LocationID))
                         .ToTempAssetViewModel(new List<int> ()
                         , IsItemsSelected).SingleOrDefaultAsync();
                 }
