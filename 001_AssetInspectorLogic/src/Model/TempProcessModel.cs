@@ -120,12 +120,12 @@ namespace AssetInspector.Logic.Model
         }
 
         /// <summary>
-        /// The isFinshed argument is ignored and overwritten. IsTransfer is passed for both flags,
-        /// so a transferred item leaves the pending state only when IsTransfer is false.
+        /// The isFinshed argument is ignored and overwritten. IsPendingState and IsTransfer set
+        /// the matching item flags.
         /// </summary>
         public static async Task<bool> UpdateTempProcessTransferItems(bool isFinshed, AssetInspectorEntities Context, int? TempProcessID, IEnumerable<int?> FormTempAssetListIds, bool IsTransfer, bool IsPendingState)
         {
-            await UpdateTempProcessTransferItems(Context, FormTempAssetListIds, IsTransfer, IsTransfer);
+            await UpdateTempProcessTransferItems(Context, FormTempAssetListIds, IsPendingState, IsTransfer);
 
             // Counts every transferred row of the process, not only this batch, so progress builds
             // up over calls. For example, 3 earlier plus 2 now gives 5.
@@ -141,8 +141,8 @@ namespace AssetInspector.Logic.Model
 
         public static async Task<bool> UpdateTempProcessReturnItems(bool isFinshed, AssetInspectorEntities Context, int? TempProcessID, IEnumerable<int?> FormTempAssetListIds, bool IsTransfer, bool IsPendingState)
         {
-            // As with transfers, IsTransfer sets both the pending flag and the transfer flag.
-            await UpdateTempProcessReturnItems(Context, FormTempAssetListIds, IsTransfer, IsTransfer);
+            // As with transfers, IsPendingState sets the pending flag and IsTransfer the transfer flag.
+            await UpdateTempProcessReturnItems(Context, FormTempAssetListIds, IsPendingState, IsTransfer);
 
             var CountTransfered = await Context.TempProcessReturnItems.Where(e => e.IsTransfer && e.TempProcessID == TempProcessID).CountAsync();
 
@@ -171,8 +171,8 @@ namespace AssetInspector.Logic.Model
         /// </summary>
         public static async Task<bool> UpdateTempProcessGuardianShipItems(bool isFinshed, AssetInspectorEntities Context, int? TempProcessID, IEnumerable<int?> FormTempAssetListIds, bool IsTransfer, bool IsPendingState)
         {
-            // IsTransfer fills both flag arguments; IsPendingState is never read.
-            await UpdateTempProcessGuardianShipItems(Context, FormTempAssetListIds, IsTransfer, IsTransfer);
+            // IsPendingState and IsTransfer fill the matching flag arguments.
+            await UpdateTempProcessGuardianShipItems(Context, FormTempAssetListIds, IsPendingState, IsTransfer);
 
             var CountTransfered = await Context.TempProcessGuardenItems.Where(e => e.IsTransfare && e.TempProcessID == TempProcessID).CountAsync();
 
