@@ -48,10 +48,10 @@ namespace AssetInspector.Logic.Models
                 // Because of that, the loop body does not share writable state.
                 Parallel.ForEach(classList, (e) =>
                 {
-                    // This counts how many class groups from classListCount have a path containing
-                    // "/ClassId/", not how many assets those groups hold. For example, two child
-                    // classes with 5 and 9 assets give 2.
-                    e.AssetCount = classListCount.Where(c => c.ParentClassPath.Contains("/" + e.ClassId + "/")).Count();
+                    // This sums the asset counts of the class groups from classListCount whose path
+                    // contains "/ClassId/". For example, two child classes with 5 and 9 assets
+                    // give 14.
+                    e.AssetCount = classListCount.Where(c => c.ParentClassPath != null && c.ParentClassPath.Contains("/" + e.ClassId + "/")).Sum(c => c.ClassCount);
                 });
 
                 // Classes with no counted groups are dropped, and the rest are ordered from
@@ -260,7 +260,7 @@ namespace AssetInspector.Logic.Models
 
                 Parallel.ForEach(classList, (e) =>
                 {
-                    e.AssetCount = classListCount.Where(c => c.ParentClassPath.Contains("/" + e.ClassId + "/")).Count();
+                    e.AssetCount = classListCount.Where(c => c.ParentClassPath != null && c.ParentClassPath.Contains("/" + e.ClassId + "/")).Sum(c => c.ClassCount);
                 });
 
                 // Unlike GetClassficationCount, every class is returned here, including those with
