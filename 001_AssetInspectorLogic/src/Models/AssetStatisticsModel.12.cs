@@ -33,8 +33,8 @@ namespace AssetInspector.Logic.Models
 
                     // Counts invoice items, not invoices, and does not exclude deleted forms,
                     // unlike the weight and revenue queries below.
-                    var count = await db.AssetFormSales.Where(e => (LocationID == null || LocationList.Contains(e.LocationID))
-                            && (e.CreateDate >= dateMin && e.CreateDate <= dateMax)).SumAsync(e => e.AssetFormSaleItems.Count);
+                    var count = (await db.AssetFormSales.Where(e => (LocationID == null || LocationList.Contains(e.LocationID))
+                            && (e.CreateDate >= dateMin && e.CreateDate <= dateMax)).SumAsync(e => (int?)e.AssetFormSaleItems.Count)) ?? 0;
                     // Skips the weight query when there are no items, so the sum never runs over
                     // an empty set.
                     if (count > 0)
