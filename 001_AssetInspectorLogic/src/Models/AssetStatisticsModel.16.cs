@@ -70,7 +70,7 @@ namespace AssetInspector.Logic.Models
                             // cannot be put into the result type.
                             salesItem.TotalPrice = context.AssetFormSales.Where(e => !e.AssetForm.IsDeleted && LocationList.Contains(e.LocationID) && e.CreateDate >= startDate && e.CreateDate <= endDate).Sum(e => e.NetPrice);
                         }
-                        var checkRecordW = context.AssetFormSales.Any(e => !e.AssetForm.IsDeleted && LocationList.Contains(e.LocationID) && e.CreateDate >= startDate && e.CreateDate <= endDate);
+                        var checkRecordW = context.AssetFormSales.Where(e => !e.AssetForm.IsDeleted && LocationList.Contains(e.LocationID) && e.CreateDate >= startDate && e.CreateDate <= endDate).SelectMany(e => e.AssetFormSaleItems).Any();
                         if (!checkRecordW)
                         {
                             salesItem.TotalWeight = 0;
