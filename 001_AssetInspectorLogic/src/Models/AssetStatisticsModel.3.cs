@@ -26,15 +26,14 @@ namespace AssetInspector.Logic.Models
                 DateTime dateBMonth = DateTime.Now;
                 // On the 17th this subtracts 16 days and lands on the 1st of the month.
                 dateBMonth = dateBMonth.AddDays(-(dateBMonth.Day - 1));
-                // The round trip through a "dd-MM-yyyy" string drops the time of day and leaves
-                // midnight; it relies on the current culture parsing that day-month order.
-                dateBMonth = DateTime.Parse(dateBMonth.ToString("dd-MM-yyyy"));
+                // Taking the date drops the time of day and leaves midnight.
+                dateBMonth = dateBMonth.Date;
                 DateTime dateBWeek = DateTime.Now;
                 // DayOfWeek counts from Sunday as 0, so the week starts on Sunday: a Wednesday
                 // goes back three days.
                 dateBWeek = dateBWeek.AddDays(-(int)dateBWeek.DayOfWeek);
-                dateBWeek = DateTime.Parse(dateBWeek.ToString("dd-MM-yyyy"));
-                DateTime dateBDay = DateTime.Parse(DateTime.Now.ToString("dd-MM-yyyy"));
+                dateBWeek = dateBWeek.Date;
+                DateTime dateBDay = DateTime.Now.Date;
        
                 IQueryable<int> LocationList = Enumerable.Empty<int>().AsQueryable();
                 filterDate = dateBDay;
@@ -82,9 +81,9 @@ namespace AssetInspector.Logic.Models
                     dateMin = DateTime.Now;
                     // Twenty years back stands in for all time when the tab filter is off.
                     dateMin = dateMin.AddYears(-20);
-                    dateMin = DateTime.Parse(dateMin.ToString("dd-MM-yyyy"));
+                    dateMin = dateMin.Date;
                     dateMax = DateTime.Now;
-                    if (tab != 0)
+                    if (tab.HasValue && tab != 0)
                     {
                         dateMin = tab == 1 ? dateBMonth : tab == 2 ? dateBWeek : dateBDay;
 
