@@ -16,17 +16,17 @@ namespace AssetInspector.Logic.Models
             try
             {
                 AssetSalesStatisticsViewModel rslt = new();
-                // The format-and-parse round trip drops the time of day, so dateMin is midnight on
+                // Taking the Date part drops the time of day, so dateMin is midnight on
                 // the first day of the current month.
-                DateTime dateMin = DateTime.Parse((DateTime.Now.AddDays(-(DateTime.Now.Day - 1))).ToString("dd-MM-yyyy"));
+                DateTime dateMin = (DateTime.Now.AddDays(-(DateTime.Now.Day - 1))).Date;
                 // DayOfWeek counts Sunday as 0, so this is midnight on the most recent Sunday, or
                 // today if today is Sunday.
-                DateTime dateMinWeek = DateTime.Parse((DateTime.Now.AddDays(-(int)DateTime.Now.DayOfWeek)).ToString("dd-MM-yyyy"));
+                DateTime dateMinWeek = (DateTime.Now.AddDays(-(int)DateTime.Now.DayOfWeek)).Date;
                 // Midnight yesterday, so the default tab covers yesterday and today up to now.
-                DateTime dateMinDay = DateTime.Parse((DateTime.Now.AddDays(-1)).ToString("dd-MM-yyyy"));
+                DateTime dateMinDay = (DateTime.Now.AddDays(-1)).Date;
                 IQueryable<int> locationList = Enumerable.Empty<int>().AsQueryable();
                 // Midnight on January 1 of the current year.
-                DateTime dateMin2 = DateTime.Parse((DateTime.Now.AddMonths(-DateTime.Now.Month + 1)).AddDays(-DateTime.Now.Day + 1).ToString("dd-MM-yyyy"));
+                DateTime dateMin2 = (DateTime.Now.AddMonths(-DateTime.Now.Month + 1)).AddDays(-DateTime.Now.Day + 1).Date;
                 DateTime dateMax = DateTime.Now;
 
                 // Tab 0 covers the year, 1 the month, 2 the week, and any other value, including
@@ -139,7 +139,7 @@ namespace AssetInspector.Logic.Models
                             {
                                 // Groups by calendar day. The label is the weekday name in the
                                 // current culture, and dateNum keeps the real date for ordering.
-                                var rload = query1.OrderBy(e => e.date).Where(x => x.date >= dateMin && x.date <= dateMax).GroupBy(x => (x.date).ToString("dd-MM-yyyy"), (key, group) => new { date = DateTime.Parse(key).ToString("dddd"), dateNum = DateTime.Parse(key), assetCount = group.Count() }).ToList();
+                                var rload = query1.OrderBy(e => e.date).Where(x => x.date >= dateMin && x.date <= dateMax).GroupBy(x => (x.date).Date, (key, group) => new { date = key.ToString("dddd"), dateNum = key, assetCount = group.Count() }).ToList();
                                 var cureentt = DateTime.Now;
                                 // Fills each day from Sunday through today that had no sales with
                                 // a zero entry.
