@@ -404,7 +404,7 @@ namespace AssetInspector.Logic.ViewModel
             get
             {
 
-                return this.GurdianShipFormID.Value.ToString().PadLeft(8, '0');
+                return this.GurdianShipFormID.HasValue ? this.GurdianShipFormID.Value.ToString().PadLeft(8, '0') : "";
             }
         }
 
