@@ -248,7 +248,8 @@ namespace AssetInspector.Logic.ViewModel
         public List<int> AssetIDsList { get; set; }
         /// <summary>
         /// Returns a copy whose lists are new instances, so changing them does not change this
-        /// filter. Null or empty strings and lists come back as "" and an empty list, not null.
+        /// filter. Null or empty strings and lists come back as "" and an empty list, not null,
+        /// except that a null LocationTypesList stays null.
         /// </summary>
         public SearchViewModel DeepCopy()
         {
@@ -289,7 +290,7 @@ namespace AssetInspector.Logic.ViewModel
 
                 other.TagID = string.IsNullOrEmpty(TagID) ? "" : string.Copy(TagID);
 
-                // Each list gets a new instance even when the source is null. Code that tests the
+                // Each list except LocationTypesList gets a new instance even when the source is null. Code that tests the
                 // copy for null will therefore see an empty list where the original had null.
                 other.AssetStateListID = new List<int>();
                 if (AssetStateListID != null && AssetStateListID.Any())
@@ -303,7 +304,7 @@ namespace AssetInspector.Logic.ViewModel
                 }
 
 
-                other.LocationTypesList = new List<int>();
+                other.LocationTypesList = LocationTypesList == null ? null : new List<int>();
 
                 if (LocationTypesList != null && LocationTypesList.Any())
                 {
