@@ -296,7 +296,7 @@ namespace AssetInspector.Logic.Model
                     ))
                     ? asset.ExtraUnitCost
                     : (BoxForm.BoxTransactionTypeID != (int)SystemEnums.BoxTransactionType.IN)
-                                ? (asset.ExtraUnitCost * (decimal)asset.Asset.Quantity) / (decimal)asset.Asset.Quantity //removal from the same asset
+                                ? asset.ExtraUnitCost //removal from the same asset
                                 : ((asset.ExtraUnitCost * (decimal)asset.Asset.Quantity) + (BoxForm.ExteraCostUnit * BoxForm.Quantity)) / (BoxForm.Quantity + (decimal)asset.Asset.Quantity); //addtion to the same asset
             }
 
