@@ -119,7 +119,8 @@ namespace AssetInspector.Tests
             }
             // A class without a file type rolls the whole batch back.
             var other = TestDb.Class("Tables");
-            await AssetModel.CreateRegisterForm(office.LocationID, new List<TempAssetBaseViewModel> { Collected("T8", chairs, null), Collected("T7", other, null) }, "u-1");
+            var rolledBack = await AssetModel.CreateRegisterForm(office.LocationID, new List<TempAssetBaseViewModel> { Collected("T8", chairs, null), Collected("T7", other, null) }, "u-1");
+            Assert.False(Assert.Single(rolledBack).Result);
             using (var db = new AssetInspectorEntities())
                 Assert.Equal(1, db.Assets.Count());
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Configuration;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -207,6 +206,12 @@ namespace AssetInspector.Tests
             Assert.Equal(b.ClassID, Assert.Single(perClassInStore).ClassId);
             Assert.Equal(a1.ClassID, Assert.Single(subClasses).ClassId);
             Assert.Equal((a.ClassID, "A-1"), (summary.ClassId, summary.ClassName));
+
+            // A second-level class counts the assets of the classes below it; B-1 has no class path.
+            var a11 = TestDb.Class("A-1-1", a1);
+            Register(room, custodian, ("x4", a11, 1, 1), ("x5", a11, 1, 1));
+            Assert.Equal(new[] { (a1.ClassID, 2) }, (await AssetStatisticsModel.GetClassficationCount()).Select(e => (e.ClassId, e.AssetCount)));
+            Assert.Equal(new[] { (a1.ClassID, 2) }, (await AssetStatisticsModel.StockAssets()).Select(e => (e.ClassId, e.AssetCount)));
         }
 
         [Fact]
@@ -268,18 +273,11 @@ namespace AssetInspector.Tests
         {
             Update(c => c.AssetsClassfications.Where(e => e.ClassID == b.ClassID), e => e.IsAccessory = true);
 
-            // GetAssetStatistics parses its own "dd-MM-yyyy" text, so it runs in a culture that reads the day first, as the front end's.
-            var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("en-GB");
-            Logic.ViewModel.Asset.AssetStatisticsViewModel allTime, today, todayInBranch, todayInStore;
-            try
-            {
-                allTime = await AssetStatisticsModel.GetAssetStatistics(null, 0);
-                today = await AssetStatisticsModel.GetAssetStatistics(null, 3);
-                todayInBranch = await AssetStatisticsModel.GetAssetStatistics(branch.LocationID, 3);
-                todayInStore = await AssetStatisticsModel.GetAssetStatistics(store.LocationID, 3);
-            }
-            finally { CultureInfo.CurrentCulture = culture; }
+            // The tests' invariant culture reads dates month first.
+            var allTime = await AssetStatisticsModel.GetAssetStatistics(null, 0);
+            var today = await AssetStatisticsModel.GetAssetStatistics(null, 3);
+            var todayInBranch = await AssetStatisticsModel.GetAssetStatistics(branch.LocationID, 3);
+            var todayInStore = await AssetStatisticsModel.GetAssetStatistics(store.LocationID, 3);
             var all = await AssetStatisticsModel.GetAllStatistics();
             int everywhere = await AssetStatisticsModel.BranchAssetPurchaseCount(null);
             int underBranch;

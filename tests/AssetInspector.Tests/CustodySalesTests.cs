@@ -205,6 +205,9 @@ namespace AssetInspector.Tests
                 var filled = Asset(db, target);
                 Assert.Equal((15d, 23m, 2.67m), (filled.Quantity, filled.Weight.Value, filled.AssetPrice.ExtraUnitCost.Value));
             }
+            // Selling what is left empties the container and keeps its extra cost.
+            await AssetFormModel.V1_CreateNewSalesForm(Sale(), new List<SaleItemComplex> { Line(box, 6, 14) }, new List<SaleIncomeDataComplex>(), null, "V-2", "R2", 1);
+            Assert.Equal((0d, 0m, 2m), Stock(new List<int> { box })[0]);
         }
 
         [Fact]

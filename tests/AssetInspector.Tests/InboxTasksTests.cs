@@ -107,6 +107,7 @@ namespace AssetInspector.Tests
             Assert.Equal(new[] { 1 }, byIDs.Select(e => e.ProcessID.Value));
             Assert.True(byIDs[0].IsSelected);
             Assert.Equal("T3", one.AssetName);
+            Assert.Null(AssetRegistrationModel.getTempAssetForProcessID(2, false, user.UserID));
             Assert.Equal(("E200", "Passive"), (tags.Single().TagID, tags.Single().TagTypeKey));
         }
 
