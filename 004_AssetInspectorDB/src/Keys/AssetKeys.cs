@@ -3,7 +3,7 @@ namespace AssetInspector.DB
     /// <summary>
     /// Asset states (Asset.AssetStateID, table LTAssetStates). Fixed ids from the code:
     /// 1 for a newly registered asset (AssetModel.CreateAssets), 7 for a sold asset
-    /// (AssetFormModel.4 and .5).
+    /// (AssetFormModel.SalesForm.cs and .SalesFormV1.cs).
     /// </summary>
     public enum AssetStateKeys
     {

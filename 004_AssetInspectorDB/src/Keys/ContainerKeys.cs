@@ -7,7 +7,7 @@ namespace AssetInspector.DB
     {
         /// <summary>
         /// AssetsClassProfile.ContainerModeID, the ids the sale and its return read as numbers
-        /// (ContainerMode): the box form (AssetFormModel.2) moves quantity for 1, 3 and 4, weight
+        /// (ContainerMode): the box form (AssetFormModel.TransferReceiveAndBoxForms.cs) moves quantity for 1, 3 and 4, weight
         /// for 1, 2 and 4; mode 4 gets both back on a return.
         /// </summary>
         public enum AssetClassContainerModeNumber
@@ -30,9 +30,9 @@ namespace AssetInspector.DB
     }
 
     /// <summary>
-    /// AssetsClassProfile.ContainerModeID, as read by AssetFormModel.3. The values follow the
+    /// AssetsClassProfile.ContainerModeID, as read by AssetFormModel.BoxFormWithoutTrans.cs. The values follow the
     /// modes of SystemEnums.AssetClassContainerModeNumber that the other box-form overload
-    /// (AssetFormModel.2) treats the same way: quantity moves for 1, 3 and 4, weight moves for
+    /// (AssetFormModel.TransferReceiveAndBoxForms.cs) treats the same way: quantity moves for 1, 3 and 4, weight moves for
     /// 1, 2 and 4.
     /// </summary>
     public enum AssetsContainerTypes
@@ -44,7 +44,7 @@ namespace AssetInspector.DB
     }
 
     /// <summary>
-    /// BoxTransactionTypeID as read by AssetFormModel.3: واریز (deposit) adds, صندوقدار takes
+    /// BoxTransactionTypeID as read by AssetFormModel.BoxFormWithoutTrans.cs: واریز (deposit) adds, صندوقدار takes
     /// out; same values as SystemEnums.BoxTransactionType IN and OUT.
     /// </summary>
     public enum BoxTransactionsTypes
