@@ -31,7 +31,7 @@ namespace AssetInspector.Example
             foreach (var location in new[] { store, office })
                 Add(new UserAccessLocation { UserID = user.UserID, LocationID = location.LocationID });
 
-            // Job 1: a registration form with two new assets at the store, in Sara's custody.
+            // A registration form with two new assets at the store, in Sara's custody.
             var registration = new AssetEditFormViewModel { LocationID = store.LocationID, TransferReasonID = 11, FormDate = DateTime.Now,
                 RefrenceNo = "REG-1", NewGurdianshipID = employee.EmployeeID, AssetCount = 2 };
             var newAssets = new[] { "Laptop A", "Laptop B" }.Select(name => new TempAssetViewModel { AssetName = name, ClassID = laptops.ClassID,
@@ -43,7 +43,7 @@ namespace AssetInspector.Example
             using (var context = new AssetInspectorEntities())
                 assetIDs = context.Assets.Where(a => a.GurdianShipFormID == registrationFormID).Select(a => a.AssetID).ToList();
 
-            // Job 6: a transfer form to the office (exec dbo.CreateAssetFormTransfer). Any reason but 19
+            // A transfer form to the office (exec dbo.CreateAssetFormTransfer). Any reason but 19
             // (transfer to the warehouse, which leaves the assets pending until received) moves them at once.
             var transfer = new AssetEditFormViewModel { LocationID = office.LocationID, TransferReasonID = 1, RefrenceNo = "TR-1",
                 FullLocationName = office.LocationNameEn, OldEmployeeID = employee.EmployeeID };

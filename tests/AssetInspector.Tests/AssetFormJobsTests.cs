@@ -26,7 +26,7 @@ namespace AssetInspector.Tests
             chairs = TestDb.Class("Chairs");
         }
 
-        // Job 1 as the front end calls it: one registration form, returns the new assets.
+        // Registration as the front end calls it: one registration form, returns the new assets.
         private async Task<List<Asset>> Register(int count, Employee custodian = null)
         {
             var form = new AssetEditFormViewModel { LocationID = store.LocationID, FormDate = DateTime.Now, RefrenceNo = "R1", AssetCount = count, NewGurdianshipID = custodian?.EmployeeID, SignsIDs = new List<string>() };

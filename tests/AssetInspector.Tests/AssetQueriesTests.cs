@@ -14,7 +14,7 @@ using Xunit;
 
 namespace AssetInspector.Tests
 {
-    /// <summary>Jobs 22-29: asset queries, counts, dashboards and statistics over Root > Branch > Room and Root > Store.</summary>
+    /// <summary>Asset queries, counts, dashboards and statistics over Root > Branch > Room and Root > Store.</summary>
     public class AssetQueriesTests
     {
         private readonly UserAccount user;

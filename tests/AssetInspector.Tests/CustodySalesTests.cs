@@ -25,7 +25,7 @@ namespace AssetInspector.Tests
             gram = TestDb.Add(new LTAssetUnit { AssetUnitKey = "Gram" });
         }
 
-        // Assets as the front end first registers them (job 1).
+        // Assets as the front end first registers them, through the registration form.
         private async Task<List<int>> Register(AssetsClassfication cls, params string[] names)
         {
             var form = new AssetEditFormViewModel { FormDate = DateTime.Now, LocationID = location.LocationID, AssetCount = names.Length };
@@ -36,7 +36,7 @@ namespace AssetInspector.Tests
                 return db.Assets.Where(a => a.GurdianShipFormID == formId).OrderBy(a => a.AssetID).Select(a => a.AssetID).ToList();
         }
 
-        // A registered asset turned into a container of a class with a container profile (no public job sets these).
+        // A registered asset turned into a container of a class with a container profile (no public method sets these).
         private async Task<int> Container(double quantity, decimal weight, decimal extraCost, int mode = 1)
         {
             var cls = TestDb.Add(new AssetsClassfication { ClassName = "Box", ClassCode = "Box", AssetsClassProfile = new AssetsClassProfile { ContainerModeID = mode } });

@@ -109,7 +109,7 @@ namespace AssetInspector.Tests
             }
         }
 
-        /// <summary>A queue on the local broker bound to the test exchange under both routing keys the jobs use.</summary>
+        /// <summary>A queue on the local broker bound to the test exchange under both routing keys the forms publish with.</summary>
         private sealed class BrokerQueue : IDisposable
         {
             private readonly IConnection connection = new ConnectionFactory { HostName = "localhost" }.CreateConnection();

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace AssetInspector.Tests
 {
-    // Jobs 30-36. The v_* views show what the sales and audit forms wrote.
+    // Sales and audit statistics. The v_* views show what the sales and audit forms wrote.
     public class StatisticsTests
     {
         private readonly UserAccount user;
