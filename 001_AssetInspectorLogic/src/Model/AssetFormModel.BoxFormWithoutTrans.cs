@@ -38,7 +38,7 @@ namespace AssetInspector.Logic.Model
 
                 try
                 {
-                    int protype = 21;
+                    int protype = (int)ProcessTypeID.Box_Container;
 
 
                     // Change detection is off only while the item graph is built and is restored

@@ -35,7 +35,7 @@ namespace AssetInspector.Logic.Model
                 FormCode = intFormCode.ToString().PadLeft(8, '0'),
                 FormProcessReasonID = _AssetProcessedReason,
                 FormProcessStateID = (int)_FormProcessState,
-                FormProcessTypeID = 20,
+                FormProcessTypeID = (int)ProcessTypeID.Maintenance,
                 FormTitle = TempAssetMaintenanceForm.FormTitle == "" || TempAssetMaintenanceForm.FormTitle == null ? "نموذج صيانة أصول" + str : TempAssetMaintenanceForm.FormTitle,
                 FormDate = TempAssetMaintenanceForm.FormDate,
                 FormAssetCount = TempAssetMaintenanceForm.AssetCount,

@@ -191,7 +191,7 @@ namespace AssetInspector.Logic.Model
                             item.PendingProcessedFormID = null;
                             item.UpdateTransactionID = TransactionID;
 
-                            if (item.AssetsClassfication.AssetsClassProfile.ContainerModeID == 1 || item.AssetsClassfication.AssetsClassProfile.ContainerModeID == 3)
+                            if (item.AssetsClassfication.AssetsClassProfile.ContainerModeID == (int)ContainerMode.Both || item.AssetsClassfication.AssetsClassProfile.ContainerModeID == (int)ContainerMode.Quantity)
                             {
                                 // Container modes 1 and 3 track quantity, and modes 1 and 2 track
                                 // weight, so mode 1 adjusts both. Sold lines for the container are
@@ -199,7 +199,7 @@ namespace AssetInspector.Logic.Model
                                 item.Quantity = item.Quantity - AssetList.Where(x => x.AssetID == item.AssetID).Sum(y => y.SaleQuantity);
                             }
 
-                            if (item.AssetsClassfication.AssetsClassProfile.ContainerModeID == 1 || item.AssetsClassfication.AssetsClassProfile.ContainerModeID == 2)
+                            if (item.AssetsClassfication.AssetsClassProfile.ContainerModeID == (int)ContainerMode.Both || item.AssetsClassfication.AssetsClassProfile.ContainerModeID == (int)ContainerMode.Weight)
                             {
                                 item.Weight = item.Weight - AssetList.Where(x => x.AssetID == item.AssetID).Sum(y => y.SaleWieght);
                             }
@@ -246,12 +246,12 @@ namespace AssetInspector.Logic.Model
                                 // This must run after the cost average above, because that average
                                 // reads the container's quantity before the added quantity is
                                 // applied.
-                                if (ContianerAssetItem.AssetsClassfication.AssetsClassProfile.ContainerModeID == 1 || ContianerAssetItem.AssetsClassfication.AssetsClassProfile.ContainerModeID == 3)
+                                if (ContianerAssetItem.AssetsClassfication.AssetsClassProfile.ContainerModeID == (int)ContainerMode.Both || ContianerAssetItem.AssetsClassfication.AssetsClassProfile.ContainerModeID == (int)ContainerMode.Quantity)
                                 {
                                     ContianerAssetItem.Quantity = ContianerAssetItem.Quantity + SaleIncomeList.Where(x => x.ConatinerAssetID == ContianerAssetItem.AssetID).Sum(y => y.AddedQuantity);
                                 }
 
-                                if (ContianerAssetItem.AssetsClassfication.AssetsClassProfile.ContainerModeID == 1 || ContianerAssetItem.AssetsClassfication.AssetsClassProfile.ContainerModeID == 2)
+                                if (ContianerAssetItem.AssetsClassfication.AssetsClassProfile.ContainerModeID == (int)ContainerMode.Both || ContianerAssetItem.AssetsClassfication.AssetsClassProfile.ContainerModeID == (int)ContainerMode.Weight)
                                 {
                                     ContianerAssetItem.Weight = ContianerAssetItem.Weight + SaleIncomeList.Where(x => x.ConatinerAssetID == ContianerAssetItem.AssetID).Sum(y => y.AddedWeight);
                                 }

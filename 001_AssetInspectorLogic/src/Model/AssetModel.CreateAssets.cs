@@ -38,7 +38,7 @@ namespace AssetInspector.Logic.Model
                     AssetWeightUnit = e.AssetWeightUnitID,
                     Quantity = e.Quantity,
                     Weight = e.Weight,
-                    AssetStateID = 1,
+                    AssetStateID = AssetStates.Normal,
                     AssetDepartmentCode = e.DepartmentCode,
                     OrientationID = _AssetForm.OrientationID,
                     OrganizationFormDate = _AssetForm.CreateTime,

@@ -53,7 +53,7 @@ namespace AssetInspector.Logic.Model
                     {
                         var Model = new AssetEditFormViewModel();
                         Model.LocationID = locationID ?? 0;
-                        Model.TransferReasonID = 11;
+                        Model.TransferReasonID = (int)AssetProcessedReason.Registation;
                         Model.FormDate = DateTime.Now;
 
                         // Every form takes the reference number of the first asset in the whole

@@ -37,7 +37,7 @@ namespace AssetInspector.Logic.Model
             foreach (var _Asset in AssetList)
             {
                 // 9 is the asset transaction type this method logs for every asset edited.
-                var AssetTransactionItem = AddAssetTransaction(Context, _Asset, 9, _AssetForm.FormID, _AssetForm.FormProcessReasonID, UserName);
+                var AssetTransactionItem = AddAssetTransaction(Context, _Asset, (int)ProcessTypeID.Update, _AssetForm.FormID, _AssetForm.FormProcessReasonID, UserName);
 
                 // Unit, state and colour count as "no change" when they are null or 0 or less.
                 // ClassID has no null check, so 0 means no change.
@@ -200,7 +200,7 @@ namespace AssetInspector.Logic.Model
             #endregion
             foreach (var _Asset in AssetList)
             {
-                var AssetTransactionLog = AddAssetTransaction(Context, _Asset, 18, _AssetForm.FormID, _AssetForm.FormProcessReasonID, UserName);
+                var AssetTransactionLog = AddAssetTransaction(Context, _Asset, (int)ProcessTypeID.ReturningDistribution, _AssetForm.FormID, _AssetForm.FormProcessReasonID, UserName);
                 _Asset.UpdateTransactionID = TransactionID;
                 _Asset.IsPendingState = false;
                 _Asset.PendingProcessedFormID = null;
@@ -230,7 +230,7 @@ namespace AssetInspector.Logic.Model
             #endregion
             foreach (var _Asset in AssetList)
             {
-                var AssetTransactionLog = AddAssetTransaction(Context, _Asset, 2, _AssetForm.FormID,
+                var AssetTransactionLog = AddAssetTransaction(Context, _Asset, (int)ProcessTypeID.TransferForm, _AssetForm.FormID,
                                                               _AssetForm.FormProcessReasonID, UserName);
                 _Asset.GurdianShipFormID = _AssetForm.FormID;
                 _Asset.UpdateTransactionID = TransactionID;
@@ -239,7 +239,7 @@ namespace AssetInspector.Logic.Model
                 _Asset.AssetStateID = TransferAssetList.Single(e => e.AssetID == _Asset.AssetID).NewAssetStateID;
                 // When the process reason is 19, the asset is only marked as not received. Its
                 // location and pending state stay untouched, to be settled by a later step.
-                if (_AssetForm.FormProcessReasonID == 19)
+                if (_AssetForm.FormProcessReasonID == (int)TransforReason.TransferToWarehouse)
                 {
                     _Asset.IsRecieved = false;
                 }
@@ -272,7 +272,7 @@ namespace AssetInspector.Logic.Model
             {
                 // Returns are logged with the same type 2 as a transfer. The two are told apart
                 // only by the form and the item update that follows.
-                var AssetTransactionLog = AddAssetTransaction(Context, _Asset, 2, _AssetForm.FormID,
+                var AssetTransactionLog = AddAssetTransaction(Context, _Asset, (int)ProcessTypeID.TransferForm, _AssetForm.FormID,
                                                               _AssetForm.FormProcessReasonID, UserName);
                 _Asset.LocationID = RetuenAssetList.SingleOrDefault(t => t.AssetID == _Asset.AssetID).NewLocationID;
                 _Asset.AssetStateID = RetuenAssetList.Single(e => e.AssetID == _Asset.AssetID).NewAssetStateID;
@@ -309,7 +309,7 @@ namespace AssetInspector.Logic.Model
                 // This overload takes the asset ID and a user ID resolved through
                 // LookUpModel.GetUserID, not the loaded entity and user name. No Asset rows are
                 // loaded into the context at all.
-                var AssetTransactionID = AddAssetTransaction(Context, AssetID, 4, _AssetForm.FormID, _AssetForm.FormProcessReasonID, LookUpModel.GetUserID(UserName));
+                var AssetTransactionID = AddAssetTransaction(Context, AssetID, (int)eAssetFormProcessTypes.AssetCustody, _AssetForm.FormID, _AssetForm.FormProcessReasonID, LookUpModel.GetUserID(UserName));
                 string Query = @"UPDATE ASSETS SET GurdianShipFormID={0},
                                               AssetStateID = {1},
                                                UpdateTransactionID = {2},

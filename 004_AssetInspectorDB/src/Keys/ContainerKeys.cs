@@ -65,7 +65,7 @@ namespace AssetInspector.DB
 
     /// <summary>
     /// AssetsClassProfile.ContainerModeID as read by the sales return; the same ids the sale
-    /// (AssetFormModel.V1_CreateNewSalesForm) reads as numbers: 1 and 3 move the quantity, 1 and 2 the weight.
+    /// (AssetFormModel.V1_CreateNewSalesForm) reads: 1 and 3 move the quantity, 1 and 2 the weight.
     /// </summary>
     public enum ContainerMode
     {

@@ -26,8 +26,8 @@ namespace AssetInspector.DB
     /// AssetTransactionLog.ProcessTypeID, table LTProcessTypes).
     /// Fixed ids from the code: 2 transfer (UpdateAssetsLoaction), 9 edit (UpdateAssets),
     /// 18 returning a distribution (ReturnRecieveAssets), 20 maintenance
-    /// (MaintenanceAssetForm writes FormProcessTypeID = 20). 4 (custody) is used by
-    /// UpdateAssetGurdianship but has no member here.
+    /// (MaintenanceAssetForm). 4 (custody), used by UpdateAssetGurdianship, is
+    /// eAssetFormProcessTypes.AssetCustody.
     /// The three sales members share one value: CreateRetrunSalesForm looks sales forms up by
     /// SalesForm, while they are created with SALES and سند_مبيعات.
     /// </summary>
