@@ -159,6 +159,7 @@ namespace AssetInspector.Tests
             Assert.Equal((a.ClassID, branch.LocationID, "Room", "Branch", "Root"), (full.ParentClassID, full.ParentLocationID, full.RoomName, full.FloorName, full.BuildingName));
             Assert.Equal(room.LocationID, location.LocationID);
             Assert.Null(await AssetModel.getAsset(id, TestDb.User("stranger").UserID));
+            Assert.Null(await AssetModel.GetFullAssetByID(id + 1000));
             using (var context = new AssetInspectorEntities())
             {
                 var note = context.AssetNotes.Single();

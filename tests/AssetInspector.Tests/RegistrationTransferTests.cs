@@ -14,9 +14,11 @@ namespace AssetInspector.Tests
     {
         public RegistrationTransferTests() { TestDb.Reset(); }
 
-        private static Task<int> Register(UserAccount user, Location location, params AssetsClassfication[] classes)
+        private static Task<int> Register(UserAccount user, Location location, params AssetsClassfication[] classes) => Register(user, location, null, classes);
+
+        private static Task<int> Register(UserAccount user, Location location, int? guardianID, params AssetsClassfication[] classes)
         {
-            var form = new AssetEditFormViewModel { LocationID = location.LocationID, TransferReasonID = 11, FormDate = DateTime.Now, RefrenceNo = "R1", AssetCount = classes.Length };
+            var form = new AssetEditFormViewModel { LocationID = location.LocationID, TransferReasonID = 11, FormDate = DateTime.Now, RefrenceNo = "R1", AssetCount = classes.Length, NewGurdianshipID = guardianID };
             var list = classes.Select((c, i) => new TempAssetViewModel { AssetName = "asset" + i, ClassID = c.ClassID, LocationID = location.LocationID, AssetWeightUnitID = 3, CurrentPrice = 10 + i, FirstPrice = 10 + i }).ToList();
             return AssetFormModel.CreateRegistationForm(form, list, null, user.UserID, user.UserName);
         }
@@ -142,7 +144,9 @@ namespace AssetInspector.Tests
             var store = TestDb.Location("store");
             var office = TestDb.Location("office");
             var pc = TestDb.Class("PC");
-            await Register(user, store, pc, pc);
+            TestDb.Employee("Ali", store);
+            var custodian = TestDb.Employee("Sara", store);
+            int registration = await Register(user, store, custodian.EmployeeID, pc, pc);
             List<int> ids;
             using (var context = new AssetInspectorEntities())
                 ids = context.Assets.OrderBy(a => a.AssetID).Select(a => a.AssetID).ToList();
@@ -157,6 +161,9 @@ namespace AssetInspector.Tests
                 var transfers = context.AssetTransfers.OrderBy(t => t.AssetTransferID).ToList();
                 Assert.Equal(new int?[] { store.LocationID, office.LocationID, store.LocationID }, transfers.Select(t => t.FormerLocationID));
                 Assert.Equal(new[] { ids[0], ids[0], ids[1] }, transfers.Select(t => t.AssetID));
+                // The transfers and their forms record the custodian of the asset's guardianship form.
+                Assert.All(transfers, t => Assert.Equal(custodian.EmployeeID, t.CurrentEmployeeID));
+                Assert.All(context.AssetForms.Where(f => f.FormID != registration).ToList(), f => Assert.Equal(custodian.EmployeeID, f.OldEmployeeID));
                 var lines = context.AssetForms2.Include(f => f.AssetForm).ToList();
                 Assert.Equal(new[] { ids[0], ids[0], ids[1] }, lines.Select(f => f.AssetID));
                 Assert.Equal(new int?[] { transfared, transfared, transfared }, lines.Select(f => f.AssetForm.IsSavedForm));

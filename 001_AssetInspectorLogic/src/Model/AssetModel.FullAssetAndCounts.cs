@@ -128,6 +128,8 @@ namespace AssetInspector.Logic.Model
 
                     })
                     .FirstOrDefaultAsync();
+                if (asset == null)
+                    return null;
                 // Class and location details are filled in only when the asset has both a class
                 // and a location; if either is null, the parent IDs and the room, floor and
                 // building names stay unset.
@@ -226,7 +228,7 @@ namespace AssetInspector.Logic.Model
                     {
                         AssetID = asset.AssetID,
                         FormerLocationID = asset.Location.LocationID,
-                        CurrentEmployeeID = asset.GurdianShipFormID,
+                        CurrentEmployeeID = asset.AssetForm?.NewEmployeeID,
                         CurrentLocationID = locationID,
                         TransferTime = DateTime.Now,
                         AssetTransferID = 0,
@@ -244,7 +246,7 @@ namespace AssetInspector.Logic.Model
                         FormID = 0,
                         Date = DateTime.Today,
                         FormTime = DateTime.Now,
-                        OldEmployeeID = asset.GurdianShipFormID,
+                        OldEmployeeID = asset.AssetForm?.NewEmployeeID,
                         FormBilingualTemplateID = context.FormBilingualTemplates.Where(x => x.TemplateType.ToUpper() == FixedTemplateType.SingleAssetTransfer.ToString().ToUpper())
                         .FirstOrDefault().BilingTemplateID,
                         EnteredBy = user,
@@ -303,8 +305,8 @@ namespace AssetInspector.Logic.Model
                             // database and skips the change tracker. The sum is worked out in
                             // memory first, from the sibling assets that share the parent and are
                             // already at the target location. For example, with siblings of count
-                            // 2 and 3 there, the count becomes 5.
-                            context.Assets.Where(a => a.AssetID == assetID)
+                            // 2 and 3 there, the parent's count becomes 5.
+                            context.Assets.Where(a => a.AssetID == asset.AssetParentID)
                             .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value });
 
                             // Quantity is summed only when the first sibling under the parent has
@@ -312,7 +314,7 @@ namespace AssetInspector.Logic.Model
                             if (context.Assets.Where(a => a.AssetParentID == asset.AssetParentID)
                                 .FirstOrDefault().AssetQuantityStatus != null)
                             {
-                                context.Assets.Where(a => a.AssetID == assetID)
+                                context.Assets.Where(a => a.AssetID == asset.AssetParentID)
                                .Update(a => new Asset { Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
                             }
 
@@ -358,7 +360,7 @@ namespace AssetInspector.Logic.Model
                         {
                             AssetID = asset.AssetID,
                             FormerLocationID = null,
-                            CurrentEmployeeID = asset.GurdianShipFormID,
+                            CurrentEmployeeID = asset.AssetForm?.NewEmployeeID,
                             CurrentLocationID = locationID,
                             TransferTime = DateTime.Now,
                             AssetTransferID = 0,
@@ -376,7 +378,7 @@ namespace AssetInspector.Logic.Model
                             FormID = 0,
                             Date = DateTime.Today,
                             FormTime = DateTime.Now,
-                            OldEmployeeID = asset.GurdianShipFormID,
+                            OldEmployeeID = asset.AssetForm?.NewEmployeeID,
                             FormBilingualTemplateID = context.FormBilingualTemplates.Where(x => x.TemplateType.ToUpper() == FixedTemplateType.SingleAssetTransfer.ToString().ToUpper())
                         .FirstOrDefault().BilingTemplateID,
                             EnteredBy = user,
@@ -411,7 +413,7 @@ namespace AssetInspector.Logic.Model
                             // Count and quantity are both set from the sums over siblings at the
                             // target location. In the transfer branch, quantity is only updated
                             // when a quantity status exists; this branch always sets it.
-                            context.Assets.Where(a => a.AssetID == assetID)
+                            context.Assets.Where(a => a.AssetID == asset.AssetParentID)
                             .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
                         }
                         context.SaveChanges();
@@ -432,14 +434,12 @@ namespace AssetInspector.Logic.Model
                         {
                             AssetID = asset.AssetID,
                             FormerLocationID = null,
-                            CurrentEmployeeID = asset.GurdianShipFormID,
+                            CurrentEmployeeID = asset.AssetForm?.NewEmployeeID,
                             CurrentLocationID = locationID,
                             TransferTime = DateTime.Now,
                             AssetTransferID = 0
                         };
 
-                        // In this branch the asset's location is never changed; only the transfer
-                        // and the forms record the target location.
                         AssetForm newAssetForm = new AssetForm()
                         {
                             IsSavedForm = context.LTAssetStatees.FirstOrDefault(x => x.StateName.ToUpper() == "Assigned".ToUpper()).StateID,
@@ -447,7 +447,7 @@ namespace AssetInspector.Logic.Model
                             FormID = 0,
                             Date = DateTime.Today,
                             FormTime = DateTime.Now,
-                            OldEmployeeID = asset.GurdianShipFormID,
+                            OldEmployeeID = asset.AssetForm?.NewEmployeeID,
                             FormBilingualTemplateID = context.FormBilingualTemplates.Where(x => x.TemplateType.ToUpper() == FixedTemplateType.SingleAssetTransfer.ToString().ToUpper())
                         .FirstOrDefault().BilingTemplateID,
                             EnteredBy = user,
@@ -468,6 +468,9 @@ namespace AssetInspector.Logic.Model
                             BilingualTemplateID = context.FormBilingualTemplates.Where(x => x.TemplateType.ToUpper() == FixedTemplateType.SingleAssetTransfer.ToString().ToUpper())
                         .FirstOrDefault().BilingTemplateID
                         };
+                        asset.Warehouse = null;
+                        asset.WarehouseAddId = null;
+                        asset.LocationID = location.LocationID;
                         context.AssetForms2.Add(assetForm2);
                         context.SaveChanges();
 
@@ -516,7 +519,7 @@ namespace AssetInspector.Logic.Model
                         {
                             AssetID = asset.AssetID,
                             FormerLocationID = asset.Location.LocationID,
-                            CurrentEmployeeID = asset.GurdianShipFormID,
+                            CurrentEmployeeID = asset.AssetForm?.NewEmployeeID,
                             CurrentLocationID = locationID,
                             TransferTime = DateTime.Now,
                             AssetTransferID = 0,
@@ -530,7 +533,7 @@ namespace AssetInspector.Logic.Model
                         {
                             Date = DateTime.Today,
                             FormTime = DateTime.Now,
-                            OldEmployeeID = asset.GurdianShipFormID,
+                            OldEmployeeID = asset.AssetForm?.NewEmployeeID,
                             FormBilingualTemplateID = context.FormBilingualTemplates.FirstOrDefault(x => x.TemplateType.ToUpper() == FixedTemplateType.SingleAssetTransfer.ToString().ToUpper()).BilingTemplateID,
                             EnteredBy = user,
                             FormSerial = maxSerial,
@@ -557,7 +560,7 @@ namespace AssetInspector.Logic.Model
                             FormID = 0,
                             Date = DateTime.Today,
                             FormTime = DateTime.Now,
-                            OldEmployeeID = asset.GurdianShipFormID,
+                            OldEmployeeID = asset.AssetForm?.NewEmployeeID,
                             FormBilingualTemplateID = context.FormBilingualTemplates.Where(x => x.TemplateType.ToUpper() == FixedTemplateType.SingleAssetTransfer.ToString().ToUpper())
                         .FirstOrDefault().BilingTemplateID,
                             EnteredBy = user,
@@ -599,7 +602,7 @@ namespace AssetInspector.Logic.Model
                             //update Parnt Asset Count and Qty.
                             if (asset.AssetParentID != null)
                             {
-                                context.Assets.Where(a => a.AssetID == assetID)
+                                context.Assets.Where(a => a.AssetID == asset.AssetParentID)
                                 .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
                             }
                             context.SaveChanges();
@@ -644,7 +647,7 @@ namespace AssetInspector.Logic.Model
                             {
                                 AssetID = asset.AssetID,
                                 FormerLocationID = null,
-                                CurrentEmployeeID = asset.GurdianShipFormID,
+                                CurrentEmployeeID = asset.AssetForm?.NewEmployeeID,
                                 CurrentLocationID = locationID,
                                 TransferTime = DateTime.Now,
                                 AssetTransferID = 0,
@@ -661,7 +664,7 @@ namespace AssetInspector.Logic.Model
                                 FormID = 0,
                                 Date = DateTime.Today,
                                 FormTime = DateTime.Now,
-                                OldEmployeeID = asset.GurdianShipFormID,
+                                OldEmployeeID = asset.AssetForm?.NewEmployeeID,
                                 FormBilingualTemplateID = context.FormBilingualTemplates.Where(x => x.TemplateType.ToUpper() == FixedTemplateType.SingleAssetTransfer.ToString().ToUpper())
                         .FirstOrDefault().BilingTemplateID,
                                 EnteredBy = user,
@@ -693,7 +696,7 @@ namespace AssetInspector.Logic.Model
                             //update Parnt Asset Count and Qty.
                             if (asset.AssetParentID != null)
                             {
-                                context.Assets.Where(a => a.AssetID == assetID)
+                                context.Assets.Where(a => a.AssetID == asset.AssetParentID)
                                 .Update(a => new Asset { AssetCount = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.AssetCount).Value, Quantity = context.Assets.Where(as1 => as1.AssetParentID == asset.AssetParentID && as1.LocationID == location.LocationID).ToList().Sum(x => x.Quantity) });
                             }
                             context.SaveChanges();
@@ -709,7 +712,7 @@ namespace AssetInspector.Logic.Model
                             {
                                 AssetID = asset.AssetID,
                                 FormerLocationID = null,
-                                CurrentEmployeeID = asset.GurdianShipFormID,
+                                CurrentEmployeeID = asset.AssetForm?.NewEmployeeID,
                                 CurrentLocationID = locationID,
                                 TransferTime = DateTime.Now,
                                 AssetTransferID = 0,
@@ -725,7 +728,7 @@ namespace AssetInspector.Logic.Model
                                 FormID = 0,
                                 Date = DateTime.Today,
                                 FormTime = DateTime.Now,
-                                OldEmployeeID = asset.GurdianShipFormID,
+                                OldEmployeeID = asset.AssetForm?.NewEmployeeID,
                                 FormBilingualTemplateID = context.FormBilingualTemplates.Where(x => x.TemplateType.ToUpper() == FixedTemplateType.SingleAssetTransfer.ToString().ToUpper())
                         .FirstOrDefault().BilingTemplateID,
                                 EnteredBy = user,
@@ -746,6 +749,9 @@ namespace AssetInspector.Logic.Model
                                 BilingualTemplateID = context.FormBilingualTemplates.Where(x => x.TemplateType.ToUpper() == FixedTemplateType.DirectAssetTransfer.ToString().ToUpper())
                         .FirstOrDefault().BilingTemplateID
                             };
+                            asset.Warehouse = null;
+                            asset.WarehouseAddId = null;
+                            asset.LocationID = location.LocationID;
                             context.AssetForms2.Add(assetForm2);
                             context.SaveChanges();
 
