@@ -141,7 +141,7 @@ namespace AssetInspector.Tests
 
             var result = await AssetModel.UpdateAssetTags(user.Id, office.LocationID, new List<TempAssetBaseViewModel> {
                 Sync(SyncState.Modified, assets[0], "A", "A-bytes"), Sync(SyncState.Modified, assets[0], "C"),
-                Sync(SyncState.Added, assets[1], null, "P1"), Sync(SyncState.Deleted, assets[2], "D") });
+                Sync(SyncState.Added, assets[1], "P1", "P1-bytes"), Sync(SyncState.Deleted, assets[2], "D") });
 
             Assert.Equal(SyncState.Modified, Assert.Single(result).State);
             int first = assets[0].AssetID, second = assets[1].AssetID, third = assets[2].AssetID;
@@ -149,7 +149,8 @@ namespace AssetInspector.Tests
             {
                 Assert.Equal(new[] { "A", "C" }, db.AssetTags.Where(e => e.AssetID == first).Select(e => e.TagID).OrderBy(e => e).ToArray());
                 Assert.Equal("A-bytes", db.AssetTags.Single(e => e.TagID == "A").ByteValue);
-                Assert.Equal("P1", db.AssetTags.Single(e => e.AssetID == second).TagID);
+                var added = db.AssetTags.Single(e => e.AssetID == second);
+                Assert.Equal(("P1", "P1-bytes"), (added.TagID, added.ByteValue));
                 Assert.False(db.AssetTags.Any(e => e.AssetID == third));
                 Assert.Equal(new[] { "C", "P1" }, db.AssetTagRegistrations.Select(e => e.TagID).OrderBy(e => e).ToArray());
                 Assert.Equal(2, db.AssetTagTransactionLogs.Single(e => e.TagID == "P1").TagTypeID);
@@ -157,7 +158,7 @@ namespace AssetInspector.Tests
             }
             // An unknown user, or an added tag that is not predefined, fails the whole sync.
             Assert.Null(await AssetModel.UpdateAssetTags("nobody", office.LocationID, new List<TempAssetBaseViewModel>()));
-            Assert.Null(await AssetModel.UpdateAssetTags(user.Id, office.LocationID, new List<TempAssetBaseViewModel> { Sync(SyncState.Added, assets[1], null, "ZZ") }));
+            Assert.Null(await AssetModel.UpdateAssetTags(user.Id, office.LocationID, new List<TempAssetBaseViewModel> { Sync(SyncState.Added, assets[1], "ZZ") }));
         }
 
         [Fact]

@@ -106,7 +106,10 @@ namespace AssetInspector.Tests
         public async Task BoxFormsMoveContainerStockAndAverageExtraCost()
         {
             var boxes = await Containers(4, 10, 10);
-            int inId = await AssetFormModel.CreateBoxForm(new BoxTransactionViewModel { FormDate = DateTime.Now, BoxTransactionTypeID = 1, Quantity = 1, AssetWeight = 2, ExteraCostUnit = 20, TransferReasonID = 1 }, boxes, user.UserID, user.UserName);
+            TestDb.Employee("Sara", location);
+            var keeper = TestDb.Add(new Employee { EmployeeName = "Omar", IsActive = true, EmployeeDeparment = new EmployeeDeparment { DepartmentName = "Stores" } });
+            int inId = await AssetFormModel.CreateBoxForm(new BoxTransactionViewModel { FormDate = DateTime.Now, BoxTransactionTypeID = 1, Quantity = 1, AssetWeight = 2, ExteraCostUnit = 20, TransferReasonID = 1,
+                OldEmployeeID = keeper.EmployeeID, OldGurdianshipDepID = keeper.EmployeeDeparment.EmployeeDeparmentID }, boxes, user.UserID, user.UserName);
             // Each mode moves the measures it names; the extra cost is averaged where the quantity moves.
             Assert.Equal(new[] { (5d, 12m, 12m), (4d, 12m, 10m), (5d, 10m, 12m), (5d, 12m, 12m) }, Stock(boxes));
             using (var db = new AssetInspectorEntities())
@@ -114,6 +117,7 @@ namespace AssetInspector.Tests
                 Assert.All(boxes, id => Assert.Equal(inId, Asset(db, id).GurdianShipFormID.Value));
                 var form = db.AssetForms.Include("AssetFormBoxTransaction.AssetFormBoxTransactionItems").Single(f => f.FormID == inId);
                 Assert.Equal((35, (int)ProcessTypeID.DefiniedTransfer, 1), (form.FormProcessReasonID, form.FormProcessTypeID, form.AssetFormBoxTransaction.Quantity.Value));
+                Assert.Equal((keeper.EmployeeID, keeper.EmployeeDeparment.EmployeeDeparmentID), (form.NewEmployeeID.Value, form.NewEmployeeDepartmentID.Value));
                 var item = form.AssetFormBoxTransaction.AssetFormBoxTransactionItems.Single(i => i.AssetID == boxes[0]);
                 Assert.Equal(4d, db.AssetTransactionLogs.Single(l => l.AssetTransactionID == item.AssetTransactionID).Quantity);
                 Assert.Equal(1, db.AssetFormLogs.Count(l => l.FormID == inId));

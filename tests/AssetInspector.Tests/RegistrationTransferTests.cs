@@ -48,6 +48,12 @@ namespace AssetInspector.Tests
                 Assert.All(items, i => Assert.Contains(logs, l => l.AssetTransactionID == i.AssetTransactionID && l.AssetID == i.AssetID));
                 Assert.All(assets, a => Assert.Equal((location.LocationID, 3), (a.LocationID, a.AssetWeightUnit)));
             }
+            // Assets added to a form that holds assets already: each asset keeps one registration item.
+            using (var context = new AssetInspectorEntities())
+                Assert.True(await AssetModel.CreateAssets(context, context.AssetForms.Find(formId), user.UserName,
+                    new List<TempAssetViewModel> { new TempAssetViewModel { AssetName = "chair", ClassID = desk.ClassID, LocationID = location.LocationID } }));
+            using (var context = new AssetInspectorEntities())
+                Assert.Equal(new[] { 1, 1, 1, 1 }, context.AssetFormRegistrationItems.Where(i => i.AssetFormID == formId).GroupBy(i => i.AssetID).Select(g => g.Count()).ToArray());
         }
 
         [Fact]

@@ -88,7 +88,7 @@ namespace AssetInspector.Logic.Model
                 FormDate = TempAssetBoxForm.FormDate,
 
                 NewEmployeeID = TempAssetBoxForm.OldEmployeeID == null ? null : TempAssetBoxForm.OldEmployeeID,
-                NewEmployeeDepartmentID = TempAssetBoxForm.OldEmployeeID == null ? null : TempAssetBoxForm.OldEmployeeID,
+                NewEmployeeDepartmentID = TempAssetBoxForm.OldEmployeeID == null ? null : TempAssetBoxForm.OldGurdianshipDepID,
                 FormRefrenceNo = TempAssetBoxForm.RefrenceNo,
 
                 FormSigns = string.Join(",", TempAssetBoxForm.SignsIDs),

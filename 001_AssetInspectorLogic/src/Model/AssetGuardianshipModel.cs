@@ -29,8 +29,8 @@ namespace AssetInspector.Logic.Model
                                     !e.IsTransfare && !e.Asset.IsRemoved && !e.Asset.IsPendingState && 
                                     AuthrizeLocationList.Contains(e.Asset.LocationID))
                         .ToIQueryableTransferAssetsViewModel(new List<int>(), IsItemsSelected)
-                        .Take(MaxRecordItems)
                         .OrderByDescending(e => e.IsSelected)
+                        .Take(MaxRecordItems)
                         .ToListAsync();
                 }
             }).Result;

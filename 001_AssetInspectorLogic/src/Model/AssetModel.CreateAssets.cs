@@ -62,9 +62,9 @@ namespace AssetInspector.Logic.Model
                 // The assets must be saved here so the database assigns their AssetID values
                 // before registration items can point at them.
                 await Context.SaveChangesAsync();
-                // The query reads every asset on this form, not only the ones just created. Any
-                // assets already on the form will also get registration items and logs.
-                var Assets = Context.Assets.Where(e => e.GurdianShipFormID == _AssetForm.FormID).ToList();
+                // Only the assets just created get registration items and logs; assets already on
+                // the form keep theirs.
+                var Assets = assetsToInsert;
                 // This is a lazy projection. It runs when AddRange enumerates it, and it uses the
                 // TransactionID taken from the system transaction above.
                 var AssetFormRegistrationItems = Assets.Select(e => new AssetFormRegistrationItem
@@ -218,15 +218,16 @@ namespace AssetInspector.Logic.Model
                 foreach (var item in AssetList.Where(e => e.State == SyncState.Added).GroupBy(e => e.AssetID, e => e))
                 {
                     Context.Configuration.AutoDetectChangesEnabled = false;
-                    // Added rows are grouped by TagValue, and TagValue is then matched against
-                    // PredefindTags.TagID. Duplicate values within one asset therefore yield a
-                    // single tag.
+                    // Added rows are grouped by TagValue, and the group's TagID is then matched
+                    // against PredefindTags.TagID. Duplicate values within one asset therefore
+                    // yield a single tag.
                     var Newtags = item.GroupBy(e => e.TagValue, e => e);
                     foreach(var tag  in Newtags)
                     {
                         // When no predefined tag matches, predifinedtag is null and reading TagID
                         // throws, which aborts the whole sync through the outer catch.
-                        var predifinedtag = Context.PredefindTags.FirstOrDefault(p => p.TagID == tag.Key);
+                        var tagID = tag.First().TagID;
+                        var predifinedtag = Context.PredefindTags.FirstOrDefault(p => p.TagID == tagID);
                         var newAssetTag = new AssetTag
                         {
                             AssetID = item.Key,

@@ -167,7 +167,7 @@ namespace AssetInspector.Logic.Model
         }
         /// <summary>
         /// Matches by type ID or by "-id-" inside LocationCode and returns type IDs. The 0 case
-        /// returns location IDs instead.
+        /// returns the type IDs of every location.
         /// </summary>
         public static IQueryable<int> GetChiledLocationType(int TypeID, AssetInspectorEntities Context)
         {
@@ -181,7 +181,7 @@ namespace AssetInspector.Logic.Model
             }
             else
             {
-                return Context.Locations.Select(e => e.LocationID);
+                return Context.Locations.Select(e => e.LocationTypeID.Value);
             }
 
         }

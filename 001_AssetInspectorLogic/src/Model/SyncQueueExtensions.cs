@@ -34,10 +34,9 @@ namespace AssetInspector.Logic.Model
             Queue.InsertQueue.AddRange(Tags.Select(e => NewRegistration(Registration, e.TagID)).ToList());
         }
 
-        // Added sync rows carry the tag in TagValue, as UpdateAssetTags stores it.
         public static void AddToInsertQueue(this IEnumerable<TempAssetBaseViewModel> SyncRows, AssetTagRegistration Registration)
         {
-            Queue.InsertQueue.AddRange(SyncRows.Select(e => e.TagValue).Distinct().Select(tagID => NewRegistration(Registration, tagID)).ToList());
+            Queue.InsertQueue.AddRange(SyncRows.Select(e => e.TagID).Distinct().Select(tagID => NewRegistration(Registration, tagID)).ToList());
         }
 
         // Removes the queued tags with their registration rows, and the registration rows of the
