@@ -243,6 +243,12 @@ namespace AssetInspector.Tests
                 new LocationQuantity { LocationId = branch.LocationID, ParentLocationId = root.LocationID, LocationParentPath = branch.LocationParentPath, AssetCount = 2 },
                 new LocationQuantity { LocationId = room.LocationID, ParentLocationId = branch.LocationID, LocationParentPath = room.LocationParentPath, AssetCount = 4 } });
             Assert.Equal(new[] { 7, 6, 4 }, tree.Select(e => e.AssetCount));
+            // A grandchild listed before its parent is counted once in the grandparent.
+            tree = AssetStatisticsModel.parentLocationAssetTotals(new List<LocationQuantity> {
+                new LocationQuantity { LocationId = room.LocationID, ParentLocationId = branch.LocationID, LocationParentPath = room.LocationParentPath, AssetCount = 4 },
+                new LocationQuantity { LocationId = branch.LocationID, ParentLocationId = root.LocationID, LocationParentPath = branch.LocationParentPath, AssetCount = 2 },
+                new LocationQuantity { LocationId = root.LocationID, AssetCount = 1 } });
+            Assert.Equal(new[] { 4, 6, 7 }, tree.Select(e => e.AssetCount));
         }
 
         [Fact]

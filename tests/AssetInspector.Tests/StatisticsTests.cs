@@ -55,7 +55,9 @@ namespace AssetInspector.Tests
 
             var year = await AssetStatisticsModel.GetSalesStatistics(0, branch.LocationID);
             Assert.Equal((150m, 3, now.ToString("MM-yyyy")), (year.TotalCost, year.Count, year.MonthlySaleReport.Single().date));
-            Assert.Equal(5, year.TotalInvoices); // every sold line, unfiltered
+            Assert.Equal(3, year.TotalInvoices); // the sold lines behind the totals
+            var week = await AssetStatisticsModel.GetSalesStatistics(1, branch.LocationID);
+            Assert.Equal((150m, 3, 3), (week.TotalCost, week.Count, week.TotalInvoices));
             var today = await AssetStatisticsModel.GetSalesStatistics(2, null);
             Assert.Equal((157m, 4, 4), (today.TotalCost, today.Count, today.TotalInvoices));
 
@@ -82,6 +84,8 @@ namespace AssetInspector.Tests
 
             var today = await AssetStatisticsModel.GetInvoicesStatistics(2, branch.LocationID);
             Assert.Equal((320m, 6m, 2), (today.TotalCost, today.TotalWeight, today.TotalInvoices));
+            var week = await AssetStatisticsModel.GetInvoicesStatistics(1, branch.LocationID);
+            Assert.Equal((320m, 6m, 2), (week.TotalCost, week.TotalWeight, week.TotalInvoices));
         }
 
         [Fact]
@@ -113,6 +117,7 @@ namespace AssetInspector.Tests
             Assert.Equal(8m, (await AssetStatisticsModel.InvoiceSalesStatistics(1, "Ring")).inv);
             var none = await AssetStatisticsModel.InvoiceSalesStatistics(3, "Ring");
             Assert.Equal((0m, 0m, 0m), (none.inv, none.netPrice, none.oldinv));
+            Assert.Equal(new[] { 6m, 2m }, (await AssetStatisticsModel.InvoiceSalesStatistics2(DateTime.Now.Year)).Select(r => r.BranType));
         }
 
         [Fact]
@@ -123,23 +128,25 @@ namespace AssetInspector.Tests
             await Sell(room, DateTime.Now, 20, NewAsset(room, 3), NewAsset(room, 1), NewAsset(room, 1));
             await Sell(room, DateTime.Today.AddDays(-1).AddHours(9), 16, NewAsset(room, 2));
             await Sell(room, DateTime.Today.AddDays(-10), 99, NewAsset(room, 9));
+            await Sell(room, DateTime.Now, 30, NewAsset(room, 5, cls: TestDb.Class("Silver")));
             var days = await AssetStatisticsModel.getSaleReport(DateTime.Today.AddDays(-3), DateTime.Now);
-            Assert.Equal(new[] { (DateTime.Today, 60m, 5), (DateTime.Today.AddDays(-1), 16m, 1) }, days.Select(d => (d.Date, d.Cost, d.Count)));
+            Assert.Equal(new[] { (DateTime.Today, 90m, 6), (DateTime.Today.AddDays(-1), 16m, 1) }, days.Select(d => (d.Date, d.Cost, d.Count)));
 
+            // Each top category sums only the sales of its own classes.
             var branches = await AssetStatisticsModel.GetSalesStatisticsAsync(DateTime.Today.AddDays(-3), DateTime.Today);
-            Assert.Equal(new[] { "Branch:Gold=46/10", "Branch 2:Gold=0/0" },
+            Assert.Equal(new[] { "Branch:Gold=46/10,Silver=20/5", "Branch 2:Gold=0/0,Silver=0/0" },
                 branches.Select(b => b.BranchName + ":" + string.Join(",", b.SalesItem.Select(i => i.Title + "=" + i.TotalPrice.ToString("0") + "/" + i.TotalWeight.ToString("0")))));
         }
 
         [Fact]
         public async Task SalesReportListsAssetsSoldInTheRangeFirst()
         {
-            Asset Sold(string model, int daysAgo) => TestDb.Add(new Asset { AssetName = model, AssetClassID = ring.ClassID, LocationID = room.LocationID, SellingPrice = 10, ExclusiveSellingPrice = 9, AddedDate = DateTime.Now, LastUpdateDate = DateTime.Now, RegisterDate = DateTime.Now,
+            Asset Sold(string model, int daysAgo, decimal? price = 10) => TestDb.Add(new Asset { AssetName = model, AssetClassID = ring.ClassID, LocationID = room.LocationID, SellingPrice = price, ExclusiveSellingPrice = price - 1, AddedDate = DateTime.Now, LastUpdateDate = DateTime.Now, RegisterDate = DateTime.Now,
                 AssetDetail = new AssetDetail { Model = model }, InItemsLookup = new InItemsLookup(), AssetFeeTransactions = new List<AssetFeeTransaction> { new AssetFeeTransaction { AffTransactionDate = DateTime.Now.AddDays(-daysAgo), FeeType = new FeeType { EnFeeTypeName = "Sale" } } } });
-            Sold("Old", 10); Sold("New", 1);
+            Sold("Old", 10); Sold("New", 1); Sold("Unpriced", 20, null);
 
             var report = await AssetStatisticsModel.GetSalesReport(DateTime.Today.AddDays(-3), DateTime.Today);
-            Assert.Equal(new[] { ("New", true, "Ring", "Room"), ("Old", false, "Ring", "Room") }, report.Select(r => (r.Description, r.Sold != null, r.Class, r.Source)));
+            Assert.Equal(new[] { ("New", true, "Ring", "Room"), ("Old", false, "Ring", "Room"), ("Unpriced", false, "Ring", "Room") }, report.Select(r => (r.Description, r.Sold != null, r.Class, r.Source)));
         }
 
         [Fact]

@@ -21,9 +21,9 @@ namespace AssetInspector.Logic.Models
                 // when no location is given.
                 var LocationList = Enumerable.Empty<int>().AsQueryable();
 
-                // The count window runs from twenty months before now up to now, with both ends
-                // inclusive.
-                var dateMin = DateTime.Now.AddMonths(-20);
+                // The count window runs from the start of the current year up to now, with both
+                // ends inclusive, as the weight and monthly figures below.
+                var dateMin = new DateTime(DateTime.Now.Year, 1, 1);
                 var dateMax = DateTime.Now;
 
                 using (var db = new AssetInspectorEntities())
@@ -39,7 +39,7 @@ namespace AssetInspector.Logic.Models
                     e.CreateDate >= dateMin &&
                     e.CreateDate <= dateMax).SumAsync(e => (int?)e.AssetFormSaleItems.Count)) ?? 0;
 
-                    // The weight query only runs when the twenty-month window has any items.
+                    // The weight query only runs when the year has any items.
                     if (invoicesCount > 0)
                     {
                         model.InvoicesWeight = db.AssetFormSaleItems.Where(e =>

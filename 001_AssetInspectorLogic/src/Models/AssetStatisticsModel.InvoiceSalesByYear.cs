@@ -18,12 +18,13 @@ namespace AssetInspector.Logic.Models
         public static async Task<List<SalesReportViewModel>> InvoiceSalesStatistics2(int year)
         {
             var list = new List<SalesReportViewModel>();
-            var rtn = new SalesReportViewModel();
-            // Sale types 1 and 2 are queried in turn, and rtn.BranType keeps only the last result.
+            // Sale types 1 and 2 are queried in turn, one entry each, over every item name.
             for(int i = 1;i <=2;i++)
             {
+                var rtn = new SalesReportViewModel();
                 var x = await InvoiceSalesStatistics(i, null, year);
                 rtn.BranType = x.inv;
+                list.Add(rtn);
             }
             return list;
         }
@@ -39,9 +40,8 @@ namespace AssetInspector.Logic.Models
                 var query = context.AssetFormSale.AsQueryable();
 
                 query = query.Where(c => c.SalesTypeID == saletype);
-                // ItemName is always compared for equality, so passing null matches only rows
-                // whose ItemName is null.
-                query = query.Where(c => c.ItemName == ItemName);
+                // A null ItemName leaves the item name unfiltered.
+                query = query.Where(c => ItemName == null || c.ItemName == ItemName);
                 if (year != null)
                 {
                     query = query.Where(c => c.EffectiveDate.Year == year);

@@ -118,11 +118,11 @@ namespace AssetInspector.Logic.Models
                             Brand = string.Join("<br />", instance.BrandList.ToList().ToArray()),
                             Labels = string.Join("<br />", instance.LabelList.ToList().ToArray()),
                             AssetTag = instance.CustomRefNo,
-                            SP = instance.SellingPrice.Value,
+                            SP = instance.SellingPrice ?? 0,
                             Type = instance.StatusTitle,
                             Sold = instance.AffTransactionDate.Value.ToString(),
                             NetRefurbs = instance.NetRefurbishments,
-                            NetSP = instance.NetSellingPrice.Value,
+                            NetSP = instance.NetSellingPrice ?? 0,
                             Source = instance.LocationName,
                             LocationParentPath = instance.LocationParentPath,
                             AssetSaleType = instance.AssetSaleType
@@ -158,11 +158,11 @@ namespace AssetInspector.Logic.Models
                                 Brand = string.Join("<br />", instance.BrandList.ToList().ToArray()),
                                 Labels = string.Join("<br />", instance.LabelList.ToList().ToArray()),
                                 AssetTag = instance.CustomRefNo,
-                                SP = instance.SellingPrice.Value,
+                                SP = instance.SellingPrice ?? 0,
                                 Type = instance.StatusTitle,
                                 Sold = null,
                                 NetRefurbs = instance.NetRefurbishments,
-                                NetSP = instance.NetSellingPrice.Value,
+                                NetSP = instance.NetSellingPrice ?? 0,
                                 Source = instance.LocationName,
                                 LocationParentPath = instance.LocationParentPath,
                                 AssetSaleType = instance.AssetSaleType
@@ -214,7 +214,9 @@ namespace AssetInspector.Logic.Models
         public static List<LocationQuantity> parentLocationAssetTotals(List<LocationQuantity> myList)
         {
             // The list is changed in place and also returned, so callers holding the original
-            // reference see the summed counts.
+            // reference see the summed counts. Each location passes on its own count, as it was
+            // before any child was added, so the list order does not matter.
+            var ownCounts = myList.Select(x => x.AssetCount).ToList();
             for (var i = 0; i < myList.Count; i++)
             {
                 // if there is a parent location, find the parent
@@ -233,7 +235,7 @@ namespace AssetInspector.Logic.Models
                                 // present in the list, so a location two levels down contributes
                                 // to both its parent and grandparent. Ancestors absent from the
                                 // list are silently passed over.
-                                parent.AssetCount += myList[i].AssetCount;
+                                parent.AssetCount += ownCounts[i];
                             }
 
                         }

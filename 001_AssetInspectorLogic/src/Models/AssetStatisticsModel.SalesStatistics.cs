@@ -56,9 +56,11 @@ namespace AssetInspector.Logic.Models
                     // The list is used in Contains, so the query becomes a SQL IN over these IDs.
                     // A long list means a long IN clause.
                     var LocationList = LocationModel.GetChiledLocationId(item.BranchID, context);
+                    // Each category counts the sale forms that hold a line of its class or of a
+                    // class under it, and the weight of those lines.
                     foreach (var salesItem in item.SalesItem)
                     {
-                        var checkRecord = context.AssetFormSales.Any(e => !e.AssetForm.IsDeleted && LocationList.Contains(e.LocationID) && e.CreateDate >= startDate && e.CreateDate <= endDate);
+                        var checkRecord = context.AssetFormSales.Any(e => !e.AssetForm.IsDeleted && LocationList.Contains(e.LocationID) && e.CreateDate >= startDate && e.CreateDate <= endDate && e.AssetFormSaleItems.Any(i => i.Asset.AssetClassID == salesItem.ID || i.Asset.AssetsClassfication.ParentClassPath.Contains("/" + salesItem.ID + "/")));
                         if (!checkRecord)
                         {
                             salesItem.TotalPrice = 0;
@@ -68,9 +70,9 @@ namespace AssetInspector.Logic.Models
                             // The Any check comes first because in Entity Framework, Sum over an
                             // empty set of a non-nullable column fails: SQL returns NULL and it
                             // cannot be put into the result type.
-                            salesItem.TotalPrice = context.AssetFormSales.Where(e => !e.AssetForm.IsDeleted && LocationList.Contains(e.LocationID) && e.CreateDate >= startDate && e.CreateDate <= endDate).Sum(e => e.NetPrice);
+                            salesItem.TotalPrice = context.AssetFormSales.Where(e => !e.AssetForm.IsDeleted && LocationList.Contains(e.LocationID) && e.CreateDate >= startDate && e.CreateDate <= endDate && e.AssetFormSaleItems.Any(i => i.Asset.AssetClassID == salesItem.ID || i.Asset.AssetsClassfication.ParentClassPath.Contains("/" + salesItem.ID + "/"))).Sum(e => e.NetPrice);
                         }
-                        var checkRecordW = context.AssetFormSales.Where(e => !e.AssetForm.IsDeleted && LocationList.Contains(e.LocationID) && e.CreateDate >= startDate && e.CreateDate <= endDate).SelectMany(e => e.AssetFormSaleItems).Any();
+                        var checkRecordW = context.AssetFormSales.Where(e => !e.AssetForm.IsDeleted && LocationList.Contains(e.LocationID) && e.CreateDate >= startDate && e.CreateDate <= endDate).SelectMany(e => e.AssetFormSaleItems).Any(i => i.Asset.AssetClassID == salesItem.ID || i.Asset.AssetsClassfication.ParentClassPath.Contains("/" + salesItem.ID + "/"));
                         if (!checkRecordW)
                         {
                             salesItem.TotalWeight = 0;
@@ -79,7 +81,7 @@ namespace AssetInspector.Logic.Models
                         {
                             // The same empty-set rule applies here. SelectMany adds up the weights
                             // of every item on every matching sale form, not one value per form.
-                            salesItem.TotalWeight = context.AssetFormSales.Where(e => !e.AssetForm.IsDeleted && LocationList.Contains(e.LocationID) && e.CreateDate >= startDate && e.CreateDate <= endDate).SelectMany(e => e.AssetFormSaleItems).Sum(e => e.SaleWeight);
+                            salesItem.TotalWeight = context.AssetFormSales.Where(e => !e.AssetForm.IsDeleted && LocationList.Contains(e.LocationID) && e.CreateDate >= startDate && e.CreateDate <= endDate).SelectMany(e => e.AssetFormSaleItems).Where(i => i.Asset.AssetClassID == salesItem.ID || i.Asset.AssetsClassfication.ParentClassPath.Contains("/" + salesItem.ID + "/")).Sum(e => e.SaleWeight);
                         }
 
                     }

@@ -102,10 +102,8 @@ namespace AssetInspector.Logic.Models
                     Data.MonthlyInvoiceReport = MonthlyReport;
                     Data.HourlyInvoiceReport = HourlyReport;
                     Data.DailyInvoiceReport = DailyReport;
-                    // The sum of UnitCost and ExtraUnitCost is null when either part is null, and
-                    // Sum skips nulls, so such a row adds nothing. For example, 100 + null
-                    // contributes 0, not 100.
-                    Data.TotalCost = InvoicesData.Sum(e => e.UnitCost + e.ExtraUnitCost) ?? 0;
+                    // A missing ExtraUnitCost counts as 0, so a row of 100 + null contributes 100.
+                    Data.TotalCost = InvoicesData.Sum(e => e.UnitCost + (e.ExtraUnitCost ?? 0)) ?? 0;
                     Data.TotalInvoices = InvoicesData.Count() ;
                     Data.TotalWeight = InvoicesData.Sum(e => e.Weight) ?? 0;
                     // Every loaded row falls into some month, so this equals TotalInvoices.
@@ -156,13 +154,12 @@ namespace AssetInspector.Logic.Models
                                                                                 .GroupBy(e => new DateTime(e.SalesDate.Year, e.SalesDate.Month, e.SalesDate.Day, e.SalesDate.Hour, 0, 0))
                                                                                 .Select(key => new SalesReportModel(key.Key.Hour.ToString().PadLeft(2, '0'), key.Count())).ToList();
 
-                    // Selects days 1 to 7 of every month in the current year, not the seven days
-                    // up to today. For example, a sale on the 3rd of any earlier month this year
-                    // is included.
-                    var WeeklyReportData = InvoicesData.Where(e => e.SalesDate.Day >= 1 && e.SalesDate.Day <= 7).ToList();
+                    // The current week, from midnight on the most recent Sunday (DayOfWeek counts
+                    // Sunday as 0) up to now.
+                    var WeeklyReportData = InvoicesData.Where(e => e.SalesDate >= DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek)).ToList();
 
-                    // A row with a null UnitCost or ExtraUnitCost contributes nothing to the sum.
-                    var WeeklySum = WeeklyReportData.Sum(e => e.UnitCost + e.ExtraUnitCost);
+                    // A row with a null UnitCost contributes nothing to the sum.
+                    var WeeklySum = WeeklyReportData.Sum(e => e.UnitCost + (e.ExtraUnitCost ?? 0));
                     var WeeklyWieght = WeeklyReportData.Sum(e => e.Weight);
                     // Groups by the formatted date, so the ordering is by that "dd-MM-yyyy"
                     // string. This string order is not chronological across months; for example,
@@ -175,7 +172,7 @@ namespace AssetInspector.Logic.Models
                     Data.HourlyInvoiceReport = HourlyReport;
                     Data.DailyInvoiceReport = DailyReport;
                     Data.TotalCost = WeeklySum ?? 0;
-                    // Equals the number of rows from days 1 to 7; TotalInvoices and Count carry
+                    // Equals the number of rows of this week; TotalInvoices and Count carry
                     // the same value here.
                     Data.TotalInvoices = Weeklyreport.Sum(e => e.Count);
                     Data.TotalWeight = WeeklyWieght ?? 0;
@@ -230,7 +227,7 @@ namespace AssetInspector.Logic.Models
                     var DailyReportData = InvoicesData.Where(e => e.SalesDate.Day == DateTime.Now.Day && e.SalesDate.Month == DateTime.Now.Month).ToList();
 
                     var DailyWieght = DailyReportData.Sum(e => e.Weight);
-                    var Dailysum = DailyReportData.Sum(e => e.UnitCost + e.ExtraUnitCost);
+                    var Dailysum = DailyReportData.Sum(e => e.UnitCost + (e.ExtraUnitCost ?? 0));
 
                     // All of today's rows share one date string, so this produces a single group
                     // whose count is today's row count.
@@ -296,7 +293,7 @@ namespace AssetInspector.Logic.Models
                                                                                 x.SalesDate.Hour >= 10 & x.SalesDate.Hour <= 24).ToList();
 
                     var HourlyWieght = HourlyReportData.Sum(e => e.Weight);
-                    var Hourlysum = HourlyReportData.Sum(e => e.UnitCost + e.ExtraUnitCost);
+                    var Hourlysum = HourlyReportData.Sum(e => e.UnitCost + (e.ExtraUnitCost ?? 0));
 
                     // All rows share today's date string, so Count and TotalInvoices equal the
                     // number of rows in hours 10 to 23.
@@ -679,9 +676,7 @@ namespace AssetInspector.Logic.Models
                     Data.HourlySaleReport = HourlyReport;
                     Data.DailySaleReport = DailyReport;
                     Data.TotalCost = InvoicesData.Sum(e => e.UnitCost) ?? 0;
-                    // This count covers the whole view. It is not limited by year, state or
-                    // location, so it can exceed the rows behind TotalCost and Count.
-                    Data.TotalInvoices = await Context.v_SaleReport.CountAsync();
+                    Data.TotalInvoices = InvoicesData.Count();
                     Data.Count = MonthlyReport.Sum(e => e.Count);
                     Data.Value = "السنة الحالية";
                 }
@@ -727,14 +722,14 @@ namespace AssetInspector.Logic.Models
                                                                                 .GroupBy(e => new DateTime(e.SalesDate.Year, e.SalesDate.Month, e.SalesDate.Day, e.SalesDate.Hour, 0, 0))
                                                                                 .Select(key => new SalesReportModel(key.Key.Hour.ToString().PadLeft(2, '0'), key.Count())).ToList();
 
-                    // Days 1 to 7 of every month in the current year, as in the weekly invoice
+                    // The current week from the most recent Sunday, as in the weekly invoice
                     // report.
-                    var WeeklyReportData = InvoicesData.Where(e => e.SalesDate.Day >= 1 && e.SalesDate.Day <= 7).ToList();
+                    var WeeklyReportData = InvoicesData.Where(e => e.SalesDate >= DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek)).ToList();
 
                     var WeeklySum = WeeklyReportData.Sum(e => e.UnitCost);
 
                     // The same string-ordered grouping as the weekly invoice report. TotalInvoices
-                    // and Count both equal the number of rows from days 1 to 7.
+                    // and Count both equal the number of rows of this week.
                     var Weeklyreport = WeeklyReportData.GroupBy(
                                         e => e.SalesDate.ToString("dd-MM-yyyy")).OrderBy(e => e.Key).Select(key => new SalesReportModel(key.Key.ToString(), key.Count())).ToList();
 
@@ -961,7 +956,7 @@ namespace AssetInspector.Logic.Models
                     .GroupBy(x => DbFunctions.TruncateTime(x.SalesDate)).Select(x => new SalesReportViewModel()
                     {
                         Date = x.Key.Value,
-                        Cost = x.Sum(y => y.UnitCost + y.ExtraUnitCost)?? 0,
+                        Cost = x.Sum(y => y.UnitCost + (y.ExtraUnitCost ?? 0))?? 0,
                         Count = x.Sum(y => y.NumOfItem),
                     }).OrderByDescending(x=>x.Date).ToListAsync();
                 return Data;
