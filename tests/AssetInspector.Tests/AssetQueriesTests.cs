@@ -206,7 +206,7 @@ namespace AssetInspector.Tests
             Assert.Equal(new[] { (a1.ClassID, 2), (b.ClassID, 1) }, perClass.Select(e => (e.ClassId, e.AssetCount)));
             Assert.Equal(b.ClassID, Assert.Single(perClassInStore).ClassId);
             Assert.Equal(a1.ClassID, Assert.Single(subClasses).ClassId);
-            Assert.Equal((a.ClassID, "A-1"), (summary.ClassId, summary.ClassName));
+            Assert.Equal((a.ClassID, "A", 2.0), (summary.ClassId, summary.ClassName, summary.AssetQuantity));
 
             // A second-level class counts the assets of the classes below it; B-1 has no class path.
             var a11 = TestDb.Class("A-1-1", a1);
@@ -235,7 +235,7 @@ namespace AssetInspector.Tests
             Assert.Equal((store.LocationID, 1, 1, 100m), (Assert.Single(crease).LocationId, crease[0].AssetCount, crease[0].ClassCount, crease[0].SumAccetCostPrice));
             Assert.Equal((lc.ClassId, 3), (Assert.Single(general).ClassId, general[0].AssetCount));
             Assert.Equal(new[] { (room.LocationID, 2, 1), (store.LocationID, 1, 1) }, perUserLocation.Select(e => (e.LocationId, e.AssetCount, e.ClassCount)).OrderBy(e => e.Item1));
-            Assert.Equal("A-1", underBranch.LocationName);
+            Assert.Equal((branch.LocationID, "Branch", 2.0), (underBranch.LocationId, underBranch.LocationName, underBranch.AssetQuantity));
 
             // Children's counts roll into every ancestor on their "/"-path.
             var tree = AssetStatisticsModel.parentLocationAssetTotals(new List<LocationQuantity> {
@@ -273,6 +273,9 @@ namespace AssetInspector.Tests
             Register(room, custodian, ("x4", a1, 1, 1));
             var topAssignees = await AssetStatisticsModel.GetTopAssigneeEmployeeOnAssetCount();
             Assert.Equal(new[] { (custodian.EmployeeID, 3), (keeper.EmployeeID, 1) }, topAssignees.Select(e => (e.EmployeeID, e.AssetCount)));
+            // With every class at the same count, the second-highest group is empty.
+            Register(store, keeper, ("x5", b, 1, 1), ("x6", b, 1, 1));
+            Assert.Equal(new[] { (200, 0), (100, 3) }, (await AssetStatisticsModel.getClassificationQuantity()).Skip(2).Select(e => (e.ClassId, e.AssetCount)));
         }
 
         [Fact]

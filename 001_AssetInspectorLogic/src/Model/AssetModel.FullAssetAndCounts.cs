@@ -839,16 +839,14 @@ namespace AssetInspector.Logic.Model
                 db.Database.CommandTimeout = 120;
                 db.Configuration.AutoDetectChangesEnabled = false;
                 db.Configuration.ValidateOnSaveEnabled = false;
-                // The outer filtered set is only a driver for SelectMany. Every outer row repeats
-                // the whole inner set, so the sums are multiplied by the number of outer rows.
-                // ClassID 0 selects all classes; otherwise the inner set holds the class itself
-                // and its descendants.
+                // ClassID 0 selects all classes; otherwise the set holds the class itself and its
+                // descendants, summed into one row named after the class.
                 // The summary is for one class: the first class of the search, 0 when it has none.
                 int ClassID = e.ClassID?.FirstOrDefault() ?? 0;
-                // The filter is made once outside the query: EF cannot call it from inside the SelectMany lambda.
+                // The filter is made once outside the query.
                 var SearchedAssets = db.Assets.Where(Predicates.SearchAssetCriteria(e, null, null, true, db, UserID));
                 var temp = await SearchedAssets
-                   .SelectMany(a => from asset in SearchedAssets where (ClassID == 0 || (asset.AssetClassID == ClassID || (asset.AssetsClassfication.ParentClassPath != null && asset.AssetsClassfication.ParentClassPath.Contains("/" + ClassID.ToString() + "/")))) select asset, (a, asset) => new
+                   .Where(asset => (ClassID == 0 || (asset.AssetClassID == ClassID || (asset.AssetsClassfication.ParentClassPath != null && asset.AssetsClassfication.ParentClassPath.Contains("/" + ClassID.ToString() + "/"))))).Select(asset => new
                    {
                        AssetQuantity = asset.Quantity,
                        AssetCount = asset.AssetCount,
@@ -860,15 +858,15 @@ namespace AssetInspector.Logic.Model
                        ParentClassPath = asset.AssetsClassfication.ParentClassPath,
 
                    })
-                   .GroupBy(x => new { x.AssetClassID, x.ClassCode, x.ClassImage, x.ClassName, x.ParentClassPath, x.CreationDate })
+                   .GroupBy(x => x.AssetClassID)
                    .Select(g => new ClassificationQuantity
                    {
                        AssetCount = g.Sum(q => (int?)q.AssetCount) ?? 0,
                        AssetQuantity = g.Sum(q => q.AssetQuantity),
-                       ClassId = g.Key.AssetClassID,
-                       ClassName = g.Key.ClassName,
-                       ClassPhoto = g.Key.ClassImage,
-                       ParentClassPath = g.Key.ParentClassPath
+                       ClassId = g.Key,
+                       ClassName = db.AssetsClassfications.Where(c => c.ClassID == g.Key).Select(c => c.ClassName).FirstOrDefault(),
+                       ClassPhoto = db.AssetsClassfications.Where(c => c.ClassID == g.Key).Select(c => c.ClassImage).FirstOrDefault(),
+                       ParentClassPath = db.AssetsClassfications.Where(c => c.ClassID == g.Key).Select(c => c.ParentClassPath).FirstOrDefault()
                    }).FirstOrDefaultAsync();
                 return temp;
             }
@@ -933,11 +931,12 @@ namespace AssetInspector.Logic.Model
                 db.Configuration.AutoDetectChangesEnabled = false;
                 db.Configuration.ValidateOnSaveEnabled = false;
 
-                // The filter is made once outside the query: EF cannot call it from inside the SelectMany lambda.
+                // The filter is made once outside the query. The location and the locations under
+                // it are summed into one row named after the location, with its class's photo.
                 var SearchedAssets = db.Assets.Where(Predicates.SearchAssetCriteria(model, null, null, true, db, UserID));
                 var temp = await SearchedAssets
-                    .SelectMany(a => from asset in SearchedAssets where (asset.LocationID == selectlocationId || asset.Location.LocationParentPath !=null && asset.Location.LocationParentPath.Contains("/" + selectlocationId.ToString() + "/")) 
-                    select asset, (a, asset) => new
+                    .Where(asset => (asset.LocationID == selectlocationId || asset.Location.LocationParentPath !=null && asset.Location.LocationParentPath.Contains("/" + selectlocationId.ToString() + "/"))) 
+                    .Select(asset => new
                     {
                         AssetQuantity = asset.Quantity,
                         AssetCount = asset.AssetCount,
@@ -949,14 +948,14 @@ namespace AssetInspector.Logic.Model
                         ParentClassPath = asset.AssetsClassfication.ParentClassPath,
 
                     })
-                    .GroupBy(x => new { x.AssetClassID, x.ClassCode, x.ClassImage, x.ClassName, x.ParentClassPath, x.CreationDate })
+                    .GroupBy(x => selectlocationId)
                     .Select(g => new LocationQuantity
                     {
                         AssetCount = g.Sum(e => (int?)e.AssetCount) ?? 0,
                         AssetQuantity = g.Sum(e => e.AssetQuantity),
-                        LocationId = g.Key.AssetClassID,
-                        LocationName = g.Key.ClassName,
-                        LocationPhoto = g.Key.ClassImage,
+                        LocationId = g.Key,
+                        LocationName = db.Locations.Where(l => l.LocationID == g.Key).Select(l => l.LocationName).FirstOrDefault(),
+                        LocationPhoto = (from l in db.Locations join c in db.LocationClasses on l.LocationClassId equals c.ClassId where l.LocationID == g.Key select c.ClassPhoto).FirstOrDefault(),
                     }).FirstOrDefaultAsync();
 
                 return temp;

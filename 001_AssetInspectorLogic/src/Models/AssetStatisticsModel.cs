@@ -452,11 +452,10 @@ namespace AssetInspector.Logic.Models
                            Name = e.Select(k=>k.Count).Sum().ToString()
                 }).OrderByDescending(e => e.Count).ToList();
 
-                // Needs at least two distinct class counts; with fewer, indexing [1] throws
-                // ArgumentOutOfRangeException. The fixed IDs 200 and 100 tag the second-highest
-                // and highest count groups.
-                lastItems.Add(new ClassificationQuantity() { AssetCount = grouping[1].Count,ClassId = 200, ClassName = grouping[1].Name});
-                lastItems.Add(new ClassificationQuantity() { AssetCount = grouping[0].Count, ClassId = 100, ClassName = grouping[0].Name });
+                // The fixed IDs 200 and 100 tag the second-highest and highest count groups; a
+                // group that does not exist, as with fewer than two distinct counts, gives 0.
+                lastItems.Add(new ClassificationQuantity() { AssetCount = grouping.ElementAtOrDefault(1)?.Count ?? 0,ClassId = 200, ClassName = grouping.ElementAtOrDefault(1)?.Name ?? "0"});
+                lastItems.Add(new ClassificationQuantity() { AssetCount = grouping.ElementAtOrDefault(0)?.Count ?? 0, ClassId = 100, ClassName = grouping.ElementAtOrDefault(0)?.Name ?? "0" });
 
 
 
